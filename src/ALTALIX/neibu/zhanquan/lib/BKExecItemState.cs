@@ -1,0 +1,9 @@
+namespace ALTALIX.neibu.zhanquan.lib
+{
+    public enum BKExecItemState
+    {
+        待执行 = 0,
+        完成 = 1,
+        出错 = 2
+    }
+}

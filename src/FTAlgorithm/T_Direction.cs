@@ -1,0 +1,8 @@
+namespace FTAlgorithm
+{
+    public enum T_Direction
+    {
+        LeftToRight = 0,
+        RightToLeft = 1
+    }
+}

@@ -1,0 +1,37 @@
+namespace KTDictSeg
+{
+    public enum T_INNER_POS
+    {
+        POS_UNK = 0,
+        POS_D_A = 30,
+        POS_D_B = 29,
+        POS_D_C = 28,
+        POS_D_D = 27,
+        POS_D_E = 26,
+        POS_D_F = 25,
+        POS_D_I = 24,
+        POS_D_L = 23,
+        POS_A_M = 22,
+        POS_D_MQ = 21,
+        POS_D_N = 20,
+        POS_D_O = 19,
+        POS_D_P = 18,
+        POS_A_Q = 17,
+        POS_D_R = 16,
+        POS_D_S = 15,
+        POS_D_T = 14,
+        POS_D_U = 13,
+        POS_D_V = 12,
+        POS_D_W = 11,
+        POS_D_X = 10,
+        POS_D_Y = 9,
+        POS_D_Z = 8,
+        POS_A_NR = 7,
+        POS_A_NS = 6,
+        POS_A_NT = 5,
+        POS_A_NX = 4,
+        POS_A_NZ = 3,
+        POS_D_H = 2,
+        POS_D_K = 1,
+    }
+}

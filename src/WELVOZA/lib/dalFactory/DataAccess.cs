@@ -1,0 +1,108 @@
+namespace WELVOZA.lib.dalFactory
+{
+    using System;
+    using System.Reflection;
+    using System.Runtime.CompilerServices;
+    using WELVOZA.lib.model;
+
+    public class DataAccess
+    {
+        private static readonly string dllnamepath;
+
+        private static string dllnamepath2;
+
+        private static readonly string path;
+
+        static DataAccess()
+        {
+            WELVOZAConfig.WELVOZAConfig_init();
+            path = WELVOZAConfig.WELVOZA_class_DAL;
+            dllnamepath = WELVOZAConfig.WELVOZA_dll_DAL;
+            dllnamepath2 = WELVOZAConfig.WELVOZA_dll_DAL;
+        }
+
+        public static Ic_class CreateC_class()
+        {
+            string str = path + ".c_classTable";
+            try
+            {
+                Ic_class local = (Ic_class)Assembly.Load(dllnamepath).CreateInstance(str);
+                return local;
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("创建" + str + "的实例时失败...;" + exception.Message);
+            }
+        }
+
+        public static Ic_Model CreateC_Model()
+        {
+            string str = path + ".c_Model";
+            try
+            {
+                Ic_Model local = (Ic_Model)Assembly.Load(dllnamepath).CreateInstance(str);
+                return local;
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("创建" + str + "的实例时失败...;" + exception.Message);
+            }
+        }
+
+        public static Iacsx_class CreateDefineTable()
+        {
+            string str = path + ".ascx_classTable";
+            try
+            {
+                Iacsx_class local = (Iacsx_class)Assembly.Load(dllnamepath).CreateInstance(str);
+                return local;
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("创建" + str + "的实例时失败...;" + exception.Message);
+            }
+        }
+
+        public static IPagination CreatePagination()
+        {
+            string str = path + ".Pagination";
+            try
+            {
+                IPagination local = (IPagination)Assembly.Load(dllnamepath2).CreateInstance(str);
+                return local;
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("创建" + str + "的实例时失败...;" + exception.Message);
+            }
+        }
+
+        public static IrootPublic CreaterootPublic()
+        {
+            string str = path + ".rootPublic";
+            try
+            {
+                IrootPublic local = (IrootPublic)Assembly.Load(dllnamepath).CreateInstance(str);
+                return local;
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("创建" + str + "的实例时失败...;" + exception.Message);
+            }
+        }
+
+        public static IUserLogin CreateUserLogin()
+        {
+            string str = path + ".UserLogin";
+            try
+            {
+                IUserLogin local = (IUserLogin)Assembly.Load(dllnamepath).CreateInstance(str);
+                return local;
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("创建" + str + "的实例时失败...;" + exception.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Web;
+using System.Data.SqlClient;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Collections;
+
+namespace WELVOZA.lib.dalFactoryData
+{
+	public class d_weiyuanchuang :DbBase
+	{
+		private static void SetCache(string key, object val)
+		{
+			if (val == null)val=" ";
+			try
+			{
+				System.Web.HttpContext.Current.Application.Lock();
+				System.Web.HttpContext.Current.Application.Set(key, val);
+				System.Web.HttpContext.Current.Application.UnLock();
+			}
+			catch
+			{
+				cache_data = (SortedList)val;
+			}
+		}
+
+		private static object GetCache(string key)
+		{
+			try
+			{
+				return System.Web.HttpContext.Current.Application.Get(key);
+			}
+			catch
+			{
+				return cache_data;
+			}
+		}
+
+		private static SortedList ReadTxtFile(string FilePath)
+		{
+			
+			if( GetCache("dict")==null)
+			{ 
+				System.Text.Encoding utf=System.Text.Encoding.GetEncoding("utf-8");
+  
+				SortedList tmparr=new SortedList();
+				try
+				{
+					FilePath=System.Web.HttpRuntime.AppDomainAppPath+FilePath;
+					if( !System.IO.File.Exists(FilePath) )
+					{ 
+						tmparr.Add("0","文件"+ FilePath+ "不存在...");
+					}
+					else
+					{
+						StreamReader rs=new StreamReader(FilePath, utf);
+						string tmp="";
+						int i=0;
+						while( tmp!=null )
+						{
+							tmp=rs.ReadLine();
+							if( tmp != null && tmp.Trim() != "")
+							{
+								i++;
+								tmparr.Add(i.ToString(),tmp);
+							}
+						}
+						rs.Close();
+						rs.Dispose();
+					}
+				}
+				catch(Exception)
+				{
+				}
+			 
+				SetCache("dict",tmparr);
+			} 
+			return (SortedList)GetCache("dict");
+		}
+
+		public static SortedList LoadDict
+		{
+			get
+			{
+				return ReadTxtFile(System.Configuration.ConfigurationManager.ConnectionStrings["wei_yc_Db"].ConnectionString); 
+			}
+		}
+
+		public string make_wei_yuanchuang(string instr)
+		{
+			SortedList wordTable = LoadDict;  
+			for(int i = 0; i < wordTable.Count; i ++)
+			{
+				try
+				{
+					if(((string)wordTable.GetByIndex(i)).IndexOf("→")!=-1)
+					{
+						string ser1=((string)wordTable.GetByIndex(i));
+						string t1=ser1.Split('→')[0].Trim();
+						
+						string ser2=((string)wordTable.GetByIndex(i));
+						string t2=ser2.Split('→')[1];
+						
+						instr = Regex.Replace(instr ,t1, new MatchEvaluator(CapText));
+					}
+				}
+				catch{}
+			}
+			return instr;
+		}
+
+		private string CapText(Match m)
+		{
+			SortedList wordTable = LoadDict;
+			for(int i = 0; i < wordTable.Count; i ++)
+			{
+				if(((string)wordTable.GetByIndex(i)).IndexOf("→")!=-1)
+				{
+					string ser1=((string)wordTable.GetByIndex(i));
+					string t1=ser1.Split('→')[0].Trim();
+					
+					string ser2=((string)wordTable.GetByIndex(i));
+					string t2=ser2.Split('→')[1];
+					
+					if (t1==m.Value) {
+						return t2;
+					}
+				}
+			}
+
+			return "* ";
+
+		}
+		public static SortedList cache_data=null;
+	}
+}
