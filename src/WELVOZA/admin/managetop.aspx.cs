@@ -11,8 +11,6 @@ using System.Net;
 using System.Drawing.Imaging;
 using System.IO;
 using WELVOZA.lib.model;
-using WELVOZA.lib.common;
-using WELVOZA.lib.common.sql;
 
 namespace WELVOZA.admin
 {

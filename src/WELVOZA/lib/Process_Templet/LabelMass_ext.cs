@@ -8,8 +8,6 @@ using System.Data.Common;
 using WELVOZA.lib.dalFactory;
 using WELVOZA.lib.dalFactoryData;
 using WELVOZA.lib.dalFactoryDb;
-using WELVOZA.lib.CreatePage;
-using WELVOZA.lib.Function;
 
 namespace WELVOZA.lib.Process_Templet
 {

@@ -14,8 +14,6 @@ using WELVOZA.lib.dalFactory;
 using WELVOZA.lib.dalFactoryData;
 using WELVOZA.lib.dalFactoryDb;
 using System.IO;
-using WELVOZA.lib.CreatePage;
-using WELVOZA.lib.Function;
 using System.Text.RegularExpressions;
 using System.Data;
 

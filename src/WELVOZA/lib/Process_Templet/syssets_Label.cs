@@ -10,13 +10,7 @@ using System.Data;
 using WELVOZA.lib.dalFactoryDb;
 using WELVOZA.lib.Process_Templet;
 using Net.LikeShow.ContentAnalyze;
-using WELVOZA.lib.extend;
-using WELVOZA.lib.models;
 using WELVOZA.lib.model;
-using WELVOZA.lib.dal_engine;
-using WELVOZA.lib.commonapp;
-using WELVOZA.lib.core;
-using WELVOZA.lib.control;
 
 namespace WELVOZA.lib.Process_Templet
 {

@@ -11,12 +11,7 @@ using System.Web.UI.HtmlControls;
 
 using WELVOZA.lib.spider;
 using WELVOZA.lib.dalFactory;
-using WELVOZA.lib.stylechange;
 using WELVOZA.lib.model;
-using WELVOZA.lib.dalFactoryAdmin;
-using WELVOZA.lib.dalFactoryUser;
-using WELVOZA.lib.dalFactoryMsg;
-using WELVOZA.lib.dalFactorySystem;
 namespace WELVOZA.lib.dalFactoryData
 {
   public class Gather : System .Web .UI .Page 

@@ -4,9 +4,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Web;
 using WELVOZA.lib.comm;
-using WELVOZA.lib.comm.DbOpertion;
 using WELVOZA.lib.dalFactoryDb;
-using WELVOZA.lib.commData;
 
 namespace WELVOZA.lib.dalFactoryData
 {

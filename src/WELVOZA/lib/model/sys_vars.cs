@@ -4,7 +4,6 @@
  * above the name fields that read it.
  */
 using WELVOZA.strs_t;
-using WELVOZA.tools;
 using System.Web.UI;
 
 namespace WELVOZA.lib.model

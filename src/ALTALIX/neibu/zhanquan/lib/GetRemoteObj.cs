@@ -13,7 +13,6 @@ using WELVOZA.lib.comm;
 using WELVOZA.lib.model;
 using ALTALIX.neibu.zhanquan.lib;
 using Net.LikeShow.ContentAnalyze;
-using Net.LikeShow.ContentAnalyze.DataClass;
 namespace ALTALIX.neibu.zhanquan.lib  
 {  
    //远程类,利用表达式

@@ -12,7 +12,6 @@ using System.Data.OleDb;
 using WELVOZA.lib;
 using WELVOZA.lib.model;
 using WELVOZA.lib.comm;
-using WELVOZA.lib.Function;
 
 namespace ALTALIX.neibu.zhanquan.lib
 {

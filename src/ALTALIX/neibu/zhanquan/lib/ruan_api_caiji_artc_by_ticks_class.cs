@@ -6,8 +6,6 @@ using System.Diagnostics;
 using WELVOZA.lib.comm;
 using WELVOZA.lib.model;
 using WELVOZA.lib.dalFactoryDb;
-using ALTALIX.neibu.ICallAble.zhanquan.lib;
-using WELVOZA.lib.service.Log4NetLogger;
 namespace ALTALIX.neibu.zhanquan.lib
 {
 	[Serializable]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data;
 using System.Diagnostics;
-using WELVOZA.lib.service.Log4NetLogger;
 
 using WELVOZA.lib.comm;
 using WELVOZA.lib.model;

@@ -40,7 +40,7 @@ namespace ALTALIX.neibu.zhanquan.lib
             string scriptlib_dir = "post_scripts_Lib";
 
             string[] aryfile = Directory.GetFiles(HttpRuntime.AppDomainAppPath + scriptlib_dir);
-            file_rwT oT = new file_rwT();
+            WELVOZA.lib.comm.file_rw oT = new WELVOZA.lib.comm.file_rw();
             string mgrkey = "";
             for (int k = 0; k < aryfile.Length; k++)
             {

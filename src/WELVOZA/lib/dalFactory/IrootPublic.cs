@@ -1,0 +1,6 @@
+namespace WELVOZA.lib.dalFactory
+{
+    public interface IrootPublic
+    {
+    }
+}
