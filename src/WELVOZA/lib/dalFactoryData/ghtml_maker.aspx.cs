@@ -649,7 +649,7 @@ namespace WELVOZA.lib.dalFactoryData
         {
             ///每个匹配操作
             string srcStr = m.Value;
-            Label label = Label.GetLabel(srcStr);
+            WELVOZA.lib.Process_Templet.Label label = WELVOZA.lib.Process_Templet.Label.GetLabel(srcStr);
 
             label.TemplateType = TempType.News;
             label.CurrentSiteID = c_siteid;
@@ -672,7 +672,7 @@ namespace WELVOZA.lib.dalFactoryData
         {
             ///每个匹配操作
             string srcStr = m.Value;
-            Label label = Label.GetLabel(srcStr);
+            WELVOZA.lib.Process_Templet.Label label = WELVOZA.lib.Process_Templet.Label.GetLabel(srcStr);
 
             label.TemplateType = TempType.Class;
             label.CurrentSiteID = c_siteid;
@@ -816,7 +816,7 @@ namespace WELVOZA.lib.dalFactoryData
         {
             ///每个匹配操作
             string srcStr = m.Value;
-            Label label = Label.GetLabel(srcStr);
+            WELVOZA.lib.Process_Templet.Label label = WELVOZA.lib.Process_Templet.Label.GetLabel(srcStr);
 
             label.TemplateType = TempType.Index;
             label.CurrentSiteID = c_siteid;

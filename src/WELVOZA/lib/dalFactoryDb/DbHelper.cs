@@ -99,7 +99,7 @@ namespace WELVOZA.lib.dalFactoryDb
         /// <summary>
         /// 分页查询, tableAndWhere 为 "表 where 条件", PageIndex 从 1 开始
         /// </summary>
-        public static DataTable ExecutePage(string fieldShow, string tableAndWhere, string pk, string orderClause, int pageIndex, int pageSize, out int recordCount, out int pageCount, DbParameter[] parms)
+        public static DataTable ExecutePage(string fieldShow, string tableAndWhere, string pk, string orderClause, int pageIndex, int pageSize, out int recordCount, out int pageCount, params DbParameter[] parms)
         {
             string table = tableAndWhere;
             string where = "";

@@ -15,6 +15,7 @@ using System.Data.Common;
 using WELVOZA.lib;
 using WELVOZA.lib.dalFactoryDb;
 using WELVOZA.lib.comm;
+using Net.LikeShow.ContentAnalyze;
 
 namespace WELVOZA.lib.searcher 
 {
