@@ -51,10 +51,10 @@ namespace DotNetScriptEngine
             providerOptions.Add("CompilerVersion", "v4.0");
             CodeDomProvider provider = new CSharpCodeProvider(providerOptions);
             CompilerParameters parameters = new CompilerParameters();
-            string outputDir = HttpContext.Current.Server.MapPath(fpath1);
 
             if (is_unit == 2)
             {
+                string outputDir = HttpContext.Current.Server.MapPath(fpath1);
                 try
                 {
                     if (!Directory.Exists(outputDir))
@@ -95,7 +95,7 @@ namespace DotNetScriptEngine
                 parameters.CompilerOptions = "/target:library /optimize";
                 parameters.IncludeDebugInformation = false;
                 parameters.GenerateExecutable = false;
-                parameters.ReferencedAssemblies.Add("Libs.dll");
+                parameters.ReferencedAssemblies.Add(typeof(AssemblyGenerator).Assembly.Location);
             }
             parameters.GenerateInMemory = true;
             parameters.ReferencedAssemblies.Add("mscorlib.dll");

@@ -138,8 +138,9 @@ namespace DotNetScriptEngine
             return RunText(unit);
         }
 
-        public int RunFile(string Filecont)
+        public int RunFile(string FileName)
         {
+            string Filecont = GetFileContent(FileName);
             if (Filecont.Length > 0)
                 return RunText(Filecont);
             else

@@ -26,7 +26,7 @@ namespace ScriptRunner
 					("File association for .dnml files has been removed");
 				Console.ReadLine();
 			}
-			if(args.Length > 0)
+			else if(args.Length > 0)
 			{
 				Engine engine = new Engine();
 				engine.Trace += new DotNetScriptEngine.TraceEventHandler(TraceExceptin);
