@@ -2,17 +2,14 @@
 // running each statement of a batch and writing its results, row counts and errors as TDS tokens; the SQL
 // Server functions that SQLite lacks are registered here.
 using System.Collections.Concurrent;
-using System.Data;
 using System.Globalization;
 using Microsoft.Data.Sqlite;
+using SQLitePCL;
 
 namespace TdsServer;
 
 sealed class Engine : IDisposable
 {
-    // Declared column types by table, shared by all sessions; dropped whenever any session runs DDL.
-    static readonly ConcurrentDictionary<string, Dictionary<string, string>> declTypes =
-        new ConcurrentDictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
     readonly SqliteConnection conn;
     public bool InTransaction;
     public string LastError;
@@ -59,7 +56,7 @@ sealed class Engine : IDisposable
                 Run(Rewrite.ToSqlite(st), st.Kind, prms, w, done);
                 wrote = true;
             }
-            catch (Exception e) when (e is SqliteException || e is TdsError || e is NotSupportedException || e is InvalidOperationException)
+            catch (Exception e)
             {
                 LastError = e.Message + " [" + st.Text.Trim() + "]";
                 w.Error(ErrorNumber(e), e.Message, st.Line);
@@ -77,113 +74,96 @@ sealed class Engine : IDisposable
         string m = e.Message;
         if (e is SqliteException s && s.SqliteExtendedErrorCode == 1555) return 2627;
         if (e is SqliteException u && u.SqliteExtendedErrorCode == 2067) return 2601;
+        if (e is SqliteException v && v.SqliteExtendedErrorCode == 1299) return 515;
         if (m.Contains("no such table")) return 208;
         if (m.Contains("no such column")) return 207;
         if (m.Contains("Conversion failed")) return 245;
-        return 102;
+        return e is SqliteException ? 102 : 50000;
     }
 
+    // One statement through SQLite's own API: parameters bound by name (case-insensitive, as T-SQL variables
+    // are here), column types from sqlite3_column_decltype, which keeps the declared size ("nvarchar(50)").
     void Run(string sql, string kind, Dictionary<string, object> prms, TokenWriter w, byte done)
     {
-        using var cmd = conn.CreateCommand();
-        cmd.CommandText = sql;
-        foreach (var p in prms) cmd.Parameters.AddWithValue(p.Key, Bind(p.Value));
-        using SqliteDataReader rd = cmd.ExecuteReader();
-        if (rd.FieldCount > 0)
+        sqlite3 db = conn.Handle;
+        int rc = raw.sqlite3_prepare_v2(db, sql, out sqlite3_stmt stmt, out _);
+        if (rc != raw.SQLITE_OK) throw new SqliteException(raw.sqlite3_errmsg(db).utf8_to_string(), rc, raw.sqlite3_extended_errcode(db));
+        using (stmt)
         {
-            var rows = new List<object[]>();
-            Column[] cols = Describe(rd);
-            while (rd.Read())
+            for (int i = 1; i <= raw.sqlite3_bind_parameter_count(stmt); i++)
             {
-                var row = new object[rd.FieldCount];
-                rd.GetValues(row);
+                string name = raw.sqlite3_bind_parameter_name(stmt, i).utf8_to_string();
+                if (!prms.TryGetValue(name, out object v)) throw new TdsError(137, "Must declare the scalar variable \"" + name + "\".");
+                Bind(stmt, i, v);
+            }
+            int n = raw.sqlite3_column_count(stmt);
+            var cols = new Column[n];
+            for (int i = 0; i < n; i++)
+                cols[i] = Column.FromDecl(raw.sqlite3_column_name(stmt, i).utf8_to_string(), raw.sqlite3_column_decltype(stmt, i).utf8_to_string());
+            var rows = new List<object[]>();
+            while ((rc = raw.sqlite3_step(stmt)) == raw.SQLITE_ROW)
+            {
+                var row = new object[n];
+                for (int i = 0; i < n; i++)
+                    switch (raw.sqlite3_column_type(stmt, i))
+                    {
+                        case raw.SQLITE_INTEGER: row[i] = raw.sqlite3_column_int64(stmt, i); break;
+                        case raw.SQLITE_FLOAT: row[i] = raw.sqlite3_column_double(stmt, i); break;
+                        case raw.SQLITE_TEXT: row[i] = raw.sqlite3_column_text(stmt, i).utf8_to_string(); break;
+                        case raw.SQLITE_BLOB: row[i] = raw.sqlite3_column_blob(stmt, i).ToArray(); break;
+                    }
                 rows.Add(row);
             }
-            Convert(cols, rows);
-            w.ColMetadata(cols);
-            foreach (object[] row in rows) w.Row(cols, row);
-            w.Done(done, 0x10, 0xC1, rows.Count);
-            return;
+            if (rc != raw.SQLITE_DONE) throw new SqliteException(raw.sqlite3_errmsg(db).utf8_to_string(), rc, raw.sqlite3_extended_errcode(db));
+            if (n > 0)
+            {
+                for (int i = 0; i < n; i++) cols[i] ??= new Column { Name = raw.sqlite3_column_name(stmt, i).utf8_to_string() };
+                ConvertRows(cols, rows);
+                w.ColMetadata(cols);
+                foreach (object[] row in rows) w.Row(cols, row);
+                w.Done(done, 0x10, 0xC1, rows.Count);
+                return;
+            }
         }
-        while (rd.Read()) { }
-        int n = rd.RecordsAffected;
+        int changes = raw.sqlite3_changes(db);
         switch (kind)
         {
-            case "insert": w.Done(done, 0x10, 0xC3, n); break;
-            case "update": w.Done(done, 0x10, 0xC5, n); break;
-            case "delete": w.Done(done, 0x10, 0xC4, n); break;
-            default:
-                if (kind == "create" || kind == "alter" || kind == "drop") declTypes.Clear();
-                w.Done(done, 0, 0, 0);
-                break;
+            case "insert": w.Done(done, 0x10, 0xC3, changes); break;
+            case "update": w.Done(done, 0x10, 0xC5, changes); break;
+            case "delete": w.Done(done, 0x10, 0xC4, changes); break;
+            default: w.Done(done, 0, 0, 0); break;
         }
     }
 
     // SQL Server values as SQLite stores them: dates as sortable text, GUIDs as text, bit as 0/1.
-    static object Bind(object v)
+    static void Bind(sqlite3_stmt stmt, int i, object v)
     {
         switch (v)
         {
-            case null: return DBNull.Value;
-            case bool b: return b ? 1L : 0L;
-            case DateTime d: return Dates.Format(d);
-            case DateTimeOffset o: return o.ToString("yyyy-MM-dd HH:mm:ss.fffffff zzz", CultureInfo.InvariantCulture);
-            case TimeSpan t: return t.ToString("c", CultureInfo.InvariantCulture);
-            case Guid g: return g.ToString().ToUpperInvariant();
-            case decimal m: return m.ToString(CultureInfo.InvariantCulture);
-            default: return v;
+            case null: raw.sqlite3_bind_null(stmt, i); break;
+            case bool b: raw.sqlite3_bind_int64(stmt, i, b ? 1 : 0); break;
+            case byte or short or int or long: raw.sqlite3_bind_int64(stmt, i, System.Convert.ToInt64(v)); break;
+            case double d: raw.sqlite3_bind_double(stmt, i, d); break;
+            case byte[] a: raw.sqlite3_bind_blob(stmt, i, a); break;
+            case DateTime d: raw.sqlite3_bind_text(stmt, i, Dates.Format(d)); break;
+            case Guid g: raw.sqlite3_bind_text(stmt, i, g.ToString().ToUpperInvariant()); break;
+            default: raw.sqlite3_bind_text(stmt, i, System.Convert.ToString(v, CultureInfo.InvariantCulture)); break;
         }
-    }
-
-    // Columns typed from the declared type of the base table column (PRAGMA table_info keeps sizes).
-    Column[] Describe(SqliteDataReader rd)
-    {
-        DataTable schema = rd.GetSchemaTable();
-        var cols = new Column[rd.FieldCount];
-        for (int i = 0; i < cols.Length; i++)
-        {
-            string table = schema.Rows[i]["BaseTableName"] as string, column = schema.Rows[i]["BaseColumnName"] as string;
-            cols[i] = Column.FromDecl(rd.GetName(i), table == null || column == null ? null : DeclType(table, column));
-        }
-        return cols;
-    }
-
-    string DeclType(string table, string column)
-    {
-        for (int attempt = 0; attempt < 2; attempt++)
-        {
-            if (!declTypes.TryGetValue(table, out var types))
-            {
-                types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                using var cmd = conn.CreateCommand();
-                cmd.CommandText = "SELECT name, type FROM pragma_table_info($t)";
-                cmd.Parameters.AddWithValue("$t", table);
-                using (var rd = cmd.ExecuteReader())
-                    while (rd.Read()) types[rd.GetString(0)] = rd.GetString(1);
-                declTypes[table] = types;
-            }
-            if (types.TryGetValue(column, out string decl)) return decl;
-            declTypes.TryRemove(table, out _);
-        }
-        return null;
     }
 
     // Converts the buffered values to each column's type; a column whose values don't fit its declared type
     // (or that has none) takes the type its values show.
-    static void Convert(Column[] cols, List<object[]> rows)
+    static void ConvertRows(Column[] cols, List<object[]> rows)
     {
         for (int i = 0; i < cols.Length; i++)
-        {
-            string name = cols[i]?.Name;
-            if (cols[i] == null || !ConvertAll(cols[i], rows, i, false))
+            if (cols[i].Type == 0 || !ConvertAll(cols[i], rows, i))
             {
-                cols[i] = Column.Infer(name ?? "", rows, i);
-                ConvertAll(cols[i], rows, i, true);
+                cols[i] = Column.Infer(cols[i].Name, rows, i);
+                ConvertAll(cols[i], rows, i);
             }
-        }
     }
 
-    static bool ConvertAll(Column c, List<object[]> rows, int i, bool inferred)
+    static bool ConvertAll(Column c, List<object[]> rows, int i)
     {
         var converted = new object[rows.Count];
         for (int r = 0; r < rows.Count; r++)
@@ -208,6 +188,8 @@ static class Dates
         "yyyyMMdd", "yyyyMMdd HH:mm:ss",
     };
     static readonly ConcurrentDictionary<string, DateTime?> cache = new ConcurrentDictionary<string, DateTime?>();
+
+    public static bool IsIso(string s) => s.Length >= 10 && s[4] == '-' && s[7] == '-';
 
     public static string Format(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 
@@ -240,13 +222,14 @@ static class SqlFunctions
     public static void Register(SqliteConnection c)
     {
         c.CreateFunction<object, object, object>("tsql_add", Add, true);
-        c.CreateFunction<object[], object>("charindex", CharIndex, true);
+        c.CreateFunction<object>("charindex", CharIndex, true);
         c.CreateFunction<object, object>("len", v => Null(v) ? null : (object)(long)Text(v).TrimEnd(' ').Length, true);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
         c.CreateFunction<string, object, object, object>("datediff", DateDiff, true);
         c.CreateFunction<string, object, object, object>("dateadd", DateAdd, true);
         c.CreateCollation("TSQLDATE", (a, b) =>
-            Dates.TryParse(a, out DateTime x) && Dates.TryParse(b, out DateTime y) ? x.CompareTo(y) : string.CompareOrdinal(a, b));
+            a.Length == b.Length && Dates.IsIso(a) && Dates.IsIso(b) ? string.CompareOrdinal(a, b)
+            : Dates.TryParse(a, out DateTime x) && Dates.TryParse(b, out DateTime y) ? x.CompareTo(y) : string.CompareOrdinal(a, b));
     }
 
     static bool Null(object v) => v == null || v is DBNull;
@@ -287,56 +270,53 @@ static class SqlFunctions
     {
         if (Null(a) || Null(b)) return null;
         DateTime x = Dates.Parse(a), y = Dates.Parse(b);
-        switch (Unit(unit))
+        long Ticks(long per) => y.Ticks / per - x.Ticks / per;
+        return Unit(unit) switch
         {
-            case "year": return (long)(y.Year - x.Year);
-            case "quarter": return (long)((y.Year - x.Year) * 4 + (y.Month - 1) / 3 - (x.Month - 1) / 3);
-            case "month": return (long)((y.Year - x.Year) * 12 + y.Month - x.Month);
-            case "day": return (long)(y.Date - x.Date).TotalDays;
-            case "week": return (long)(y.Date.AddDays(-(int)y.DayOfWeek) - x.Date.AddDays(-(int)x.DayOfWeek)).TotalDays / 7;
-            case "hour": return y.Ticks / TimeSpan.TicksPerHour - x.Ticks / TimeSpan.TicksPerHour;
-            case "minute": return y.Ticks / TimeSpan.TicksPerMinute - x.Ticks / TimeSpan.TicksPerMinute;
-            case "second": return y.Ticks / TimeSpan.TicksPerSecond - x.Ticks / TimeSpan.TicksPerSecond;
-            case "millisecond": return y.Ticks / TimeSpan.TicksPerMillisecond - x.Ticks / TimeSpan.TicksPerMillisecond;
-        }
-        throw new TdsError(155, "'" + unit + "' is not a recognized datediff option.");
+            "year" => (long)(y.Year - x.Year),
+            "quarter" => (long)((y.Year - x.Year) * 4 + (y.Month - 1) / 3 - (x.Month - 1) / 3),
+            "month" => (long)((y.Year - x.Year) * 12 + y.Month - x.Month),
+            "week" => (long)(y.Date.AddDays(-(int)y.DayOfWeek) - x.Date.AddDays(-(int)x.DayOfWeek)).TotalDays / 7,
+            "day" => Ticks(TimeSpan.TicksPerDay),
+            "hour" => Ticks(TimeSpan.TicksPerHour),
+            "minute" => Ticks(TimeSpan.TicksPerMinute),
+            "second" => Ticks(TimeSpan.TicksPerSecond),
+            "millisecond" => Ticks(TimeSpan.TicksPerMillisecond),
+            _ => throw new TdsError(155, "'" + unit + "' is not a recognized datediff option."),
+        };
     }
 
     static object DateAdd(string unit, object n, object d)
     {
         if (Null(n) || Null(d)) return null;
         DateTime x = Dates.Parse(d);
-        double k = System.Convert.ToDouble(Number(n));
-        int i = (int)k;
-        switch (Unit(unit))
+        int k = System.Convert.ToInt32(Number(n));
+        return Dates.Format(Unit(unit) switch
         {
-            case "year": return Dates.Format(x.AddYears(i));
-            case "quarter": return Dates.Format(x.AddMonths(3 * i));
-            case "month": return Dates.Format(x.AddMonths(i));
-            case "day": return Dates.Format(x.AddDays(i));
-            case "week": return Dates.Format(x.AddDays(7 * i));
-            case "hour": return Dates.Format(x.AddHours(i));
-            case "minute": return Dates.Format(x.AddMinutes(i));
-            case "second": return Dates.Format(x.AddSeconds(i));
-            case "millisecond": return Dates.Format(x.AddMilliseconds(k));
-        }
-        throw new TdsError(155, "'" + unit + "' is not a recognized dateadd option.");
+            "year" => x.AddYears(k),
+            "quarter" => x.AddMonths(3 * k),
+            "month" => x.AddMonths(k),
+            "week" => x.AddDays(7 * k),
+            "day" => x.AddDays(k),
+            "hour" => x.AddHours(k),
+            "minute" => x.AddMinutes(k),
+            "second" => x.AddSeconds(k),
+            "millisecond" => x.AddMilliseconds(k),
+            _ => throw new TdsError(155, "'" + unit + "' is not a recognized dateadd option."),
+        });
     }
 
-    static string Unit(string u)
+    static string Unit(string u) => (u ?? "").ToLowerInvariant() switch
     {
-        switch ((u ?? "").ToLowerInvariant())
-        {
-            case "yy": case "yyyy": case "year": return "year";
-            case "qq": case "q": case "quarter": return "quarter";
-            case "mm": case "m": case "month": return "month";
-            case "dd": case "d": case "day": case "dy": case "y": case "dayofyear": return "day";
-            case "wk": case "ww": case "week": return "week";
-            case "hh": case "hour": return "hour";
-            case "mi": case "n": case "minute": return "minute";
-            case "ss": case "s": case "second": return "second";
-            case "ms": case "millisecond": return "millisecond";
-        }
-        return u;
-    }
+        "yy" or "yyyy" => "year",
+        "qq" or "q" => "quarter",
+        "mm" or "m" => "month",
+        "dd" or "d" or "dy" or "y" or "dayofyear" => "day",
+        "wk" or "ww" => "week",
+        "hh" => "hour",
+        "mi" or "n" => "minute",
+        "ss" or "s" => "second",
+        "ms" => "millisecond",
+        var other => other,
+    };
 }

@@ -1,8 +1,9 @@
 // Stand-in for SQL Server for this project's runs and tests. This file: splits a T-SQL batch into statements
 // and rewrites the T-SQL forms this project's code and schema use into SQLite's dialect (TOP, ISNULL,
-// GETDATE, DATEDIFF/DATEADD units, CONVERT, '+' on strings, @@IDENTITY, dbo., N'', 0x.., IDENTITY, (max),
-// case-insensitive text columns, DDL options SQLite lacks).
+// GETDATE, DATEDIFF/DATEADD units, CONVERT, '+' on strings, @@IDENTITY, dbo., N'', 0x.., INSERT without INTO,
+// IDENTITY, (max), case-insensitive text columns, DDL options SQLite lacks).
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace TdsServer;
 
@@ -52,73 +53,26 @@ static class Rewrite
         return sb.ToString();
     }
 
+    static readonly Regex tokens = new Regex(@"(?<sp>\s+|--[^\n]*|/\*[\s\S]*?(?:\*/|$))|[Nn]?(?<str>'[^']*(?:''[^']*)*'?)"
+        + @"|(?<brk>\[[^\]]*(?:\]\][^\]]*)*\]?)|(?<quo>""[^""]*(?:""""[^""]*)*""?)|0[xX](?<hex>[0-9a-fA-F]*)"
+        + @"|(?<num>(?:\d+\.?\d*|\.\d+)(?:[eE][+-]?\d+)?)|(?<word>[\p{L}_@#][\p{L}\p{Nd}_@#$]*)|(?<op><>|<=|>=|!=|!<|!>|\|\||[\s\S])",
+        RegexOptions.Compiled);
+
+    // Tokens; comments become a space, N'..' loses its N, 0x.. becomes X'..'.
     public static List<Tok> Tokenize(string s)
     {
         var r = new List<Tok>();
-        int i = 0, n = s.Length;
-        while (i < n)
+        foreach (Match m in tokens.Matches(s))
         {
-            char c = s[i];
-            int start = i;
-            if (char.IsWhiteSpace(c)) { while (i < n && char.IsWhiteSpace(s[i])) i++; r.Add(new Tok(K.Space, s.Substring(start, i - start))); }
-            else if (c == '-' && i + 1 < n && s[i + 1] == '-') { while (i < n && s[i] != '\n') i++; r.Add(new Tok(K.Space, " ")); }
-            else if (c == '/' && i + 1 < n && s[i + 1] == '*')
-            {
-                int depth = 0;
-                do
-                {
-                    if (s[i] == '/' && i + 1 < n && s[i + 1] == '*') { depth++; i += 2; }
-                    else if (s[i] == '*' && i + 1 < n && s[i + 1] == '/') { depth--; i += 2; }
-                    else i++;
-                } while (i < n && depth > 0);
-                r.Add(new Tok(K.Space, " "));
-            }
-            else if (c == '\'' || ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\''))
-            {
-                if (c != '\'') { i++; start++; }
-                i = Closing(s, i, '\'');
-                r.Add(new Tok(K.Str, s.Substring(start, i - start)));
-            }
-            else if (c == '[') { i = Closing(s, i, ']'); r.Add(new Tok(K.Brk, s.Substring(start, i - start))); }
-            else if (c == '"') { i = Closing(s, i, '"'); r.Add(new Tok(K.Quo, s.Substring(start, i - start))); }
-            else if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X'))
-            {
-                i += 2;
-                while (i < n && Uri.IsHexDigit(s[i])) i++;
-                string hex = s.Substring(start + 2, i - start - 2);
-                r.Add(new Tok(K.Raw, "X'" + (hex.Length % 2 == 1 ? "0" : "") + hex + "'"));
-            }
-            else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
-            {
-                while (i < n && (char.IsDigit(s[i]) || s[i] == '.')) i++;
-                if (i < n && (s[i] == 'e' || s[i] == 'E') && i + 1 < n && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '+' || s[i + 1] == '-') && i + 2 < n && char.IsDigit(s[i + 2]))))
-                {
-                    i += 2;
-                    while (i < n && char.IsDigit(s[i])) i++;
-                }
-                r.Add(new Tok(K.Num, s.Substring(start, i - start)));
-            }
-            else if (char.IsLetter(c) || c == '_' || c == '@' || c == '#')
-            {
-                while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '@' || s[i] == '#' || s[i] == '$')) i++;
-                r.Add(new Tok(K.Word, s.Substring(start, i - start)));
-            }
-            else
-            {
-                string two = i + 1 < n ? s.Substring(i, 2) : "";
-                i += comparisons.Contains(two) ? 2 : 1;
-                r.Add(new Tok(K.Op, s.Substring(start, i - start)));
-            }
+            if (m.Groups["sp"].Success) r.Add(new Tok(K.Space, m.Value[0] == '-' || m.Value[0] == '/' ? " " : m.Value));
+            else if (m.Groups["str"].Success) r.Add(new Tok(K.Str, m.Groups["str"].Value));
+            else if (m.Groups["brk"].Success) r.Add(new Tok(K.Brk, m.Value));
+            else if (m.Groups["quo"].Success) r.Add(new Tok(K.Quo, m.Value));
+            else if (m.Groups["hex"].Success) r.Add(new Tok(K.Raw, "X'" + (m.Groups["hex"].Length % 2 == 1 ? "0" : "") + m.Groups["hex"].Value + "'"));
+            else if (m.Groups["num"].Success) r.Add(new Tok(K.Num, m.Value));
+            else r.Add(new Tok(m.Groups["word"].Success ? K.Word : K.Op, m.Value));
         }
         return r;
-    }
-
-    // Index just past the quote closing the one at i; a doubled quote stays inside.
-    static int Closing(string s, int i, char q)
-    {
-        for (i++; i < s.Length; i++)
-            if (s[i] == q) { if (i + 1 < s.Length && s[i + 1] == q) i++; else return i + 1; }
-        return s.Length;
     }
 
     // Statements end at ';' or where a new statement starts without one ("... FROM t SET NO_BROWSETABLE OFF").
@@ -192,12 +146,15 @@ static class Rewrite
                 else if (k.Is("@@rowcount")) k = new Tok(K.Raw, "changes()");
                 else throw new NotSupportedException("The stand-in does not support " + k.T + ".");
             }
-            else if (k.K == K.Word && k.T.StartsWith("@")) k = new Tok(K.Word, k.Lower);
             else if (k.K == K.Brk && k.T.Contains("]]")) k = new Tok(K.Quo, "\"" + k.T.Substring(1, k.T.Length - 2).Replace("]]", "]").Replace("\"", "\"\"") + "\"");
             flat.Add(k);
         }
+        int first = NextSig(flat, 0), second = NextSig(flat, first + 1);
+        if (first < flat.Count && flat[first].Is("insert") && second < flat.Count && !flat[second].Is("into")) flat.Insert(first + 1, new Tok(K.Raw, " into"));
         int pos = 0;
-        List<Tok> tree = Rw(Tree(flat, ref pos));
+        List<Tok> tree = Tree(flat, ref pos);
+        if (pos < flat.Count) throw new TdsError(102, "Incorrect syntax near ')'.");
+        tree = Rw(tree);
         string kind = st.Kind;
         if (kind == "create" || kind == "alter") tree = Ddl(tree, st);
         return Text(tree);
@@ -361,7 +318,7 @@ static class Rewrite
         {
             int g = ns.FindIndex(x => x.K == K.Group);
             if (g < 0) return ns;
-            List<List<Tok>> items = SplitCommas(ns[g].Kids);
+            List<List<Tok>> items = SplitCommas(Clean(ns[g].Kids));
             string identity = null;
             var defs = new List<string>();
             foreach (List<Tok> item in items)
@@ -369,11 +326,10 @@ static class Rewrite
             foreach (List<Tok> item in items)
             {
                 if (!IsConstraint(item)) continue;
-                List<Tok> cleaned = Clean(item);
-                Tok key = cleaned.FirstOrDefault(x => x.K == K.Group);
-                if (identity != null && cleaned.Any(x => x.Is("primary")) && key != null
+                Tok key = item.FirstOrDefault(x => x.K == K.Group);
+                if (identity != null && item.Any(x => x.Is("primary")) && key != null
                     && Unquote(Text(key.Kids).Replace(" asc", "", StringComparison.OrdinalIgnoreCase)) == identity) continue;
-                defs.Add(Text(cleaned));
+                defs.Add(Text(item));
             }
             ns[g] = new Tok(K.Raw, "(" + string.Join(",", defs) + ")");
         }
@@ -405,9 +361,9 @@ static class Rewrite
     {
         var sig = item.Where(x => x.K != K.Space).ToList();
         if (sig.Count < 2) return Text(item);
-        string name = sig[0].T, type = sig[1].Lower;
+        string name = sig[0].T, type = Unquote(sig[1].T);
         int restAt = sig.Count > 2 && (sig[2].K == K.Group || sig[2].K == K.Raw) ? 3 : 2;
-        string typeText = sig[1].T + (restAt == 3 ? sig[2].ToString() : "");
+        string typeText = type + (restAt == 3 ? sig[2].ToString() : "");
         var rest = new List<Tok>();
         for (int i = restAt; i < sig.Count; i++)
         {

@@ -135,8 +135,6 @@ sealed class TokenWriter
         }
     }
 
-    public bool Empty => dones.Count == 0;
-
     public byte[] Finish()
     {
         byte[] buf = ms.ToArray();
@@ -176,7 +174,7 @@ sealed class Column
             case "real": c.Type = Float; c.Size = 4; break;
             case "money": case "smallmoney": c.Type = Money; c.Size = 8; break;
             case "decimal": case "numeric":
-                c.Type = Decimal; c.Precision = (byte)(size > 0 && size <= 38 ? size : 18);
+                c.Type = Decimal; c.Precision = 38;
                 c.Scale = (byte)(args.Length > 1 && byte.TryParse(args[1].Trim(), out byte sc) ? sc : 0);
                 break;
             case "datetime": case "smalldatetime": case "datetime2": case "date": c.Type = DateTime; c.Size = 8; break;
@@ -196,57 +194,51 @@ sealed class Column
     public bool TryConvert(object v, out object r)
     {
         r = null;
-        if (v == null || v is DBNull) return true;
-        string s = v as string;
+        if (v == null) return true;
+        var inv = CultureInfo.InvariantCulture;
+        string s = (v as string)?.Trim();
         switch (Type)
         {
             case Int:
-                if (v is long l) r = l;
-                else if (v is double f && f == Math.Floor(f) && Math.Abs(f) < 9e18) r = (long)f;
-                else if (s != null && s.Trim().Length == 0) r = 0L;
-                else if (s != null && long.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out long x)) r = x;
-                else return false;
-                long n = (long)r;
+                if (v is double f && f == Math.Floor(f) && Math.Abs(f) < 9e18) v = (long)f;
+                if (s == "") v = 0L; // SQL Server converts '' to 0
+                else if (s != null && long.TryParse(s, NumberStyles.Integer, inv, out long x)) v = x;
+                if (!(v is long n)) return false;
                 if (Size < 8 && (n > MaxOf(Size) || n < (Size == 1 ? 0 : -MaxOf(Size) - 1))) Size = 8;
+                r = n;
                 return true;
             case Bit:
                 if (v is long b) r = b != 0;
-                else if (s != null && (s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase))) r = true;
-                else if (s != null && (s == "0" || s.Equals("false", StringComparison.OrdinalIgnoreCase))) r = false;
-                else return false;
-                return true;
+                else if (s == "1" || string.Equals(s, "true", StringComparison.OrdinalIgnoreCase)) r = true;
+                else if (s == "0" || string.Equals(s, "false", StringComparison.OrdinalIgnoreCase)) r = false;
+                return r != null;
             case Float:
                 if (v is long || v is double) r = Convert.ToDouble(v);
-                else if (s != null && double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double g)) r = g;
-                else return false;
-                return true;
+                else if (double.TryParse(s, NumberStyles.Float, inv, out double g)) r = g;
+                return r != null;
             case Money:
             case Decimal:
                 if (v is long || v is double) r = Convert.ToDecimal(v);
-                else if (s != null && decimal.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out decimal m)) r = m;
-                else return false;
-                Precision = 38;
-                return true;
+                else if (decimal.TryParse(s, NumberStyles.Float, inv, out decimal m)) r = m;
+                return r != null;
             case DateTime:
-                if (s == null) return false;
-                if (s.Trim().Length == 0) { r = new System.DateTime(1900, 1, 1); return true; }
-                if (!Dates.TryParse(s, out System.DateTime t)) return false;
-                r = t;
-                return true;
+                if (s == "") r = new System.DateTime(1900, 1, 1); // as SQL Server converts ''
+                else if (s != null && Dates.TryParse(s, out System.DateTime t)) r = t;
+                return r != null;
             case Guid:
-                if (s != null && System.Guid.TryParse(s, out Guid id)) r = id;
+                if (System.Guid.TryParse(s, out Guid id)) r = id;
                 else if (v is byte[] a && a.Length == 16) r = new Guid(a);
-                else return false;
-                return true;
+                return r != null;
             case NVarChar:
-                if (v is byte[] blob) r = "0x" + Convert.ToHexString(blob);
-                else r = s ?? (v is double dd ? dd.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(v, CultureInfo.InvariantCulture));
-                if (Size != 0xFFFF && ((string)r).Length * 2 > Size) Size = ((string)r).Length <= 4000 ? 8000 : 0xFFFF;
+                string text = v is byte[] blob ? "0x" + Convert.ToHexString(blob)
+                    : v is double d ? d.ToString("R", inv) : Convert.ToString(v, inv);
+                if (Size != 0xFFFF && text.Length * 2 > Size) Size = text.Length <= 4000 ? 8000 : 0xFFFF;
+                r = text;
                 return true;
             case VarBinary:
                 if (!(v is byte[] bytes)) return false;
-                r = bytes;
                 if (Size != 0xFFFF && bytes.Length > Size) Size = bytes.Length <= 8000 ? 8000 : 0xFFFF;
+                r = bytes;
                 return true;
         }
         return false;
@@ -261,7 +253,7 @@ sealed class Column
         foreach (object[] row in rows)
         {
             object v = row[i];
-            if (v == null || v is DBNull) continue;
+            if (v == null) continue;
             any = true;
             allLong &= v is long;
             allNum &= v is long || v is double;
