@@ -17,6 +17,7 @@ namespace DotNetScriptEngine
     {
         internal Script script;
         private CodeCompileUnit unit_g = null;
+        internal CompilerErrorCollection Errors = null;
 
         internal AssemblyGenerator(string sourceCode)
         {
@@ -125,8 +126,9 @@ namespace DotNetScriptEngine
                 }
             }
 
-            if (results.Errors.Count > 0)
+            if (results.Errors.HasErrors)
             {
+                Errors = results.Errors;
                 foreach (CompilerError error in results.Errors)
                 {
                     string message = "编译出错: " + error.ErrorText + " 在第" + error.Line.ToString() + "行代码附近 \r\n";

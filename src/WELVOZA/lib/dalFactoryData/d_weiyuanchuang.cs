@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections;
+using Sys.Text;
 
 namespace WELVOZA.lib.dalFactoryData
 {
@@ -134,5 +135,63 @@ namespace WELVOZA.lib.dalFactoryData
 
 		}
 		public static SortedList cache_data=null;
+
+		/// <summary>
+		/// 为 1 时: 正在加载分词词库 / 正在分词 (同时只让一个线程做)
+		/// </summary>
+		public static int locking_load_fencidb = 0;
+		public static int locking_load_fenci_ing = 0;
+		private static Random rnd = new Random();
+
+		/// <summary>
+		/// 同音字替换: 汉字换成拼音表里同音的另一个字,表里没有同音字的不换
+		/// </summary>
+		public string make_wei_yuanchuang_tongyin(string instr)
+		{
+			PinYinHanZi py = PinYinHanZi.GetInstance();
+			StringBuilder sb = new StringBuilder();
+			foreach (char c in instr)
+			{
+				string hz = c.ToString();
+				string[] pys = py.HanZiToPinYin(hz);
+				if (pys.Length > 0)
+				{
+					foreach (string t in py.PinYinToHanZi(pys[0]))
+					{
+						if (t != hz)
+						{
+							hz = t;
+							break;
+						}
+					}
+				}
+				sb.Append(hz);
+			}
+			return sb.ToString();
+		}
+
+		/// <summary>
+		/// 段落随机打乱: 按 br 分段,去掉空段,随机排列后再用 br 连起来
+		/// </summary>
+		public string make_wei_yuanchuang_suijiduanluo(string instr)
+		{
+			ArrayList paras = new ArrayList();
+			foreach (string p in Regex.Split(instr, @"<br\s*/?>", RegexOptions.IgnoreCase))
+			{
+				if (p.Trim() != "")
+					paras.Add(p);
+			}
+			lock (rnd)
+			{
+				for (int i = paras.Count - 1; i > 0; i--)
+				{
+					int j = rnd.Next(0, i + 1);
+					object t = paras[i];
+					paras[i] = paras[j];
+					paras[j] = t;
+				}
+			}
+			return string.Join("<br>", (string[])paras.ToArray(typeof(string)));
+		}
 	}
 }

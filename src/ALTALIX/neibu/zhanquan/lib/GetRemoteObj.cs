@@ -11,6 +11,7 @@ using System.Net;
 using WELVOZA.lib.comm; 
 
 using WELVOZA.lib.model;
+using WELVOZA.lib.dalFactoryData;
 using ALTALIX.neibu.zhanquan.lib;
 using Net.LikeShow.ContentAnalyze;
 namespace ALTALIX.neibu.zhanquan.lib  
@@ -872,7 +873,13 @@ namespace ALTALIX.neibu.zhanquan.lib
                                              if (charu > 50)
                                              {
                                                  //拼音,同时在拼音后面加个正确的拼音
-                                                 string ss = Hz2Py.Convert(willchanggeword.ToString()).ToLower();
+                                                 string ss = "";
+                                                 foreach (char hz in willchanggeword)
+                                                 {
+                                                     string[] py = Sys.Text.PinYinHanZi.GetInstance().HanZiToPinYin(hz.ToString());
+                                                     ss += py.Length > 0 ? py[0] : hz.ToString();
+                                                 }
+                                                 ss = ss.ToLower();
                                                  string ss1 = "";
                                                  try
                                                  {
