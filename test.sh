@@ -3,4 +3,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+dotnet build stubs/TdsServer/TdsServer.csproj -c Release -nologo -v q
 dotnet test tests/Tests.csproj

@@ -1,15 +1,20 @@
+using System.Data;
+using WELVOZA.lib.dalFactoryDb;
 using Xunit;
 
 namespace Tests
 {
+    [Collection("site")]
     public class BuildTests
     {
         [Fact]
-        public void Config_reads_the_sql_server_setting()
+        public void Harness() { Site.Run(typeof(BuildTests), nameof(Harness_in_site)); }
+        public static void Harness_in_site()
         {
-            WELVOZA.lib.model.WELVOZAConfig.WELVOZAConfig_init();
-            Assert.Equal("1", WELVOZA.lib.model.WELVOZAConfig.isaccess_or_mssql);
-            Assert.Equal(WELVOZA.lib.model.WELVOZAConfig.dataTb_before, WELVOZA.lib.model.DBConfig.TableNamePrefix);
+            Web.Request();
+            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, "select UserName from jw_User");
+            Assert.Equal("admin", dt.Rows[0][0].ToString());
+            Assert.Equal("/x.aspx", System.Web.HttpContext.Current.Request.Path);
         }
     }
 }
