@@ -54,14 +54,19 @@ namespace WELVOZA.lib.dalFactoryDb
         {
             using (DbConnection conn = welvozaDB.getconn().dbconn)
             {
-                DbCommand cmd = MakeCommand(conn, cmdType, cmdText, parms);
-                DbDataAdapter da = Provider.CreateDataAdapter();
-                da.SelectCommand = cmd;
-                DataTable dt = new DataTable();
-                da.Fill(dt);
-                cmd.Parameters.Clear();
-                return dt;
+                return Fill(conn, cmdType, cmdText, parms);
             }
+        }
+
+        private static DataTable Fill(DbConnection conn, CommandType cmdType, string cmdText, DbParameter[] parms)
+        {
+            DbCommand cmd = MakeCommand(conn, cmdType, cmdText, parms);
+            DbDataAdapter da = Provider.CreateDataAdapter();
+            da.SelectCommand = cmd;
+            DataTable dt = new DataTable();
+            da.Fill(dt);
+            cmd.Parameters.Clear();
+            return dt;
         }
 
         public static int ExecuteNonQuery(CommandType cmdType, string cmdText, params DbParameter[] parms)
@@ -112,13 +117,7 @@ namespace WELVOZA.lib.dalFactoryDb
             using (DbConnection conn = welvozaDB.getconn().dbconn)
             {
                 string sql = MakePageSql(conn, fieldShow, table, pk, where, orderClause, pageIndex, pageSize, out recordCount, out pageCount, parms);
-                DbCommand cmd = MakeCommand(conn, CommandType.Text, sql, parms);
-                DbDataAdapter da = Provider.CreateDataAdapter();
-                da.SelectCommand = cmd;
-                DataTable dt = new DataTable();
-                da.Fill(dt);
-                cmd.Parameters.Clear();
-                return dt;
+                return Fill(conn, CommandType.Text, sql, parms);
             }
         }
 
