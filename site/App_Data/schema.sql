@@ -492,3 +492,10 @@ INSERT INTO jw_c_freelabel (id, zt_id, zt_name, zt_shuoming, zt_cont, zt_cont2, 
 
 INSERT INTO jw_skeyword (id, keyword, ClickNumber) VALUES (1, N'新闻', 3);
 INSERT INTO jw_skeyword (id, keyword, ClickNumber) VALUES (2, N'科技', 1);
+
+-- a topic (one active topic must always remain), a system document attribute, a custom label
+INSERT INTO jw_c_zhuanti (id, zt_id, zt_name, zt_urlpath, zt_moban, SiteID, is_htmled, isRecyle)
+  VALUES (1, 'zt_default', N'默认专题', 'zt/default/', 'Templates/default/list.html', 'site_root', 0, 0);
+INSERT INTO jw_c_biaozi (id, zt_id, zt_name, zt_label, SiteID, issys, isRecyle) VALUES (1, 'bz_top', N'头条', 'top', 'site_root', 1, 0);
+INSERT INTO jw_c_syslabel (id, zt_id, zt_name, zt_shuoming, zt_cont, SiteID, isRecyle)
+  VALUES (1, 'sl_copyright', '{JW_copyright}', N'版权信息', N'<p>版权所有</p>', 'site_root', 0);

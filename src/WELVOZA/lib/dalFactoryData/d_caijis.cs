@@ -406,7 +406,7 @@ namespace WELVOZA.lib.dalFactoryData
                 {
                     return "3";
                 }
-                DbParameter[] pms = new DbParameter[27];
+                DbParameter[] pms = new DbParameter[26];
                 int cnt = 0;
 
                 pms[cnt] = welvozaDbParameter.make("@xm_name", welvoza_dbtype.NVarChar, 200);
