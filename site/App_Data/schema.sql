@@ -443,6 +443,7 @@ CREATE TABLE zz_settings (
 
 INSERT INTO jw_c_config (id, datatype, setdata, is_custom) VALUES (1, '{JW_syssets_webdir}', '/', 0);
 INSERT INTO jw_c_config (id, datatype, setdata, is_custom) VALUES (2, '{JW_syssets_ismakehtmlafter}', '1', 0);
+INSERT INTO jw_c_config (id, datatype, setdata, is_custom, custom_set_shuoming) VALUES (3, '{JW_syssets_sitename}', N'示例站点', 1, N'站点名称');
 
 INSERT INTO jw_c_spider_timer (id, isopen_timer, timer_mode, timer_hour, timer_perlong, caiji_xiangmus, lanmus_tohtml, last_caiji_time, now_id, now_ListUrl, now_PageListNum, msg)
   VALUES (1, 0, 1, 0, 2, '', 'cls_news', NULL, '', '', '-2', '');
@@ -463,7 +464,7 @@ INSERT INTO jw_c_sites (id, site_id, site_name, site_folder, site_indexpage_temp
 INSERT INTO jw_c_class (id, classid, class_name, SiteID, ParentID, deepth, OrderID, beizhu, isRecyle, is_show_in_main_menu, is_sysclass_or_link_or_danPage, is_htmled, class_folder, class_htmlfileex, classpage_template, cont_template_sets, model_typeid_list, meta_keywords, meta_descript, zz_last_get_time)
   VALUES (1, 'cls_news', N'新闻', 'site_root', '0', 0, 1, '', 0, 1, 'lanmu', 1, 'news/', 'view_{$id}.html', 'Templates/default/list.html', 'xm_hk3yccrglx_|_Templates/default/view.html', 'xm_hk3yccrglx', N'新闻', N'新闻栏目', '2024-01-01 00:00:00');
 INSERT INTO jw_c_class (id, classid, class_name, SiteID, ParentID, deepth, OrderID, beizhu, isRecyle, is_show_in_main_menu, is_sysclass_or_link_or_danPage, is_htmled, class_folder, class_htmlfileex, classpage_template, cont_template_sets, model_typeid_list, meta_keywords, meta_descript, zz_last_get_time)
-  VALUES (2, 'cls_tech', N'科技', 'site_root', 'cls_news', 1, 2, '', 0, 0, 'lanmu', 0, 'tech/', 'view_{$id}.html', 'Templates/default/list.html', 'xm_hk3yccrglx_|_Templates/default/view.html', 'xm_hk3yccrglx', N'科技', N'科技栏目', '2024-01-01 00:00:00');
+  VALUES (2, 'cls_tech', N'科技', 'site_root', 'cls_news', 1, 2, '', 0, 0, 'lanmu', 0, '', 'view_{$id}.html', 'Templates/default/list.html', 'xm_hk3yccrglx_|_Templates/default/view.html', 'xm_hk3yccrglx', N'科技', N'科技栏目', '2024-01-01 00:00:00');
 
 -- the system article model (the id save_artc falls back to) with its title and body fields
 INSERT INTO jw_c_model_reg (id, model_id, model_name, model_folder, model_is_list_cont_or_danPageSettings, model_dbtable, model_xiangmu_name, model_danwei, is_sys, beizhu, is_vipusermodel, is_using, is_lanmu_data_needed)
@@ -484,11 +485,19 @@ INSERT INTO jw_U_news (id, info_id) VALUES (1, 'c_0001');
 INSERT INTO jw_U_news (id, info_id) VALUES (2, 'c_0002');
 INSERT INTO jw_U_news (id, info_id) VALUES (3, 'c_0003');
 
--- a free label listing the newest items
+-- free labels: the newest items (home page), a class's items one a page (class page), the item itself (item page)
 INSERT INTO jw_c_freelabel (id, zt_id, zt_name, zt_shuoming, zt_cont, zt_cont2, zt_sql, zt_sql2, zt_type, SiteID, isRecyle)
   VALUES (1, 'fl_news', '{JW_Free_news}', N'最新内容列表',
-  '[JW:Loop,JW:Number=10,JW:isDiv=true]<li><a href="jwfun_get_newsurl({#JW:ziduan=n_cont_id};{#JW:ziduan=n_classid_list})">{#JW:ziduan=n_title}</a></li>[/JW:Loop]',
+  '<ul>[JW:Loop,JW:Number=10,JW:isDiv=true]<li><a href="jwfun_get_newsurl({#JW:ziduan=n_cont_id};{#JW:ziduan=n_classid_list})">{#JW:ziduan=n_title}</a></li>[/JW:Loop]</ul>',
   '', 'select * from jw_c_cont where n_isrecyle=0 and n_cont_state=1 order by n_writetime desc, id desc', '', 1, 'site_root', 0);
+INSERT INTO jw_c_freelabel (id, zt_id, zt_name, zt_shuoming, zt_cont, zt_cont2, zt_sql, zt_sql2, zt_type, SiteID, isRecyle)
+  VALUES (2, 'fl_classlist', '{JW_Free_classlist}', N'栏目内容列表(分页)',
+  '<ul>[JW:Loop,JW:Number=1,JW:isDiv=true,JW:UsePage=true]<li><a href="jwfun_get_newsurl({#JW:ziduan=n_cont_id};{#JW:ziduan=n_classid_list})">{#JW:ziduan=n_title}</a></li>[/JW:Loop]</ul>',
+  '', 'select * from jw_c_cont where n_isrecyle=0 and n_classid_list like ''%{#classid}%'' order by id desc', '', 1, 'site_root', 0);
+INSERT INTO jw_c_freelabel (id, zt_id, zt_name, zt_shuoming, zt_cont, zt_cont2, zt_sql, zt_sql2, zt_type, SiteID, isRecyle)
+  VALUES (3, 'fl_view', '{JW_Free_view}', N'内容页正文',
+  '[JW:Loop,JW:Number=1,JW:isDiv=none]<h1>{#JW:ziduan=n_title}</h1>{#JW:ziduan=n_cont}<p>jwfun_get_classname({#JW:ziduan=n_classid_list})</p>[/JW:Loop]',
+  '', 'select * from jw_c_cont where n_cont_id=''{#viewid}''', '', 1, 'site_root', 0);
 
 INSERT INTO jw_skeyword (id, keyword, ClickNumber) VALUES (1, N'新闻', 3);
 INSERT INTO jw_skeyword (id, keyword, ClickNumber) VALUES (2, N'科技', 1);

@@ -1,3 +1,5 @@
+using System;
+
 namespace WELVOZA.lib.Process_Templet
 {
     /// <summary>
@@ -41,7 +43,7 @@ namespace WELVOZA.lib.Process_Templet
         /// </summary>
         public static Label GetLabel(string labelText)
         {
-            if (labelText.StartsWith("{JW_Free_"))
+            if (labelText.StartsWith("{JW_Free_", StringComparison.OrdinalIgnoreCase))
             {
                 return new freeLabel(labelText, LabelType.Free, 0);
             }

@@ -986,9 +986,9 @@ namespace WELVOZA.lib.Process_Templet
           s += "</tr>\r\n";
         }
       }
-      if (s.EndsWith("<tr></tr>"))
+      if (s.EndsWith("<tr>\r\n</tr>\r\n"))
       {
-        s = s.Substring(0, s.Length - "<tr></tr>".Length);
+        s = s.Substring(0, s.Length - "<tr>\r\n</tr>\r\n".Length);
       }
 
       s = News_List_Head(isDiv, "", "") + s;
@@ -1304,8 +1304,8 @@ namespace WELVOZA.lib.Process_Templet
 
 
       //读取页面参数
-      Mass_sql2 = rep_sql(Mass_sql2);
-      Mass_sql2 = rep_sql_preloop(Mass_sql2, preloop,tindex);
+      string sql2 = rep_sql(Mass_sql2);
+      sql2 = rep_sql_preloop(sql2, preloop,tindex);
       if (desped != null && desped.ToLower() == "true")
       {
           desped = "false";
@@ -1320,11 +1320,11 @@ namespace WELVOZA.lib.Process_Templet
               DbDataAdapter dataadapter1;
               if (WELVOZA.lib.model.WELVOZAConfig.isaccess_or_mssql == "0")
               {
-                  dataadapter1 = new OleDbDataAdapter(Mass_sql2, (OleDbConnection)edn);
+                  dataadapter1 = new OleDbDataAdapter(sql2, (OleDbConnection)edn);
               }
               else
               {
-                  dataadapter1 = new SqlDataAdapter(Mass_sql2, (SqlConnection)edn);
+                  dataadapter1 = new SqlDataAdapter(sql2, (SqlConnection)edn);
               }
               DataSet ds = new DataSet();
               dataadapter1.Fill(ds, (int_page_num - 1) * Param_Loop2, Param_Loop2, "dtt");
@@ -1344,7 +1344,7 @@ namespace WELVOZA.lib.Process_Templet
           {
               try
               {
-                  dataRows = DbHelper.ExecuteTable(CommandType.Text, Mass_sql2);
+                  dataRows = DbHelper.ExecuteTable(CommandType.Text, sql2);
               }
               catch
               {
@@ -2472,6 +2472,7 @@ namespace WELVOZA.lib.Process_Templet
               for (Match match = elnn1.Match(str_Style); match.Success; match = match.NextMatch())
               {
                   string s4 = match.Groups["dname"].Value;
+                  param_len = 0;
                   tmary = s4;
                   if (s4.IndexOf(",") >= 0)
                   {

@@ -176,6 +176,7 @@ namespace WELVOZA.lib.dalFactoryData
                         }
 
                         ListItem itemc = new ListItem(dt_sites.Rows[k]["site_name"].ToString(), dt_sites.Rows[k]["site_id"].ToString());
+                        this.sitei.Items.Add(itemc);
                     }
 
                     //绑定栏目
