@@ -485,6 +485,26 @@ INSERT INTO jw_U_news (id, info_id) VALUES (1, 'c_0001');
 INSERT INTO jw_U_news (id, info_id) VALUES (2, 'c_0002');
 INSERT INTO jw_U_news (id, info_id) VALUES (3, 'c_0003');
 
+-- items for the search page (search.aspx); older than the items above, in the dynamic class
+INSERT INTO jw_c_cont (id, n_cont_id, n_model_typeid, n_cont_id_in_model, n_classid_list, n_title, n_cont, n_writetime, n_updatetime, n_cont_state, n_tougao_state, n_user, n_liulan_usergroup) VALUES
+  (61, 'c_0061', 'xm_hk3yccrglx', 'c_0061', 'cls_tech', N'春季旅游攻略：赏花去哪里', N'三月到五月是赏花的好时节，本文整理了各地花期与交通。', '2023-03-01 09:00:00', '2023-03-01 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (62, 'c_0062', 'xm_hk3yccrglx', 'c_0062', 'cls_tech', N'《春季旅游攻略》出版发行', N'这本小册子收录了全国一百个春游目的地。', '2023-03-02 09:00:00', '2023-03-02 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (63, 'c_0063', 'xm_hk3yccrglx', 'c_0063', 'cls_tech', N'江南春季旅游攻略', N'乌镇、西塘、周庄，水乡古镇一次看遍。', '2023-03-03 09:00:00', '2023-03-03 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (64, 'c_0064', 'xm_hk3yccrglx', 'c_0064', 'cls_tech', N'桂林的春季旅游攻略', N'漓江竹筏与阳朔骑行路线推荐。', '2023-03-04 09:00:00', '2023-03-04 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (65, 'c_0065', 'xm_hk3yccrglx', 'c_0065', 'cls_tech', N'云南大理春季旅游攻略', N'洱海环湖骑行，苍山徒步。', '2023-03-05 09:00:00', '2023-03-05 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (66, 'c_0066', 'xm_hk3yccrglx', 'c_0066', 'cls_tech', N'北京周边游春季旅游攻略', N'长城、古北水镇两日游行程。', '2023-03-06 09:00:00', '2023-03-06 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (67, 'c_0067', 'xm_hk3yccrglx', 'c_0067', 'cls_tech', N'带孩子出行的春季旅游攻略', N'亲子出行要注意的几件事。', '2023-03-07 09:00:00', '2023-03-07 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (68, 'c_0068', 'xm_hk3yccrglx', 'c_0068', 'cls_tech', N'自驾爱好者必看春季旅游攻略', N'川西自驾线路与加油站分布。', '2023-03-08 09:00:00', '2023-03-08 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (69, 'c_0069', 'xm_hk3yccrglx', 'c_0069', 'cls_tech', N'二〇二四年最新版春季旅游攻略', N'热门景区预约方式汇总。', '2023-03-09 09:00:00', '2023-03-09 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (70, 'c_0070', 'xm_hk3yccrglx', 'c_0070', 'cls_tech', N'一家三口出游必备的春季旅游攻略', N'行李清单与预算规划。', '2023-03-10 09:00:00', '2023-03-10 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (71, 'c_0071', 'xm_hk3yccrglx', 'c_0071', 'cls_tech', N'写给第一次出国游客的春季旅游攻略', N'签证、换汇与保险办理。', '2023-03-11 09:00:00', '2023-03-11 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (72, 'c_0072', 'xm_hk3yccrglx', 'c_0072', 'cls_tech', N'三月赏樱指南', N'这是一份春季赏樱的旅游攻略，武汉大学与鼋头渚樱花最盛。', '2023-03-12 09:00:00', '2023-03-12 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (73, 'c_0073', 'xm_hk3yccrglx', 'c_0073', 'cls_tech', N'踏青好去处', N'天气转暖，春季出门踏青，不妨先看看这篇旅游攻略。', '2023-03-13 09:00:00', '2023-03-13 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (74, 'c_0074', 'xm_hk3yccrglx', 'c_0074', 'cls_tech', N'清明假期出行提示', N'清明前后是春季旅游高峰，出发前请先查好攻略。', '2023-03-14 09:00:00', '2023-03-14 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (75, 'c_0075', 'xm_hk3yccrglx', 'c_0075', 'cls_tech', N'春季养生小常识', N'春季气候多变，早晚注意保暖。', '2023-03-15 09:00:00', '2023-03-15 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q'),
+  (76, 'c_0076', 'xm_hk3yccrglx', 'c_0076', 'cls_tech', N'夏季旅游攻略：海边避暑', N'青岛、厦门、北海的海滨浴场推荐。', '2023-03-16 09:00:00', '2023-03-16 09:00:00', 1, 1, 'admin', 'xm_dxeb2mia0q');
+INSERT INTO jw_U_news (id, info_id) VALUES (61, 'c_0061'), (62, 'c_0062'), (63, 'c_0063'), (64, 'c_0064'), (65, 'c_0065'), (66, 'c_0066'), (67, 'c_0067'), (68, 'c_0068'), (69, 'c_0069'), (70, 'c_0070'), (71, 'c_0071'), (72, 'c_0072'), (73, 'c_0073'), (74, 'c_0074'), (75, 'c_0075'), (76, 'c_0076');
+
 -- free labels: the newest items (home page), a class's items one a page (class page), the item itself (item page)
 INSERT INTO jw_c_freelabel (id, zt_id, zt_name, zt_shuoming, zt_cont, zt_cont2, zt_sql, zt_sql2, zt_type, SiteID, isRecyle)
   VALUES (1, 'fl_news', '{JW_Free_news}', N'最新内容列表',

@@ -191,6 +191,7 @@ static class Rewrite
             Tok w = ns[i];
             int j = NextSig(ns, i + 1);
             bool call = w.K == K.Word && j < ns.Count && ns[j].K == K.Group;
+            if (call && w.Is("in") && ns[j].Kids.All(x => x.K == K.Space)) throw new TdsError(102, "Incorrect syntax near ')'."); // SQL Server rejects in(); SQLite takes it
             if (w.K == K.Group && w.Kids.Count(x => x.K != K.Space) == 1 && w.Kids.First(x => x.K != K.Space).Is("max"))
                 ns[i] = new Tok(K.Raw, "(2147483647)");
             else if (w.Is("current_timestamp")) ns[i] = new Tok(K.Raw, Now);

@@ -1280,7 +1280,7 @@ namespace WELVOZA.lib.searcher
 
             DataTable dt_bid;
 
-            int trueperpage = 0;
+            int trueperpage = isajax == "0" ? PageSize : 999999999;
             int rcount, pcount;
            
             DbDataAdapter sqlda = null;
@@ -1543,7 +1543,7 @@ namespace WELVOZA.lib.searcher
                     {
                         idlist = idlist.Substring(0, idlist.Length - 1);
                     }
-                    if (isacc_or_sql == "0" && idlist == "")
+                    if (idlist == "")
                     {
                         idlist = "0";
                     }
@@ -1576,7 +1576,7 @@ namespace WELVOZA.lib.searcher
                     }
                     sqldr.Close();
 
-                    if (isacc_or_sql == "0" && idlist == "")
+                    if (idlist == "")
                     {
                         idlist = "0";
                     }

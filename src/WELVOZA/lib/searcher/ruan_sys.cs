@@ -155,8 +155,7 @@ namespace WELVOZA.lib.searcher
         public static DataTable Convertdrtodt(System.Data.Common.DbDataReader dra)
         {
                 DataTable dt = new DataTable();
-                // When the reader has no rows, the table comes back with no columns and the reader
-                // is not closed.
+                // When the reader has no rows, the table comes back with no columns.
                 if (dra.HasRows)
                 {
                 	
@@ -183,9 +182,9 @@ namespace WELVOZA.lib.searcher
 
                            dr = null;
                         }
-                                 dra.Close();
 
         }
+                dra.Close();
                 return dt;
         }
         /// <summary>
