@@ -238,6 +238,7 @@ CREATE TABLE jw_c_admin_ascx_ziduans_needed (
   needed_ziduan_data_formattype nvarchar(200) NULL
 );
 
+-- user-defined tables (ascx_classTable): classes, the fields of a class (DefineType = class id), their data
 CREATE TABLE jw_ascx_class (
   id int NOT NULL,
   classid nvarchar(50) NOT NULL,
@@ -245,7 +246,33 @@ CREATE TABLE jw_ascx_class (
   parentid nvarchar(50) NOT NULL DEFAULT '0',
   deepth int NOT NULL DEFAULT 0,
   beizhu nvarchar(max) NULL,
+  SiteID nvarchar(50) NULL,
+  OrderID int NOT NULL DEFAULT 0,
   isRecyle int NOT NULL DEFAULT 0
+);
+
+CREATE TABLE jw_DefineTable (
+  DefID int NOT NULL,
+  DefineType int NOT NULL DEFAULT 0,
+  DefineCname nvarchar(200) NULL,
+  DefineEname nvarchar(200) NULL,
+  ColumnsType nvarchar(50) NULL,
+  DefIsNull int NOT NULL DEFAULT 0,
+  DefineColumns nvarchar(max) NULL,
+  DefineExpr nvarchar(max) NULL,
+  DefinedValue nvarchar(max) NULL,
+  DtType int NOT NULL DEFAULT 0
+);
+
+CREATE TABLE jw_DefineData (
+  Id int NOT NULL,
+  DsNewsID nvarchar(50) NULL,
+  DsEName nvarchar(200) NULL,
+  DsNewsTable nvarchar(200) NULL,
+  DsType int NOT NULL DEFAULT 0,
+  DsContent nvarchar(max) NULL,
+  DsApiID nvarchar(200) NULL,
+  SiteID nvarchar(50) NULL
 );
 
 -- gathering (采集): projects, field rules, timer (one row, updated without WHERE)
@@ -473,6 +500,12 @@ INSERT INTO jw_c_model_ziduans_reg (id, ziduan_id, model_id, is_sys, is_vipuser_
   VALUES (1, 'zd_n_title', 'xm_hk3yccrglx', 1, 1, 1, 1, 1, 1, 1, 1, N'标题', '', 'n_title', 1, '', 1, 'n_title', 1, 1, 1);
 INSERT INTO jw_c_model_ziduans_reg (id, ziduan_id, model_id, is_sys, is_vipuser_list, is_vipuser_add, is_vipuser_edit, is_ilist, is_iadd, is_iedit, is_isearch, ziduan_name, ziduan_admin_ascx_id, sys_ziduan_reged_name, is_using, ziduan_beizhu, cixu, db_zd_name, is_caiji, is_caiji_cant_null, is_biaodan_add)
   VALUES (2, 'zd_n_cont', 'xm_hk3yccrglx', 1, 0, 1, 1, 0, 1, 1, 0, N'内容', '', 'n_cont', 1, '', 2, 'n_cont', 1, 1, 1);
+
+-- the single-line text field control (admin/model/ascx/textbox.ascx), needing one column
+INSERT INTO jw_c_admin_ascx_reg (id, ascx_id, ascx_name, ascx_beizhu, ascx_path, ascx_method_for_input_params_init, ascx_method_for_save_ziduans, is_can_use_for_ascx_settings, is_sys)
+  VALUES (1, 'ascx_textbox', N'单行文本', '', 'admin/model/ascx/textbox.ascx', 'init_data', 'save_data', 1, 1);
+INSERT INTO jw_c_admin_ascx_ziduans_needed (id, ascx_id, ascx_ziduans_needed_ascx_varname, needed_ziduan_shuoming, needed_ziduan_data_formattype)
+  VALUES (1, 'ascx_textbox', 'txt', N'文本', 'nvarchar(255)');
 
 -- items
 INSERT INTO jw_c_cont (id, n_cont_id, n_model_typeid, n_cont_id_in_model, n_classid_list, n_title, n_cont, n_daodu, n_tags, n_writetime, n_updatetime, n_cont_state, n_tougao_state, n_isrecyle, n_is_htmled_update, n_hits, n_user, n_liulan_usergroup)

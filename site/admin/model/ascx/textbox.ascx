@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WELVOZA.admin.model.textbox" %>
+<asp:TextBox ID="txt" runat="server" />
