@@ -204,7 +204,7 @@ namespace Tests
         public static void Gather_projects_in_site()
         {
             string n = Uniq("采集*"), url = Uniq("http://127.0.0.1/*/list.html");
-            string rules = "&cj_setvar_zd_n_title=<h1>(?<title>.*)</h1>&cj_setvar_zd_n_cont=<div>(?<cont>.*)</div>";
+            string rules = "&cj_setvar_zd_n_title=<h1>(?<title>.*)</h1>&cj_setvar_zd_n_cont=<div>(?<cont>.*)</div>&cj_setvar_zd_laiyuan=";
             d_caijis d = new d_caijis();
             Web.Request("xm_name=" + n + "&StartUrl=" + url + "&WebEncode=1&GatherNum=5&DownImg=1&isDesc=2&ChkScript=1" + rules);
             Assert.Equal("1", d.update_a_zhuanti("", "cls_news", "xm_hk3yccrglx"));
@@ -218,7 +218,7 @@ namespace Tests
 
             Web.Request("xm_name=" + n + "b&StartUrl=" + url + rules);
             Assert.Equal("3", d.update_a_zhuanti("", "cls_news", "xm_hk3yccrglx"));
-            Web.Request("xm_name=" + n + "改&StartUrl=" + url + "&GatherNum=7&ChkDiv=1&cj_setvar_zd_n_title=<h2>(.*)</h2>&cj_setvar_zd_n_cont=x");
+            Web.Request("xm_name=" + n + "改&StartUrl=" + url + "&GatherNum=7&ChkDiv=1&cj_setvar_zd_n_title=<h2>(.*)</h2>&cj_setvar_zd_n_cont=x&cj_setvar_zd_laiyuan=");
             Assert.Equal("1", d.update_a_zhuanti(id, "cls_tech", "xm_hk3yccrglx"));
             r = d.get_a_zhuanti(id).Rows[0];
             Assert.Equal(new object[] { n + "改", "cls_tech", "7", "0", "1" }, new object[] { r["xm_name"].ToString(), r["xm_classid_list"].ToString(), r["GatherNum"].ToString(), r["Script_Script"].ToString(), r["Script_Div"].ToString() });

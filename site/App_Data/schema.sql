@@ -103,7 +103,8 @@ CREATE TABLE jw_c_cont (
 -- the seeded system model's content table, in the form c_Model.make_table creates
 CREATE TABLE jw_U_news (
   id int NOT NULL,
-  info_id nvarchar(50) NULL
+  info_id nvarchar(50) NULL,
+  laiyuan nvarchar(max) NULL
 );
 
 CREATE TABLE jw_c_zhuanti (
@@ -500,6 +501,17 @@ INSERT INTO jw_c_model_ziduans_reg (id, ziduan_id, model_id, is_sys, is_vipuser_
   VALUES (1, 'zd_n_title', 'xm_hk3yccrglx', 1, 1, 1, 1, 1, 1, 1, 1, N'标题', '', 'n_title', 1, '', 1, 'n_title', 1, 1, 1);
 INSERT INTO jw_c_model_ziduans_reg (id, ziduan_id, model_id, is_sys, is_vipuser_list, is_vipuser_add, is_vipuser_edit, is_ilist, is_iadd, is_iedit, is_isearch, ziduan_name, ziduan_admin_ascx_id, sys_ziduan_reged_name, is_using, ziduan_beizhu, cixu, db_zd_name, is_caiji, is_caiji_cant_null, is_biaodan_add)
   VALUES (2, 'zd_n_cont', 'xm_hk3yccrglx', 1, 0, 1, 1, 0, 1, 1, 0, N'内容', '', 'n_cont', 1, '', 2, 'n_cont', 1, 1, 1);
+INSERT INTO jw_c_model_ziduans_reg (id, ziduan_id, model_id, is_sys, is_vipuser_list, is_vipuser_add, is_vipuser_edit, is_ilist, is_iadd, is_iedit, is_isearch, ziduan_name, ziduan_admin_ascx_id, sys_ziduan_reged_name, is_using, ziduan_beizhu, cixu, db_zd_name, is_caiji, is_caiji_cant_null, is_biaodan_add)
+  VALUES (3, 'zd_laiyuan', 'xm_hk3yccrglx', 0, 0, 1, 1, 0, 1, 1, 0, N'来源', '', 'ext_field', 1, '', 3, 'laiyuan', 1, 0, 1);
+
+-- a gather project for a try: StartUrl is a list page (next list page linked by class "next") whose links
+-- open item pages (title in h1, body in div.body, source in span.src); admin/spider/DeleteGatherKW.aspx?id=cj_demo runs it
+INSERT INTO jw_c_spider (id, caiji_id, xm_name, xm_classid_list, xm_modelid, WebEncode, StartUrl, ListArea, PageUrl, NextListUrl, NextPageUrl, Filter, IsOK, DownImg, isDesc, GatherNum, Script_Script, isAutoShenhe, isweiyc)
+  VALUES (1, 'cj_demo', N'示例采集', 'cls_news', 'xm_hk3yccrglx', '2', 'http://127.0.0.1:8081/news/list.html', '<ul class="list">\[yiwangrepcont]</ul>', '<a href="\[yiwangrepcont]"',
+  '<a class="next" href="\[yiwangrepcont]"', '<a class="pnext" href="\[yiwangrepcont]"', '<p class="ad">[^<]*</p>', 1, 0, 1, 0, 1, 1, 0);
+INSERT INTO jw_c_spider_ziduans_regex (id, set_id, spider_id, ziduan_id, ziduan_regex) VALUES (1, 'sr_demo1', 'cj_demo', 'zd_n_title', '<h1>\[yiwangrepcont]</h1>');
+INSERT INTO jw_c_spider_ziduans_regex (id, set_id, spider_id, ziduan_id, ziduan_regex) VALUES (2, 'sr_demo2', 'cj_demo', 'zd_n_cont', '<div class="body">\[yiwangrepcont]</div>');
+INSERT INTO jw_c_spider_ziduans_regex (id, set_id, spider_id, ziduan_id, ziduan_regex) VALUES (3, 'sr_demo3', 'cj_demo', 'zd_laiyuan', '<span class="src">\[yiwangrepcont]</span>');
 
 -- the single-line text field control (admin/model/ascx/textbox.ascx), needing one column
 INSERT INTO jw_c_admin_ascx_reg (id, ascx_id, ascx_name, ascx_beizhu, ascx_path, ascx_method_for_input_params_init, ascx_method_for_save_ziduans, is_can_use_for_ascx_settings, is_sys)

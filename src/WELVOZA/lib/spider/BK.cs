@@ -144,7 +144,7 @@ namespace WELVOZA.lib.spider
             firstStr = string.Empty;
             for (int i = 0; i < arrStr.Length; i++)
             {
-                r = new Regex(arrStr[i]);
+                r = new Regex(Regex.Escape(arrStr[i]));
                 //×¢²áÄÚÈÝÖÐµÄ¾ø¶ÔÂ·¾¶
                 string newPath = DefiniteUrl(arrStr[i], webUrl);
 
@@ -172,15 +172,15 @@ namespace WELVOZA.lib.spider
 
                     if (SavePhoto(webPath + "/" + saveFileName, newPath))
                     {
-                        newPath = defaPath + "/" + GetDateDir() + "/" + saveFileName;
+                        newPath = (webdir + defaPath + "/" + GetDateDir() + "/" + saveFileName).Replace("//", "/");
                     }
                 }
 
-                pageStr = r.Replace(pageStr, (webdir+newPath).Replace("//","/"));
+                pageStr = r.Replace(pageStr, newPath);
 
                 //»ñÈ¡µÚÒ»ÕÅÍ¼Æ¬
-                if (i == 0) { firstStr = newPath; outStr = (webdir+newPath).Replace("//", "/"); }
-                else outStr = outStr + "|||" + (webdir + newPath).Replace("//", "/");
+                if (i == 0) { firstStr = newPath; outStr = newPath; }
+                else outStr = outStr + "|||" + newPath;
             }
 
             arrReturn.Add(pageStr);
