@@ -477,6 +477,19 @@ INSERT INTO jw_c_spider_timer (id, isopen_timer, timer_mode, timer_hour, timer_p
   VALUES (1, 0, 1, 0, 2, '', 'cls_news', NULL, '', '', '-2', '');
 
 INSERT INTO zz_settings (set_type, set_value) VALUES ('feifaci', '');
+-- the search engine the tick jobs ask through post_scripts_Lib/sys_get_xiangguan ($1 keyword, $2 result offset) for
+-- the top classes whose zz_isopen_caiji is 1; for a try, a server on 127.0.0.1:18090 (tests point the rows at their
+-- own): related words are the texts of links matching xiangguan_url_regex; articles are the links matching
+-- artc_oked_url_regex and not artc_fei_url_regex
+INSERT INTO zz_settings (set_type, set_value) VALUES ('ser_org_url', 'http://127.0.0.1:18090/s');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('xiangguan_ser_url', 'http://127.0.0.1:18090/s?wd=$1');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('xiangguan_url_regex', '/s\?wd=');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('xiangguan_fei_text_regex', '^$');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('artc_ser_url', 'http://127.0.0.1:18090/s?wd=$1&pn=$2');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('artc_per_page_pn_add', '10');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('artc_oked_url_regex', '\.html$');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('artc_fei_url_regex', '/s\?');
+INSERT INTO zz_settings (set_type, set_value) VALUES ('artc_post_encode', 'utf-8');
 
 -- admin group holding every module code of admin/managetop.aspx.cs, and the admin in it
 INSERT INTO jw_admingroup (id, adminGroupid, GroupName, CreatTime, t_auth_List, issys, isRecyle)

@@ -341,7 +341,8 @@ namespace ALTALIX.neibu.zhanquan.lib
             sb.Append("对象:").Append(this.m_ExecItemClass.GetType().Name).Append("<BR>");
             sb.Append("方法:").Append(this.m_ExecItemMethed).Append("<BR>");
             sb.Append("参数:");
-            // A null parameter array or a null element throws NullReferenceException here.
+            // The tick tasks are queued with no parameters (null).
+            if (this.m_ExecItemParamList != null)
             foreach (object o in this.m_ExecItemParamList)
             {
                 sb.Append(o.ToString()).Append(",");

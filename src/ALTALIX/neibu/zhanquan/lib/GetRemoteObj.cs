@@ -193,9 +193,9 @@ namespace ALTALIX.neibu.zhanquan.lib
                         if(PrimitiveUrl.Substring(PrimitiveUrl.Length -1)=="/") 
                           sre = "http://" + PrimitiveUrl;
                         if (aArr[aArr.Length - 1].IndexOf('.') > -1)
-                            sre = "http:\\" + PrimitiveUrl;
+                            sre = "http:\\\\" + PrimitiveUrl;
                         else
-                            sre = "http:\\" + PrimitiveUrl + "/";
+                            sre = "http:\\\\" + PrimitiveUrl + "/";
                     }
                     else
                     {
