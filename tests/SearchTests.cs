@@ -25,16 +25,16 @@ namespace Tests
 
         static int[] Ids(string html)
         {
-            return Regex.Matches(html, "id=\"item_(\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).OrderBy(i => i).ToArray();
+            return Regex.Matches(html, "id=\"item_(\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         }
 
         [Fact]
         public void Key_of_several_words_finds_the_items_ranked_over_two_pages()
         {
-            // 春季/旅游/攻略 in the title or in the body; ranked by the words' positions in the title, latest first
+            // 春季/旅游/攻略 in the title or in the body; ranked by the sum of the words' positions in the title, highest first
             string p1 = Get("春季旅游攻略");
             Assert.Contains("找到相关结果 14 个", p1);
-            Assert.Equal(new[] { 62, 63, 64, 65, 66, 67, 68, 69, 70, 71 }, Ids(p1));
+            Assert.Equal(new[] { 71, 70, 69, 68, 67, 66, 65, 64, 63, 62 }, Ids(p1));
             Assert.Contains("href=\"search.aspx?key=" + HttpUtility.UrlEncode("春季旅游攻略") + "&amp;page=2\"", p1);
             Assert.Equal(new[] { 61, 72, 73, 74 }, Ids(Get("春季旅游攻略", "2")));
         }

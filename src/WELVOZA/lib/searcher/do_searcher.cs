@@ -1557,7 +1557,18 @@ namespace WELVOZA.lib.searcher
 
                     DataTable dt1 = ruan_sys.Convertdrtodt(sqldr);
 
-                    main = dt1;
+                    // in() 不保持排名顺序, 按 idlist 的顺序排列
+                    main = dt1.Clone();
+                    foreach (string sid in idlist.Split(','))
+                    {
+                        foreach (DataRow r in dt1.Rows)
+                        {
+                            if (r[mainkey].ToString() == sid)
+                            {
+                                main.ImportRow(r);
+                            }
+                        }
+                    }
 
 
 
