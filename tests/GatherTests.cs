@@ -63,7 +63,7 @@ namespace Tests
                 }
                 else if (f == "a1_2.html")
                 {
-                    html = "<div class=\"body\"><p>第二页</p></div><span class=\"src\">来源1</span>";
+                    html = "<div class=\"body\"><p>第二页</p></div>";
                 }
                 else if (f.StartsWith("a"))
                 {
@@ -74,12 +74,13 @@ namespace Tests
                 }
                 b = b ?? Encoding.UTF8.GetBytes("<html><body>" + html + "</body></html>");
                 c.Response.StatusCode = html == null && b != png ? 404 : 200;
+                c.Response.ContentLength64 = b.Length;
                 c.Response.OutputStream.Write(b, 0, b.Length);
                 c.Response.Close();
             }
         }
 
-        private static DataTable Query(string sql, params object[] args)
+        internal static DataTable Query(string sql, params object[] args)
         {
             using (SqlConnection cn = new SqlConnection("Data Source=127.0.0.1," + Site.Current.TdsPort + ";Initial Catalog=cms;User ID=sa;Password=x;Pooling=false"))
             {

@@ -57,6 +57,7 @@ namespace Tests
                         + para + para + para + para + "</article></body>";
                 }
                 byte[] b = Encoding.UTF8.GetBytes("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\">" + html + "</html>");
+                c.Response.ContentLength64 = b.Length;
                 c.Response.OutputStream.Write(b, 0, b.Length);
                 c.Response.Close();
             }
@@ -140,23 +141,36 @@ namespace Tests
         }
 
         [Fact]
-        public void Keyword_gathering_fills_the_class_keywords_with_the_related_search_link_texts()
+        public void Jobs_started_by_the_site_store_every_related_keyword_and_their_articles_in_time()
         {
-            Site.Run(typeof(TickJobTests), nameof(Keywords_in_site));
+            new WebClient().DownloadString(Site.Current.Url("admin/login.aspx"));
+            Site.Run(typeof(TickJobTests), nameof(Open_in_site));
+            string cls = Environment.GetEnvironmentVariable("TICK_TEST_CLASS"), keys = "";
+            DataTable articles = null;
+            try
+            {
+                for (int i = 0; i < 150 && (articles == null || articles.Rows.Count < 3); i++)
+                {
+                    Thread.Sleep(200);
+                    keys = GatherTests.Query("select zz_keywords from jw_c_class where classid=@p0", cls).Rows[0][0].ToString();
+                    articles = GatherTests.Query("select n_title from jw_c_cont where n_classid_list=@p0 and n_title like @p1", cls, cls + "%");
+                }
+            }
+            finally
+            {
+                GatherTests.Query("update jw_c_class set zz_isopen_caiji=0 where classid=@p0", cls);
+            }
+            Assert.Equal(string.Format("{0}a\n{0}b\n{0}aa\n{0}ab\n{0}ba\n{0}bb\n", cls), keys);
+            Assert.True(articles.Rows.Count >= 3, articles.Rows.Count + " articles");
+            foreach (DataRow r in articles.Rows)
+            {
+                Assert.Matches("^" + cls + "(a|b|aa|ab|ba|bb)的第[123]篇文章$", (string)r[0]);
+            }
         }
 
-        public static void Keywords_in_site()
+        public static void Open_in_site()
         {
-            string cls = OpenClass("");
-            ruan_api_caiji_more_keys_by_ticks_class job = new ruan_api_caiji_more_keys_by_ticks_class { mythreadname = "t" };
-            string keys = "";
-            for (int i = 0; i < 6 && keys == ""; i++)
-            {
-                Assert.Equal("redo_it", job.main_thread_by_tick_method());
-                keys = Sql("select zz_keywords from jw_c_class where classid=@p", cls).Rows[0][0].ToString();
-            }
-            Sql("update jw_c_class set zz_isopen_caiji=0 where classid=@p", cls);
-            Assert.Equal(string.Format("{0}a\n{0}b\n{0}aa\n{0}ab\n{0}ba\n{0}bb\n", cls), keys);
+            Environment.SetEnvironmentVariable("TICK_TEST_CLASS", OpenClass(""));
         }
 
         [Fact]

@@ -374,9 +374,9 @@ namespace WELVOZA.lib.dalFactoryData
                                     do
                                     {
                                         nextPageurl = tmpobj.FormatUrl(PageRs, nextPageurl);
-                                        et = tmpobj.GetHttpPageCode(nextPageurl, enType);
-                                        chk_result = chk_result + tmpobj.CutStr(et, tmpregexzd)[0];
-                                        nextPageurl = tmpobj.CutStr(et, RegPageNextUrl)[0];
+                                        string nextet = tmpobj.GetHttpPageCode(nextPageurl, enType);
+                                        chk_result = chk_result + tmpobj.CutStr(nextet, tmpregexzd)[0];
+                                        nextPageurl = tmpobj.CutStr(nextet, RegPageNextUrl)[0];
                                     } while (nextPageurl != "");
 
                                 }

@@ -202,9 +202,11 @@ namespace WELVOZA.lib.spider
             {
                 WebRequest weReq = WebRequest.Create(RemoteFileUrl);
                 weReq.Timeout = 20000;
-                Stream stream = weReq.GetResponse().GetResponseStream();
-                System.Drawing.Image img = System.Drawing.Image.FromStream(stream);
-                img.Save(fileName);
+                using (Stream stream = weReq.GetResponse().GetResponseStream())
+                {
+                    System.Drawing.Image img = System.Drawing.Image.FromStream(stream);
+                    img.Save(fileName);
+                }
                 return true;
             }
             catch (Exception)

@@ -1160,6 +1160,7 @@ namespace ALTALIX.neibu.zhanquan.lib
                        k = streamReader.Read(line, 0, 256);
 
                    }
+                   streamReader.Close();
                    html_gb2312 = stringBuffer;
                }
                if (isusing_2ci_bianma_get == 1 || dont_try_gb2312 == 1)
@@ -1225,6 +1226,7 @@ namespace ALTALIX.neibu.zhanquan.lib
                        k = streamReader.Read(line, 0, 256);
                         
                    }
+                   streamReader.Close();
 
                    html_utf8 = stringBuffer;
                }
@@ -1330,6 +1332,7 @@ namespace ALTALIX.neibu.zhanquan.lib
                        k = streamReader.Read(line, 0, 256);
 
                    }
+                   streamReader.Close();
                    html_utf8 = stringBuffer;
                    dont_try_gb2312 = 0;
                    isusing_2ci_bianma_get = 0;
