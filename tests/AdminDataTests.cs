@@ -277,6 +277,7 @@ namespace Tests
             Assert.Equal(new List<string> { "c_0002" }, ObjectStrConvert.Base64StrToObject(HttpContext.Current.Response.Cookies["seen"].Value, typeof(List<string>)));
             c.ClearCookieItems("seen");
             Assert.Equal("", HttpContext.Current.Response.Cookies["seen"].Value);
+            Assert.Null(c.GetObjectListFromCookie("seen", typeof(List<string>)));
         }
 
         // the keys are those welvoza_webparts_Provider builds: "wp_" + path, "wp_" + user + "_" + path, with / ~ . as _

@@ -33,11 +33,13 @@ namespace Tests
         }
 
         [Fact]
-        public void Wrong_password_and_empty_field_are_refused_with_their_messages()
+        public void Wrong_password_locked_user_and_empty_field_are_refused_with_their_messages()
         {
             Http b = new Http();
             Assert.Contains("用户名不存在或者密码错误", b.PostBack("admin/login.aspx", "UserName=admin&PassWord=wrong"));
             Assert.Contains("用户名不存在或者密码错误", b.PostBack("admin/login.aspx", "UserName=nobody&PassWord=admin888"));
+            Site.Run(typeof(AdminTests), nameof(Add_locked_in_site));
+            Assert.Contains("用户名不存在或者密码错误", b.PostBack("admin/login.aspx", "UserName=locked1&PassWord=pw1"));
             Assert.Contains("用户与密码不能为空", b.PostBack("admin/login.aspx", "UserName=admin&PassWord="));
         }
 
@@ -71,6 +73,13 @@ namespace Tests
             Web.Request();
             DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_admingroup(id,adminGroupid,GroupName,t_auth_List) values(90,'ag_ed','编辑','md000p,caiji000p')");
             DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_User(id,UserNumid,UserName,UserPwd,isAdmin,UserGroupNumber,isLock) values(90,'u_ed','editor1',@p,1,'ag_ed',0)",
+                welvozaDbParameter.make("@p", Input.MD5("pw1")));
+        }
+
+        public static void Add_locked_in_site()
+        {
+            Web.Request();
+            DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_User(id,UserNumid,UserName,UserPwd,isAdmin,UserGroupNumber,isLock) values(91,'u_lk','locked1',@p,1,'ag_root',1)",
                 welvozaDbParameter.make("@p", Input.MD5("pw1")));
         }
 

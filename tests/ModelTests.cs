@@ -235,12 +235,14 @@ namespace Tests
         public void Class_tree() { Site.Run(typeof(ModelTests), nameof(Class_tree_in_site)); }
         public static void Class_tree_in_site()
         {
-            Req();
+            string u = U(), site = "site_" + u;
+            Req("psiteID=" + site);
             c_class c = new c_class();
-            string u = U();
             Assert.Equal(1, c.add_aClass("根" + u, "0", ""));
             string root = Cell("select classid from jw_c_class where class_name='根" + u + "'");
+            Req();
             Assert.Equal(1, c.add_aClass("子" + u, root, "b"));
+            Assert.Equal(site + site, Cell("select SiteID from jw_c_class where class_name='根" + u + "'") + Cell("select SiteID from jw_c_class where class_name='子" + u + "'"));
             Assert.Equal(0, c.add_aClass("孤" + u, "cls_none", ""));
             DataRow kid = c.get_childclass_list(root).Rows[0];
             string child = kid["classid"].ToString();

@@ -9,6 +9,7 @@ using System.Web;
 using WELVOZA.lib.comm;
 using WELVOZA.lib.dalFactoryData;
 using WELVOZA.lib.dalFactoryDb;
+using WELVOZA.lib.Process_Templet;
 using Xunit;
 
 namespace Tests
@@ -153,6 +154,10 @@ namespace Tests
             Assert.Equal("\r\n r4;\r\n<a href=\"/news/jw_list_cls_news_1.html\">[首页]</a><a href=\"/news/jw_list_cls_news_1.html\">  [上一页] </a>"
                 + "<a href=\"/news/jw_list_cls_news_1.html\">[1]</a><a href=\"/news/jw_list_cls_news_2.html\">&lt;2&gt;</a><a href=\"/news/jw_list_cls_news_2.html\">[尾页]</a> 共4记录", t);
             Web.Request("page=1");
+            Process_theTemplet.c_cid = "cls_tech";
+            t = new Process_theTemplet().rep_per_match_class(Regex.Match("{JW_Free_tt_page}", ".+"));
+            Assert.StartsWith("\r\n r1; r2; r3;\r\n<a href=\"/jw_list.aspx?siteid=site_root&cid=cls_tech&page=1\">[首页]</a>", t);
+            Assert.Contains("<a href=\"/jw_list.aspx?siteid=site_root&cid=cls_tech&page=2\">  [下一页] </a>", t);
             t = new Ghtml_maker().ReplaceLabels("{JW_Free_tt_page}", "site_root");
             Assert.StartsWith("\r\n r1; r2; r3;\r\n<a href=\"/jw_index.aspx?siteid=site_root&page=1\">[首页]</a><a href=\"/jw_index.aspx?siteid=site_root&page=1\">&lt;1&gt;</a>", t);
             Assert.EndsWith("<a href=\"/jw_index.aspx?siteid=site_root&page=2\">  [下一页] </a><a href=\"/jw_index.aspx?siteid=site_root&page=2\">[尾页]</a> 共4记录", t);

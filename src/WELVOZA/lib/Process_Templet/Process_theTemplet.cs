@@ -1,9 +1,10 @@
+using System.Text.RegularExpressions;
 using WELVOZA.lib.dalFactoryData;
 
 namespace WELVOZA.lib.Process_Templet
 {
     /// <summary>
-    /// 模板处理: 静态变量 c_cid, c_siteid, c_zt_id, c_newsid 与标签替换 rep_per_match_class 同 Ghtml_maker
+    /// 模板处理: 静态变量 c_cid, c_siteid, c_zt_id, c_newsid 同 Ghtml_maker; rep_per_match_class 为动态栏目页的标签替换
     /// </summary>
     public class Process_theTemplet : Ghtml_maker
     {
@@ -15,6 +16,21 @@ namespace WELVOZA.lib.Process_Templet
             WELVOZA.lib.model.sys_vars.dir_set = "";
             WELVOZA.lib.model.WELVOZAConfig.WELVOZAConfig_init();
             ruan_base_init();
+        }
+
+        /// <summary>
+        /// 动态栏目页(jw_list.aspx)的每个标签: ishtmlmake = 0, 标签从请求的 page 参数取当前页
+        /// </summary>
+        public new string rep_per_match_class(Match m)
+        {
+            Label label = Label.GetLabel(m.Value);
+            label.TemplateType = TempType.Class;
+            label.CurrentSiteID = c_siteid;
+            label.CurrentClassID = c_cid;
+            label.ishtmlmake = 0;
+            label.GetContentFromDB();
+            label.MakeHtmlCode();
+            return label.FinalHtmlCode;
         }
 
         /// <summary>

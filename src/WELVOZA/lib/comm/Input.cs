@@ -101,8 +101,15 @@ namespace WELVOZA.lib.comm
             return System.Convert.ToBase64String(s.ToArray());
         }
 
+        /// <summary>
+        /// 空字符串(已清空的 cookie)为 null
+        /// </summary>
         public static object Base64StrToObject(string str, System.Type type)
         {
+            if (string.IsNullOrEmpty(str))
+            {
+                return null;
+            }
             return General.CSerialization.DeserializeXml(new System.IO.MemoryStream(System.Convert.FromBase64String(str)), type);
         }
     }

@@ -14,7 +14,7 @@ namespace WELVOZA.lib.dalFactoryData
     {
         private DataRow get_user(string UserName, string PassWord, int isAdmin)
         {
-            string sql = "select * from " + Pre + "_User where UserName=@UserName and UserPwd=@UserPwd and isAdmin=@isAdmin";
+            string sql = "select * from " + Pre + "_User where UserName=@UserName and UserPwd=@UserPwd and isAdmin=@isAdmin and isLock=0";
             DataTable dt = DbHelper.ExecuteTable(CommandType.Text, sql, welvozaDbParameter.make("@UserName", UserName), welvozaDbParameter.make("@UserPwd", Input.MD5(PassWord)), welvozaDbParameter.make("@isAdmin", isAdmin));
             return dt.Rows.Count > 0 ? dt.Rows[0] : null;
         }

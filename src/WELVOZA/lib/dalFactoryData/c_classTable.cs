@@ -58,7 +58,7 @@ namespace WELVOZA.lib.dalFactoryData
         public int add_aClass(string cname, string pclassid, string beizhu)
         {
             int deepth = 0;
-            string siteid = "";
+            string siteid = System.Web.HttpContext.Current.Request["psiteID"] ?? "";
             if (pclassid != "" && pclassid != "0")
             {
                 DataTable p = get_class_info(pclassid);
