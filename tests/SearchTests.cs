@@ -17,9 +17,9 @@ namespace Tests
     {
         const string HitKey = "江南旅游";
 
-        static string Get(string key, string page = null)
+        static string Get(string key, string page = null, string more = "")
         {
-            string q = key == null ? "" : "?key=" + HttpUtility.UrlEncode(key) + (page == null ? "" : "&page=" + page);
+            string q = key == null ? "" : "?key=" + HttpUtility.UrlEncode(key) + (page == null ? "" : "&page=" + page) + more;
             return new WebClient { Encoding = Encoding.UTF8 }.DownloadString(Site.Current.Url("search.aspx" + q));
         }
 
@@ -37,6 +37,10 @@ namespace Tests
             Assert.Equal(new[] { 71, 70, 69, 68, 67, 66, 65, 64, 63, 62 }, Ids(p1));
             Assert.Contains("href=\"search.aspx?key=" + HttpUtility.UrlEncode("春季旅游攻略") + "&amp;page=2\"", p1);
             Assert.Equal(new[] { 61, 72, 73, 74 }, Ids(Get("春季旅游攻略", "2")));
+            // the ajax place request (mode 1) of an item answers the count, with no list
+            string ajax = Get("春季旅游攻略", null, "&isajax=1&isyou=0&company_id=61");
+            Assert.Contains("找到相关结果 14 个", ajax);
+            Assert.Empty(Ids(ajax));
         }
 
         [Fact]
@@ -70,6 +74,8 @@ namespace Tests
             Assert.Contains("找到相关结果 0 个", html);
             Assert.Contains("没有找到与 [火星殖民] 相关的网页", html);
             Assert.Empty(Ids(html));
+            // the key is shown as text
+            Assert.Contains("没有找到与 [&lt;b&gt;火星殖民&lt;/b&gt;] 相关的网页", Get("<b>火星殖民</b>"));
         }
     }
 
@@ -125,6 +131,25 @@ namespace Tests
             Assert.DoesNotContain("page=22\"", html);
             Assert.EndsWith("<a href=\"s.aspx?key=a&amp;page=16\" title=\"下一页\"><font color=#0000ff>[下一页]</font></a></font> ", html);
             Assert.DoesNotContain("下一页", ruan_sys.Pagerlist(250, "25", 10, 10, "s.aspx?key=a"));
+            // a link with no query string takes the page as its first field
+            Assert.StartsWith("<font color=#0000ff>[<a href=\"s.aspx?page=1\"", ruan_sys.Pagerlist(25, "2", 10, 10, "s.aspx"));
+        }
+
+        [Fact]
+        public void Reader_rows_are_copied_with_their_types_and_nulls()
+        {
+            DataTable src = new DataTable();
+            src.Columns.Add("id", typeof(int));
+            src.Columns.Add("d", typeof(DateTime));
+            src.Columns.Add("t", typeof(string));
+            src.Rows.Add(7, new DateTime(2024, 3, 5), "a");
+            src.Rows.Add(DBNull.Value, DBNull.Value, DBNull.Value);
+            DataTable dt = ruan_sys.Convertdrtodt(src.CreateDataReader());
+            Assert.Equal(2, dt.Rows.Count);
+            Assert.Equal(7, dt.Rows[0]["id"]);
+            Assert.Equal(new DateTime(2024, 3, 5), dt.Rows[0]["d"]);
+            Assert.Equal("a", dt.Rows[0]["t"]);
+            Assert.True(dt.Rows[1].IsNull("id") && dt.Rows[1].IsNull("d") && dt.Rows[1].IsNull("t"));
         }
 
         [Fact]

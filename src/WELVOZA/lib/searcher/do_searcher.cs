@@ -149,6 +149,8 @@ namespace WELVOZA.lib.searcher
            
             retDB fa = welvozaDB.getconn();
             DbConnection sqlConnection1 = fa.dbconn;
+            try
+            {
 
             if (WELVOZA.lib.model.WELVOZAConfig.isaccess_or_mssql == "1")
             {
@@ -369,6 +371,10 @@ namespace WELVOZA.lib.searcher
                 endTime = System.DateTime.Now;
                 ts = endTime - startTime;
                 timeset = ts.Seconds.ToString() + "." + ts.Milliseconds.ToString();
+            }
+            }
+            finally
+            {
                 rcomm.closeconn(fa);
             }
 
@@ -1618,7 +1624,7 @@ namespace WELVOZA.lib.searcher
 
                 if (pagecount == 0)
                 {
-                    notfinddivtext = "<br><center><strong>抱歉，没有找到与 [" + keya + "] 相关的网页，您可以尝试用更简短的关键词来搜</strong></center>";
+                    notfinddivtext = "<br><center><strong>抱歉，没有找到与 [" + System.Web.HttpUtility.HtmlEncode(keya) + "] 相关的网页，您可以尝试用更简短的关键词来搜</strong></center>";
                 }
 
 
@@ -1630,9 +1636,9 @@ namespace WELVOZA.lib.searcher
                 {
                     if (isyou == "0")
                     {
-                        for (int i = 0; i <= ds_tmp.Tables[0].Rows.Count - 1; i++)
+                        for (int i = 0; i <= dt_bid.Rows.Count - 1; i++)
                         {
-                            if (ds_tmp.Tables[0].Rows[i]["id"].ToString() == company_id.ToString())
+                            if (dt_bid.Rows[i]["id"].ToString() == company_id.ToString())
                             {
                                 foud = i;
                                 break;

@@ -169,7 +169,7 @@ namespace WELVOZA.lib.searcher
 
                         }
         		        // Each value is stored as its ToString form, and the DataRow converts it
-        		        // to the column's type.
+        		        // to the column's type; a database null stays null.
         		        while (dra.Read())
                         {
                          DataRow dr = dt.NewRow();
@@ -177,7 +177,7 @@ namespace WELVOZA.lib.searcher
                           for (int i = 0; i < dra.FieldCount; i++)
                         
               
-                            dr[i] = dra[i].ToString();
+                            dr[i] = dra.IsDBNull(i) ? DBNull.Value : (object)dra[i].ToString();
                                    dt.Rows.Add(dr);
 
                            dr = null;
@@ -244,7 +244,7 @@ namespace WELVOZA.lib.searcher
                 }
                 else
                 {
-                    linkurl2 = linkurl2 + "?page=";
+                    linkurl2 = linkUrl + "?page=";
                 }
 
                 // The base link is encoded once here for use inside the href attributes.
