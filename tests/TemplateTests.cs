@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web;
 using WELVOZA.lib.comm;
 using WELVOZA.lib.dalFactoryData;
@@ -136,10 +137,19 @@ namespace Tests
             Rules();
             Web.Request("q=r2");
             // a free label name in any case, as d_freelabel takes it
+            string sql = "select * from jw_c_cont where n_classid_list='tt_rules' and n_title='{#url_q}' and '{#classid}'='cls_news' and '{#siteid}'='site_root'";
             string t = Class(Label("{JW_free_tt_fields}", 1,
                 "[JW:Loop,JW:Number=1,JW:isDiv=none]{#JW:ziduan=n_title,1}|{#JW:ziduan=n_cont}|{#NOHTML:ziduan=n_cont,3}|{#JW:ziduan_no_vbcftr=n_daodu}|{#JW:ziduan=nofield}|jwfun_get_classname(cls_news)[/JW:Loop]",
-                "select * from jw_c_cont where n_classid_list='tt_rules' and n_title='{#url_q}' and '{#classid}'='cls_news' and '{#siteid}'='site_root'"));
+                sql));
             Assert.Equal("  r|<p>body r2</p>|bod|say hi|nofield字段不属于指定表(在JW_free_tt_fields自由标签里)|新闻", t);
+            // a request value in an unquoted position of the SQL is a value, paged or not; a length cuts its own placeholder alone
+            Web.Request("q=r2&h=13");
+            sql = "select * from jw_c_cont where n_classid_list='tt_rules' and '{#url_q,1}'='r' and (n_title={#url_q} or n_hits={#url_h}) order by id";
+            Assert.Equal("\r\n r2; r3;\r\n", Class(Label("{JW_Free_tt_unquoted}", 1, "[JW:Loop,JW:Number=9,JW:isDiv=true]{#JW:ziduan=n_title};[/JW:Loop]", sql)));
+            Assert.StartsWith("\r\n r2;\r\n<a href=", Class(Label("{JW_Free_tt_unquotedpage}", 1, "[JW:Loop,JW:Number=1,JW:isDiv=true,JW:UsePage=true]{#JW:ziduan=n_title};[/JW:Loop]", sql)));
+            // label names with a regex character are taken literally
+            t = new Ghtml_maker().ReplaceLabels(Label("{JW_Free_tt_c++}", 1, "[JW:Loop,JW:Number=1,JW:isDiv=true]{#JW:ziduan=n_title}[/JW:Loop]", "select * from jw_c_cont where n_title='r1'") + "|", "site_root");
+            Assert.Equal("\r\n r1\r\n|", t);
         }
 
         [Fact]
@@ -170,7 +180,7 @@ namespace Tests
             Rules();
             string sql = "select * from jw_c_cont where n_classid_list='tt_rules' order by id";
             string t = Class(Label("{JW_Free_tt_nest}", 2, "[JW:Loop,JW:Number=3,JW:isDiv=true]{#JW:ziduan=n_title}({#innerText})[/JW:Loop]", sql,
-                "[JW:Loop,JW:Number=5,JW:isDiv=true]{#JW:ziduan=n_hits}[/JW:Loop]", "select * from jw_c_cont where n_cont_id='{#pre_n_cont_id}'"));
+                "[JW:Loop,JW:Number=5,JW:isDiv=true]{#JW:ziduan=n_hits}[/JW:Loop]", "select * from jw_c_cont where n_title like '{#pre_n_title,1}%' and n_cont_id='{#pre_n_cont_id}'"));
             Assert.Equal("\r\n r1(\r\n 11\r\n) r2(\r\n 12\r\n) r3(\r\n 13\r\n)\r\n", t);
             t = Class(Label("{JW_Free_tt_nestpage}", 2, "[JW:Loop,JW:Number=1,JW:isDiv=true]({#innerText})[/JW:Loop]", sql,
                 "[JW:Loop,JW:Number=5,JW:UsePage=true]{#JW:ziduan=n_hits}[/JW:Loop]", sql));
@@ -184,6 +194,61 @@ namespace Tests
             Web.Request("q=a%22b%26c");
             string t = new Ghtml_maker().ReplaceLabels("{JW_syssets_sitename}|{JW_syssets_none}|{JW_SYS_requestv_no_vbcftr=q}|{JW_SYS_userlogin}|{JW_SYS_tmpdir}|{JW_nolabel}", "site_root");
             Assert.Equal("示例站点||ab&amp;c|admin|/Templates/|拖拽编程编译生成的代码文件不存在或被删除，请在拖拽编程管理里重新保存并编译", t);
+            // a request value that reads like a label stays text
+            Web.Request("q=" + HttpUtility.UrlEncode("{JW_SYS_tmp_include=Templates/default/view.html}"));
+            Assert.Equal("&#123;JW_SYS_tmp_include=Templates/default/view.html&#125;", new Ghtml_maker().ReplaceLabels("{JW_SYS_requestv_no_vbcftr=q}", "site_root"));
+            // a class by its id
+            PubClassInfo c = new LabelMass("", "", "", "", "site_root", 0, 0, 0).GetClassById("cls_tech");
+            Assert.Equal("科技|cls_news|lanmu", c.ClassCName + "|" + c.ParentID + "|" + c.IsURL);
+        }
+
+        [Fact]
+        public void Concurrent_renders() { Site.Run(typeof(TemplateTests), nameof(Concurrent_renders_in_site)); }
+        public static void Concurrent_renders_in_site()
+        {
+            // two renders at once, each of its own settings, code, free labels and site
+            Rules();
+            string[] got = new string[2];
+            Thread[] threads = new Thread[2];
+            for (int i = 0; i < 2; i++)
+            {
+                int n = i;
+                File.WriteAllText(HttpRuntime.AppDomainAppPath + "App_Data/tt_eprog" + n + ".txt", "e" + n);
+                DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_ep_pagesAscxCodelib (id, t_id, pathout, labelout) values (@id, @t, @p, @l)",
+                    welvozaDbParameter.make("@id", Public.getNumeId("_ep_pagesAscxCodelib", "id")), welvozaDbParameter.make("@t", "tt" + n),
+                    welvozaDbParameter.make("@p", "App_Data/tt_eprog" + n + ".txt"), welvozaDbParameter.make("@l", "{JW_tt_eprog" + n + "}"));
+                DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_c_config (id, datatype, setdata, is_custom) values (@id, @d, @s, 1)",
+                    welvozaDbParameter.make("@id", Public.getNumeId("_c_config", "id")), welvozaDbParameter.make("@d", "{JW_syssets_tt" + n + "}"), welvozaDbParameter.make("@s", "s" + n));
+                Label("{JW_Free_tt_conc" + n + "}", 1, "[JW:Loop,JW:Number=1,JW:isDiv=none]{#JW:ziduan=n_title}[/JW:Loop]", "select * from jw_c_cont where n_title='r" + (n + 1) + "'");
+                threads[n] = new Thread(() =>
+                {
+                    Web.Request();
+                    string want = "s" + n + "|e" + n + "|  r" + (n + 1) + "|  r" + (n + 3);
+                    for (int k = 0; k < 300 && got[n] == null; k++)
+                    {
+                        string t;
+                        try
+                        {
+                            t = new Ghtml_maker().ReplaceLabels("{JW_syssets_tt" + n + "}|{JW_tt_eprog" + n + "}|{JW_Free_tt_conc" + n + "}|{JW_Free_tt_site}", "r" + (n + 3));
+                        }
+                        catch (Exception e)
+                        {
+                            t = e.ToString();
+                        }
+                        if (t != want)
+                        {
+                            got[n] = t;
+                        }
+                    }
+                });
+            }
+            Label("{JW_Free_tt_site}", 1, "[JW:Loop,JW:Number=1,JW:isDiv=none]{#JW:ziduan=n_title}[/JW:Loop]", "select * from jw_c_cont where n_title='{#siteid}'");
+            threads[0].Start();
+            threads[1].Start();
+            threads[0].Join();
+            threads[1].Join();
+            Assert.Null(got[0]);
+            Assert.Null(got[1]);
         }
 
         // ---- helpers

@@ -824,7 +824,7 @@ namespace WELVOZA.lib.Process_Templet
           }
           else
           {
-              int_page_num = int.Parse(HttpContext.Current.Request.QueryString["page"]);
+              if (!int.TryParse(HttpContext.Current.Request.QueryString["page"], out int_page_num)) int_page_num = 1;
           }
       }
       else
@@ -835,7 +835,8 @@ namespace WELVOZA.lib.Process_Templet
 
 
       //读取页面参数
-      Mass_sql = rep_sql(Mass_sql);
+      List<DbParameter> sqlpars = new List<DbParameter>();
+      Mass_sql = rep_sql(Mass_sql, sqlpars);
       if (desped != null && desped.ToLower() == "true")
       {
           retDB ernn = welvozaDB.getconn();
@@ -850,6 +851,7 @@ namespace WELVOZA.lib.Process_Templet
           {
               dataadapter1 = new SqlDataAdapter(Mass_sql, (SqlConnection)edn);
           }
+          dataadapter1.SelectCommand.Parameters.AddRange(sqlpars.ToArray());
           DataSet ds = new DataSet();
           try
           {
@@ -858,6 +860,7 @@ namespace WELVOZA.lib.Process_Templet
           }
           catch
           {
+              rcomm.closeconn(ernn);
               return "自由标签"+Mass_Labelname.Replace("{", "").Replace("}","")+"的第1层循环的sql语句出错!";
           }
           try
@@ -883,7 +886,7 @@ namespace WELVOZA.lib.Process_Templet
       {
         try
         {
-          dataRows = DbHelper.ExecuteTable(CommandType.Text, Mass_sql);
+          dataRows = DbHelper.ExecuteTable(CommandType.Text, Mass_sql, sqlpars.ToArray());
         }
         catch
         {
@@ -1138,7 +1141,8 @@ namespace WELVOZA.lib.Process_Templet
         }
 
 
-        str = str.Replace("{JW_SYS_requestv_no_vbcftr=" + tmary9c + "}", HttpUtility.HtmlEncode(tmp2.Replace("\"", "").Replace("\n", "").Replace("\r", "")));
+        //花括号转为字符实体, 请求值不再被当作标签处理
+        str = str.Replace("{JW_SYS_requestv_no_vbcftr=" + tmary9c + "}", HttpUtility.HtmlEncode(tmp2.Replace("\"", "").Replace("\n", "").Replace("\r", "")).Replace("{", "&#123;").Replace("}", "&#125;"));
       }
       return str;
     }
@@ -1159,8 +1163,9 @@ namespace WELVOZA.lib.Process_Templet
     /// 替换SQL标签
     /// </summary>
     /// <param name="str"></param>
+    /// <param name="pars">收集引号外请求值的参数</param>
     /// <returns></returns>
-    public string rep_sql(string str)
+    public string rep_sql(string str, List<DbParameter> pars)
     {
       str = str.Replace("{#classid}", SqlSafe(Param_CurrentClassID));
       str = str.Replace("{#ztid}", SqlSafe(Param_CurrentSpecialID));
@@ -1175,6 +1180,7 @@ namespace WELVOZA.lib.Process_Templet
       for (Match match = elnn1.Match(str); match.Success; match = match.NextMatch())
       {
         string s = match.Groups["dname"].Value;
+        param_len = 0;
         tmary = s;
         if (s.IndexOf(",") >= 0)
         {
@@ -1197,6 +1203,14 @@ namespace WELVOZA.lib.Process_Templet
         {
           tmp2 = Input.GetSubString(tmp2, param_len);
         }
+        //引号外(如数值位置)的请求值作为参数传入, 引号内的转义单引号
+        string ph = "{#url_" + tmary + "}";
+        for (int at = str.IndexOf(ph, StringComparison.Ordinal); at >= 0; at = str.IndexOf(ph, at, StringComparison.Ordinal))
+        {
+          if (str.Substring(0, at).Split('\'').Length % 2 == 0) { at++; continue; }
+          str = str.Substring(0, at) + "@url_" + pars.Count + str.Substring(at + ph.Length);
+          pars.Add(welvozaDbParameter.make("@url_" + pars.Count, tmp2));
+        }
         str = str.Replace("{#url_" + tmary + "}", SqlSafe(tmp2));
       }
       return str;
@@ -1213,6 +1227,7 @@ namespace WELVOZA.lib.Process_Templet
         for (Match match = elnn1.Match(str); match.Success; match = match.NextMatch())
         {
             string s = match.Groups["dname"].Value;
+            param_len = 0;
             tmary = s;
             if (s.IndexOf(",") >= 0)
             {
@@ -1293,7 +1308,7 @@ namespace WELVOZA.lib.Process_Templet
           }
           else
           {
-              int_page_num = int.Parse(HttpContext.Current.Request.QueryString["page"]);
+              if (!int.TryParse(HttpContext.Current.Request.QueryString["page"], out int_page_num)) int_page_num = 1;
           }
       }
       else
@@ -1304,7 +1319,8 @@ namespace WELVOZA.lib.Process_Templet
 
 
       //读取页面参数
-      string sql2 = rep_sql(Mass_sql2);
+      List<DbParameter> sqlpars = new List<DbParameter>();
+      string sql2 = rep_sql(Mass_sql2, sqlpars);
       sql2 = rep_sql_preloop(sql2, preloop,tindex);
       if (desped != null && desped.ToLower() == "true")
       {
@@ -1326,6 +1342,7 @@ namespace WELVOZA.lib.Process_Templet
               {
                   dataadapter1 = new SqlDataAdapter(sql2, (SqlConnection)edn);
               }
+              dataadapter1.SelectCommand.Parameters.AddRange(sqlpars.ToArray());
               DataSet ds = new DataSet();
               dataadapter1.Fill(ds, (int_page_num - 1) * Param_Loop2, Param_Loop2, "dtt");
               dataadapter1.Fill(ds, "dttall");
@@ -1344,10 +1361,11 @@ namespace WELVOZA.lib.Process_Templet
           {
               try
               {
-                  dataRows = DbHelper.ExecuteTable(CommandType.Text, sql2);
+                  dataRows = DbHelper.ExecuteTable(CommandType.Text, sql2, sqlpars.ToArray());
               }
               catch
               {
+                  rcomm.closeconn(ernn);
                   return "自由标签"+Mass_Labelname.Replace("{","").Replace("}","")+"的第2层循环的sql语句出错!";
               }
               pagecounta = 1;
@@ -1768,7 +1786,7 @@ namespace WELVOZA.lib.Process_Templet
           }
           else
           {
-              int_page_num = int.Parse(HttpContext.Current.Request.QueryString["page"]);
+              if (!int.TryParse(HttpContext.Current.Request.QueryString["page"], out int_page_num)) int_page_num = 1;
           }
       }
       else
@@ -2302,9 +2320,9 @@ namespace WELVOZA.lib.Process_Templet
         {
           item.Id = (int)dataReader["Id"];
           item.ClassID = dataReader["ClassID"].ToString();
-          if (dataReader["ClassCName"] != DBNull.Value) item.ClassCName = dataReader["class_name"].ToString();
+          if (dataReader["class_name"] != DBNull.Value) item.ClassCName = dataReader["class_name"].ToString();
           if (dataReader["ParentID"] != DBNull.Value) item.ParentID = dataReader["ParentID"].ToString();
-          if (dataReader["IsURL"] != DBNull.Value) item.IsURL = dataReader["is_sysclass_or_link_or_danPage"].ToString();
+          if (dataReader["is_sysclass_or_link_or_danPage"] != DBNull.Value) item.IsURL = dataReader["is_sysclass_or_link_or_danPage"].ToString();
         }
           dataReader.Close();
         return item;

@@ -2,7 +2,7 @@
  * Builds a category page for the cid in the query string. After a domain licence check, it loads
  * the category row and refuses categories that are missing or set to generated HTML. It then reads
  * the row's template file as UTF-8 and expands every {JW_...} label through the template object's
- * per-label evaluator. The category id and site id are first stored in static fields of
+ * per-label evaluator. The category id and site id are first stored in thread-static fields of
  * Process_theTemplet. The result then goes through rep_tmp_engine_page with those fields before it
  * is returned.
  */
@@ -93,7 +93,7 @@ namespace WELVOZA.lib.Process_Templet
             Process_theTemplet.c_siteid = siteid;
 
             Regex redd = new Regex(pattern3, RegexOptions.Compiled);
-            // Each pass escapes the braces of the first label found, replaces every occurrence of
+            // Each pass escapes the first label found as a literal pattern, replaces every occurrence of
             // that label at once, then rescans from the start. For "{JW_a}x{JW_a}{JW_b}", the
             // first pass replaces both {JW_a} labels and the second replaces {JW_b}; the loop ends
             // when no label remains.
@@ -102,7 +102,7 @@ namespace WELVOZA.lib.Process_Templet
             {
                 string stb = mact.Value;
 
-                Regex red2 = new Regex(stb.Replace("{", "\\{").Replace("}", "\\}"),
+                Regex red2 = new Regex(Regex.Escape(stb),
                     RegexOptions.Compiled | RegexOptions.Multiline);
                 strReturn = red2.Replace(strReturn, new MatchEvaluator(refee.rep_per_match_class));
                 mact = redd.Match(strReturn);

@@ -23,7 +23,7 @@ namespace WELVOZA.lib.Process_Templet
 
         int is_syslabel = 0;
 
-        public static DataTable _lableTableInfo = new DataTable();
+        public DataTable _lableTableInfo = new DataTable();
 
         /// <summary>构造函数</summary>
         /// <param name="labelname">标签名称，不包括"[]"符号</param>

@@ -13,7 +13,7 @@ namespace WELVOZA.lib.Process_Templet
     public class sys_eprog_Label
         : Label
     {
-        public static DataTable _lableTableInfo = new DataTable();
+        public DataTable _lableTableInfo = new DataTable();
         private string Custom_Front = string.Empty;
         private string Custom_Medial = string.Empty;
         private string Custom_Terminal = string.Empty;

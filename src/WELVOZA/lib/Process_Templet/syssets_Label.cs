@@ -2,8 +2,8 @@
  * Turns a named settings tag into HTML. System tags are handed to LabelMass, and other tags have
  * their stored template loaded from the config table. GetContentFromDB must run before
  * MakeHtmlCode. The first fills LabelContent, or sets the final HTML directly for system tags, and
- * the second runs that content through the template engine. Loaded rows are kept in one static
- * DataTable shared by every instance.
+ * the second runs that content through the template engine. Loaded rows are kept in a DataTable
+ * of each instance.
  */
 using System;
 using System.Data;
@@ -32,8 +32,7 @@ namespace WELVOZA.lib.Process_Templet
             // A value of 1 marks a system tag; any other value means the content is read from the
             // config table.
             is_syslabel = is_syslabela;
-            // The columns are added only once because the table is static and shared, so later
-            // constructions find them already present.
+            // The columns are added to the instance's own table.
             if (_lableTableInfo.Columns.Count == 0)
             {
                 _lableTableInfo.Columns.Add("id", typeof(string));
@@ -64,7 +63,7 @@ namespace WELVOZA.lib.Process_Templet
         {
             if (is_syslabel == 1)
             {
-                // System tags never touch the shared table: their final HTML is produced here,
+                // System tags never touch the table: their final HTML is produced here,
                 // which is why ParseLabelConetent leaves them alone.
                 LabelMass LabelMassP = new LabelMass("", this._CurrentClassID, this._CurrentSpecialID, this._CurrentNewsID, this._CurrentSiteID, this._CurrentCHClassID, this._CurrentCHSpecialID, this._CurrentCHNewsID);
                 this._FinalHtmlCode=LabelMassP.rep_tsyslabel(this._LabelName);
@@ -88,7 +87,7 @@ namespace WELVOZA.lib.Process_Templet
                     DataRow dataRow = null;
                     while (dr.Read())
                     {
-                        // Each reader row is copied into the shared table as strings, in the
+                        // Each reader row is copied into the table as strings, in the
                         // query's descending id order.
                         dataRow = _lableTableInfo.NewRow();
                             dataRow["id"] = dr["id"].ToString();
@@ -144,7 +143,7 @@ namespace WELVOZA.lib.Process_Templet
         /// <summary>
         /// 标签表缓存
         /// </summary>      
-        public static DataTable _lableTableInfo = new DataTable();
+        public DataTable _lableTableInfo = new DataTable();
         #endregion
 
         #region ========重载函数========

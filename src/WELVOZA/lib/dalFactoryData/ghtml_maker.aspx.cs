@@ -564,7 +564,7 @@ namespace WELVOZA.lib.dalFactoryData
                             {
                                 string val1 = m1.Value;
 
-                                Regex r = new Regex((val1).Replace("{", "\\{").Replace("}", "\\}"), RegexOptions.Multiline | RegexOptions.Compiled);
+                                Regex r = new Regex(Regex.Escape(val1), RegexOptions.Multiline | RegexOptions.Compiled);
                                 contents = r.Replace(contents, new MatchEvaluator(rep_per_match_view));
                                 if (c_pagecount > pagecount)
                                 {
@@ -638,13 +638,20 @@ namespace WELVOZA.lib.dalFactoryData
         }
 
 
-        public static string c_siteid = "";
-        public static string c_cid = "";
-        public static string c_zt_id = "";
-        public static string c_newsid = "";//传有这个值的话，以指定pageout_cont的n_cont_id 
+        //以下静态变量每个线程(请求)各有一份, 初值为 null 或 0
+        [ThreadStatic]
+        public static string c_siteid;
+        [ThreadStatic]
+        public static string c_cid;
+        [ThreadStatic]
+        public static string c_zt_id;
+        [ThreadStatic]
+        public static string c_newsid;//传有这个值的话，以指定pageout_cont的n_cont_id 
            
-        public static int c_pagecount = 0;
-        public static int c_pageindex = 0;
+        [ThreadStatic]
+        public static int c_pagecount;
+        [ThreadStatic]
+        public static int c_pageindex;
 
         public string rep_per_match_view(Match m)
         {
@@ -792,7 +799,7 @@ namespace WELVOZA.lib.dalFactoryData
             {
                 string val1 = m1.Value;
 
-                Regex r = new Regex((val1).Replace("{", "\\{").Replace("}", "\\}"), RegexOptions.Multiline | RegexOptions.Compiled);
+                Regex r = new Regex(Regex.Escape(val1), RegexOptions.Multiline | RegexOptions.Compiled);
                 str = r.Replace(str, new MatchEvaluator(rep_per_match));
                 m1 = r1.Match(str);
 
@@ -913,7 +920,7 @@ namespace WELVOZA.lib.dalFactoryData
                         string val1 = m1.Value;
 
                         c_pageindex = i;
-                        Regex r = new Regex((val1).Replace("{", "\\{").Replace("}", "\\}"), RegexOptions.Multiline | RegexOptions.Compiled);
+                        Regex r = new Regex(Regex.Escape(val1), RegexOptions.Multiline | RegexOptions.Compiled);
                         contents = r.Replace(contents, new MatchEvaluator(rep_per_match_class));
 
                         if (c_pagecount > pagecount)
@@ -1011,7 +1018,7 @@ namespace WELVOZA.lib.dalFactoryData
                         string val1 = m1.Value;
 
                         c_pageindex = i;
-                        Regex r = new Regex((val1).Replace("{", "\\{").Replace("}", "\\}"), RegexOptions.Multiline | RegexOptions.Compiled);
+                        Regex r = new Regex(Regex.Escape(val1), RegexOptions.Multiline | RegexOptions.Compiled);
                         contents = r.Replace(contents, new MatchEvaluator(rep_per_match_class));
 
                         if (c_pagecount > pagecount)
