@@ -7,6 +7,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Web;
+using System.Web.SessionState;
 using WELVOZA.lib.dalFactoryData;
 using WELVOZA.lib.spider;
 using Xunit;
@@ -16,7 +17,8 @@ namespace Tests
     /// <summary>
     /// Gathering: the run page admin/spider/DeleteGatherKW.aspx (class Gather) over HTTP, the timer
     /// (spider_bytimer) in the site's domain, and BK's helpers. The pages gathered come from a server
-    /// of this class on 127.0.0.1: /&lt;tag&gt;/list.html links a1, a2 and list2.html (which links a3).
+    /// of this class on 127.0.0.1: /&lt;tag&gt;/list.html links a1, a2 and list2.html (which links a3; for tags
+    /// cycle*, list2.html links back to list.html and a1's second page back to a1).
     /// </summary>
     [Collection("site")]
     public class GatherTests
@@ -59,11 +61,11 @@ namespace Tests
                 }
                 else if (f == "list2.html")
                 {
-                    html = "<ul class=\"list\"><li><a href=\"a3.html\">3</a></li></ul>";
+                    html = "<ul class=\"list\"><li><a href=\"a3.html\">3</a></li></ul>" + (tag.StartsWith("cycle") ? "<a class=\"next\" href=\"list.html\">1</a>" : "");
                 }
                 else if (f == "a1_2.html")
                 {
-                    html = "<div class=\"body\"><p>第二页</p></div>";
+                    html = "<div class=\"body\"><p>第二页</p></div>" + (tag.StartsWith("cycle") ? "<a class=\"pnext\" href=\"a1.html\">1</a>" : "");
                 }
                 else if (f.StartsWith("a"))
                 {
@@ -187,10 +189,13 @@ namespace Tests
         {
             string page = new Http().SignIn().Get("admin/spider/DeleteGatherKW.aspx?is_ts=1&id=" + Project("preview"));
             Assert.Contains("preview 美丽的标题1", page);
-            Assert.Contains("<p>It's 居民 1</p>", page);
+            Assert.Contains(HttpUtility.HtmlEncode("<p>It's 居民 1</p>"), page);
             Assert.Contains("测试成功,此采集项目正常", page);
             Assert.DoesNotContain("preview 美丽的标题2", page);
             Assert.Equal(0, Items("preview").Rows.Count);
+            page = new Http().SignIn().Get("admin/spider/DeleteGatherKW.aspx?is_ts=1&id=" + Project("previewjs", "Script_Script", 0));
+            Assert.Contains(HttpUtility.HtmlEncode("<script>x()</script>"), page);
+            Assert.DoesNotContain("<script>", page);
         }
 
         [Fact]
@@ -209,6 +214,18 @@ namespace Tests
             Assert.True(0 <= a0 && a0 < a1 && a1 < b0);
             Assert.Equal(3, Items("twoa").Rows.Count);
             Assert.Equal(3, Items("twob").Rows.Count);
+        }
+
+        [Fact]
+        public void Next_links_back_to_pages_already_read_end_the_run()
+        {
+            string page = Run(Project("cycle"));
+            Assert.Contains("项目采集全部完成", page);
+            DataTable t = Items("cycle");
+            Assert.Equal(3, t.Rows.Count);
+            string body = (string)t.Rows[0]["n_cont"];
+            Assert.Equal(body.IndexOf("第二页"), body.LastIndexOf("第二页"));
+            Assert.Contains("<p>It's 居民 1</p>", body);
         }
 
         private static void SetTimer(int open, int mode, int hour, int perlong, object last, string ids = "")
@@ -265,12 +282,34 @@ namespace Tests
             Assert.Equal("http://h.test/x.html", bk.FormatUrl(b, "/x.html"));
             Assert.Equal("http://h.test/a/x.html", bk.FormatUrl(b, "../x.html"));
             Assert.Equal("http://o.test/x.html", bk.FormatUrl(b, "http://o.test/x.html"));
+            Assert.Equal("http://h.test/a/b/Pics/X.html", bk.FormatUrl(b, "Pics/X.html"));
+            Assert.Equal("HTTP://o.test/X.html", bk.FormatUrl(b, "HTTP://o.test/X.html"));
+            Assert.Equal("http://h.test/x.html", bk.FormatUrl("http://h.test", "x.html"));
+            Assert.Equal("http://h.test/x.html", bk.FormatUrl("http://h.test", "/x.html"));
             Assert.Equal("http://h.test/a/p.gif", bk.DefiniteUrl("../p.gif", b));
-            Assert.Equal("", bk.DefiniteUrl("p.gif", "no url"));
+            Assert.Equal("p.gif", bk.DefiniteUrl("p.gif", "no url"));
             Assert.Equal("<img src=\"http://h.test/a/b/p.gif\"> <a href=\"q.html\">", bk.GetUrl(b, "<img src=\"p.gif\"> <a href=\"q.html\">",
                 "<[\\S\\s][^>]*(\\ssrc=|\\svalue=|\\shref=)('|\")?([^>\"'\\s]*\\.(gif|jpg))('|\")?[\\S\\s][^>]*>"));
             Assert.Equal("$UrlIsFalse", bk.GetHttpPageCode("http://x", Encoding.UTF8));
             Assert.Equal("$GetFalse", bk.GetHttpPageCode("http://127.0.0.1:" + Site.FreePort() + "/", Encoding.UTF8));
+        }
+
+        [Fact]
+        public void BK_fetches_a_page_and_keeps_the_session()
+        {
+            Environment.SetEnvironmentVariable("GATHER_TEST_PORT", port.ToString());
+            Site.Run(typeof(GatherTests), nameof(BK_in_site));
+        }
+
+        public static void BK_in_site()
+        {
+            string url = "http://127.0.0.1:" + Environment.GetEnvironmentVariable("GATHER_TEST_PORT") + "/bk/a3.html";
+            Web.Request();
+            HttpSessionStateContainer session = (HttpSessionStateContainer)SessionStateUtility.GetHttpSessionStateFromContext(HttpContext.Current);
+            Assert.Contains("bk 美丽的标题3", new BK().GetHttp(url));
+            Assert.False(session.IsAbandoned);
+            HttpContext.Current = null;
+            Assert.Contains("bk 美丽的标题3", new BK().GetHttp(url));
         }
 
         [Fact]
@@ -280,6 +319,7 @@ namespace Tests
             Assert.Equal(new[] { "1", "2" }, bk.CutStr("<b>1</b><b>2</b>", "<b>(.*?)</b>"));
             Assert.Equal(new[] { "" }, bk.CutStr("none", "<b>(.*?)</b>"));
             Assert.Equal("ac", bk.BKFilter("a<i>x</i>c", "<i>\n</i>\nx"));
+            Assert.Equal("ac", bk.BKFilter("a<i>x</i>c", "<i>\r\n</i>\r\nx"));
             Assert.Equal("a b", bk.ScriptHtml("a<iframe src=x> b", "Iframe", 1));
             Assert.Equal("a b", bk.ScriptHtml("a<script>x</script> b", "Script", 2));
             Assert.Equal("a x b", bk.ScriptHtml("a <div class=d>x</DIV> b", "Div", 3));

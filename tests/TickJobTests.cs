@@ -259,6 +259,7 @@ namespace Tests
         public void Forbidden_words_and_synonyms_are_replaced()
         {
             string root = OtherRoot();
+            Environment.SetEnvironmentVariable("TICK_TEST_PINYIN", Site.Current.Root + "App_Data/wordsplit/PinYinHanZi.xml");
             InDomain(root, nameof(Replacements_in_site));
         }
 
@@ -270,6 +271,10 @@ namespace Tests
             Assert.Equal("乙丁", new GetRemoteObj().rep_feifa_keys("甲丙"));
             new cj_data().zz_update_setting("feifaci", Feifaci);
             Assert.Equal("漂亮的花迅速开放", new d_weiyuanchuang().make_wei_yuanchuang("美丽的花快速开放"));
+            Assert.ThrowsAny<Exception>(() => new d_weiyuanchuang().make_wei_yuanchuang_tongyin("新文"));
+            Directory.CreateDirectory(HttpRuntime.AppDomainAppPath + "App_Data/wordsplit");
+            File.Copy(Environment.GetEnvironmentVariable("TICK_TEST_PINYIN"), HttpRuntime.AppDomainAppPath + "App_Data/wordsplit/PinYinHanZi.xml");
+            Assert.Equal("心问", new d_weiyuanchuang().make_wei_yuanchuang_tongyin("新文"));
         }
 
         /// <summary>

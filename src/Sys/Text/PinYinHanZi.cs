@@ -12,7 +12,7 @@ namespace Sys.Text
 		private TimeSpan timespan;
         private string filePath = System.Web.HttpRuntime.AppDomainAppPath + "App_Data\\wordsplit\\PinYinHanZi.xml";
 		private static DataTable dt;
-		private static PinYinHanZi singleton;
+		private static volatile PinYinHanZi singleton;
 		private static string key = "key";
 		
 		private PinYinHanZi(){}
@@ -28,9 +28,10 @@ namespace Sys.Text
 				{ //为了线程安全在这里加一个限制
 					if (singleton == null) //如果在进入临界区前没有其他线程实例化对象
 					{
-						singleton = new PinYinHanZi(); //本线程开始实例化
-						if(!singleton.Init())
+						PinYinHanZi loading = new PinYinHanZi(); //本线程开始实例化
+						if(!loading.Init())
                             throw new Exception("汉字拼音库加载失败！");
+						singleton = loading; //加载好了才给出实例
 					}
 				}
 			}
@@ -62,9 +63,7 @@ namespace Sys.Text
 		{
 			get
 			{
-				// TimeSpan.Milliseconds is only the 0–999 millisecond component, so a lookup
-				// taking 1.2 s reports 200.
-				return timespan.Milliseconds;
+				return (int)timespan.TotalMilliseconds;
 			}
 		}
 		

@@ -165,6 +165,7 @@ namespace WELVOZA.lib.dalFactoryData
             {
                 #region 内容页列表页处理
                 int istorun = 1;
+                ArrayList readlisturls = new ArrayList();
                 while (ListUrl != "")
                 {
                     if (GatherNum >= ConstNum && ConstNum > 0) { break; }
@@ -223,7 +224,10 @@ namespace WELVOZA.lib.dalFactoryData
                         //判断地址合理性
                         if (NextUrl != "")
                         {
+                            readlisturls.Add(ListUrl);
                             NextUrl = tmpobj.FormatUrl(ListUrl, NextUrl);
+                            //已采过的列表页(指向自己或绕回前页)不再采
+                            if (readlisturls.Contains(NextUrl)) NextUrl = "";
                         }
                         ListUrl = NextUrl;
                         if (is_continue_mode == 1)
@@ -371,9 +375,14 @@ namespace WELVOZA.lib.dalFactoryData
                                 //判断地址合理性
                                 if (nextPageurl != "")
                                 {
+                                    ArrayList readurls = new ArrayList();
+                                    readurls.Add(PageRs);
                                     do
                                     {
                                         nextPageurl = tmpobj.FormatUrl(PageRs, nextPageurl);
+                                        //已读过的分页(指向自己或绕回前页)不再读
+                                        if (readurls.Contains(nextPageurl)) break;
+                                        readurls.Add(nextPageurl);
                                         string nextet = tmpobj.GetHttpPageCode(nextPageurl, enType);
                                         chk_result = chk_result + tmpobj.CutStr(nextet, tmpregexzd)[0];
                                         nextPageurl = tmpobj.CutStr(nextet, RegPageNextUrl)[0];
@@ -418,11 +427,11 @@ namespace WELVOZA.lib.dalFactoryData
                         {
                             if (isweiyuanchuang == "1")
                             {
-                                msg2 = "<font color=blue>伪原创前正文:</font>" + ysth + ",?<br><font color=blue>伪原创后正文:</font>" + chk_result;
+                                msg2 = "<font color=blue>伪原创前正文:</font>" + HttpUtility.HtmlEncode(ysth) + ",?<br><font color=blue>伪原创后正文:</font>" + HttpUtility.HtmlEncode(chk_result);
                             }
                             else
                             { 
-                                msg2 = chk_result;
+                                msg2 = HttpUtility.HtmlEncode(chk_result);
                             }
                         }
                         needsave[m] = new string[6];

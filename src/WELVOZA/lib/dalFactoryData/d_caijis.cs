@@ -183,6 +183,11 @@ namespace WELVOZA.lib.dalFactoryData
                 xm_timer = HttpContext.Current.Request["xm_timer"];
             }
             
+            int xm_timer_n;
+            if (!int.TryParse(xm_timer, out xm_timer_n))
+            {
+                xm_timer = "2";
+            }
             if (int.Parse(xm_timer) < 1)
             {
                 xm_timer = "1";

@@ -74,6 +74,7 @@ namespace WELVOZA.lib.dalFactoryData
 				}
 				catch(Exception)
 				{
+					throw;
 				}
 			 
 				SetCache("dict",tmparr);

@@ -136,9 +136,8 @@ namespace WELVOZA.lib.dalFactoryData
                             else
                             {
                                 DateTime last_time = DateTime.Parse(dt.Rows[0]["last_caiji_time"].ToString());
-                                // Only the day of month is compared: a last run dated the 5th
-                                // blocks any further run on a later 5th.
-                                if (last_time.Day != DateTime.Now.Day)
+                                // A last run dated today blocks any further run today.
+                                if (last_time.Date != DateTime.Now.Date)
                                 {
                                     is_do = 1;
                                 }
@@ -153,8 +152,14 @@ namespace WELVOZA.lib.dalFactoryData
                                 }
                                 is_doing = 1;
                                 // The caiji_xiangmus column is passed through as stored.
-                                gh.do_caiji(0, dt.Rows[0]["caiji_xiangmus"].ToString(), 1);
-                                is_doing = 0;
+                                try
+                                {
+                                    gh.do_caiji(0, dt.Rows[0]["caiji_xiangmus"].ToString(), 1);
+                                }
+                                finally
+                                {
+                                    is_doing = 0;
+                                }
 
                                 // The UPDATE has no WHERE, so every row of the timer table gets
                                 // the new time.
@@ -202,8 +207,14 @@ namespace WELVOZA.lib.dalFactoryData
                                 return;
                             }
                             is_doing = 1;
-                            gh.do_caiji(0, dt.Rows[0]["caiji_xiangmus"].ToString(), 1);
-                            is_doing = 0;
+                            try
+                            {
+                                gh.do_caiji(0, dt.Rows[0]["caiji_xiangmus"].ToString(), 1);
+                            }
+                            finally
+                            {
+                                is_doing = 0;
+                            }
 
                             string sql22 = "Update " + Pre + "_c_spider_timer set last_caiji_time=@last_caiji_time";
                             WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteNonQuery(CommandType.Text, sql22, WELVOZA.lib.comm.welvozaDbParameter.make("@last_caiji_time", DateTime.Now.ToString()));

@@ -60,7 +60,7 @@ namespace WELVOZA.lib.spider
         /// <returns></returns>
         public string BKFilter(string sString, string tFilter)
         {
-            string[] Filters = tFilter.Split('\n');
+            string[] Filters = tFilter.Split(new char[] { '\r', '\n' });
             foreach (string Filter in Filters)
             {
                 sString = Regex.Replace(sString, Filter, "");
@@ -167,7 +167,7 @@ namespace WELVOZA.lib.spider
                     //ÕæÇéÖì£ºÒ×²»ÖØ¸´
                     string filetype = newPath.Substring(newPath.LastIndexOf('.'));
                     string saveFileName = string.Empty;
-                    saveFileName = GetDateFile();
+                    saveFileName = GetDateFile() + i;
                     saveFileName += filetype;
 
                     if (SavePhoto(webPath + "/" + saveFileName, newPath))
@@ -202,9 +202,10 @@ namespace WELVOZA.lib.spider
             {
                 WebRequest weReq = WebRequest.Create(RemoteFileUrl);
                 weReq.Timeout = 20000;
-                using (Stream stream = weReq.GetResponse().GetResponseStream())
+                using (WebResponse weResp = weReq.GetResponse())
+                using (Stream stream = weResp.GetResponseStream())
+                using (System.Drawing.Image img = System.Drawing.Image.FromStream(stream))
                 {
-                    System.Drawing.Image img = System.Drawing.Image.FromStream(stream);
                     img.Save(fileName);
                 }
                 return true;
@@ -253,7 +254,7 @@ namespace WELVOZA.lib.spider
             }
             catch (Exception)
             {
-                return "";
+                return PrimitiveUrl;
             }
         }
 
@@ -298,7 +299,7 @@ namespace WELVOZA.lib.spider
         {
             int count = 0;
 
-            theUrl = theUrl.ToLower();
+            if (BaseUrl.IndexOf("/", 8) < 0) BaseUrl += "/";
             string BUri = BaseUrl.Substring(0, BaseUrl.IndexOf("/", 8));
             BaseUrl = BaseUrl.Substring(0, BaseUrl.LastIndexOf("/"));
 
@@ -331,7 +332,7 @@ namespace WELVOZA.lib.spider
 
 
 
-            if (!theUrl.StartsWith(@"http://") && !theUrl.StartsWith(@"https://"))
+            if (!theUrl.StartsWith(@"http://", StringComparison.OrdinalIgnoreCase) && !theUrl.StartsWith(@"https://", StringComparison.OrdinalIgnoreCase))
             {
                 theUrl = BaseUrl + @"/" + theUrl;
             }
@@ -351,7 +352,6 @@ namespace WELVOZA.lib.spider
             Byte[] pageData = wc.DownloadData(sUrl);
             string pageHtml = Encoding.Default.GetString(pageData);
             wc.Dispose();
-            Session.Abandon();
             return pageHtml;
         }
 
@@ -458,7 +458,7 @@ namespace WELVOZA.lib.spider
                 cmd = new OleDbCommand(sqltxt, (OleDbConnection)conn);
             }
 
-            DbDataReader dr = cmd.ExecuteReader();
+            DbDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
             return dr;
         }
 
