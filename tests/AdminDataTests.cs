@@ -295,6 +295,28 @@ namespace Tests
             Assert.Equal(new byte[] { 1, 2, 0, 255 }, s.get_webparts_data("wp_" + page));
             Assert.Equal(new byte[] { 8, 9 }, s.get_webparts_data("wp_admin_" + page));
             Assert.Equal("1", DbHelper.ExecuteTable(CommandType.Text, "select count(*) from jw_webparts where path_var=@p", welvozaDbParameter.make("@p", "wp_admin_" + page)).Rows[0][0].ToString());
+            // each save and load gives its connections back, while other requests hold all but two of the pool's
+            int max = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.ConnectionStrings["SqlConn"].ConnectionString).MaxPoolSize;
+            List<System.Data.Common.DbConnection> held = new List<System.Data.Common.DbConnection>();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            try
+            {
+                for (int i = 2; i < max; i++)
+                {
+                    held.Add(welvozaDB.getconn().dbconn);
+                    held[held.Count - 1].Open();
+                }
+                s.write_webparts_data("wp_admin_" + page, new byte[] { 3 });
+                s.write_webparts_data("wp_admin_" + page, new byte[] { 4 });
+                Assert.Equal(new byte[] { 4 }, s.get_webparts_data("wp_admin_" + page));
+                Assert.Equal(new byte[] { 4 }, s.get_webparts_data("wp_admin_" + page));
+                Assert.Equal(new byte[] { 4 }, s.get_webparts_data("wp_admin_" + page));
+            }
+            finally
+            {
+                foreach (System.Data.Common.DbConnection c in held) { c.Close(); }
+            }
         }
     }
 }

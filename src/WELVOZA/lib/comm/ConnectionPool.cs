@@ -129,7 +129,8 @@ namespace WELVOZA.lib.comm
                 }
                 catch
                 {
-                    pools.Clear();
+                    // Only the entry whose connection failed to open leaves the list.
+                    pools.Remove(pool);
                     pool = new Pool(Guid.NewGuid(), CreateConnection(), true, DateTime.Now);
                     pools.Add(pool);
                     pool.Connection.Open();

@@ -46,6 +46,7 @@ namespace WELVOZA.lib.dalFactoryData
                 data = new byte[len];
                 dr.GetBytes(0, 0, data, 0, (int)len);
             }
+            dr.Close();
             return data;
         }
 
@@ -80,6 +81,7 @@ namespace WELVOZA.lib.dalFactoryData
                 string str1 = "insert into   " + Pre + tbname + "(webparts_data,webparts_id,path_var) values(@data,@id,@path_var)";
                 DbHelper.ExecuteNonQuery(CommandType.Text, str1, parm2);
             }         
+            dr.Close();
         }
     }
 }
