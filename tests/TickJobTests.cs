@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -88,6 +91,33 @@ namespace Tests
         public override string main_thread_by_tick_method() { throw new Exception("boom"); }
     }
 
+    /// <summary>
+    /// With tick set, brings on the timer's next tick (DoBkExec on another thread) while it runs; else notes whether
+    /// such a tick ran it.
+    /// </summary>
+    [Serializable]
+    public class TickingJob : resume_able_thread_base_class
+    {
+        public static bool ticking;
+        public static bool? ranInTick;
+        public bool tick;
+
+        public override string main_thread_by_tick_method()
+        {
+            if (!tick)
+            {
+                ranInTick = ticking;
+                return "del_me";
+            }
+            ticking = true;
+            Thread t = new Thread(() => BkExecManager.Execer.DoBkExec(null));
+            t.Start();
+            t.Join();
+            ticking = false;
+            return "del_me";
+        }
+    }
+
     [Collection("site")]
     public class TickJobTests : IClassFixture<SearchServer>
     {
@@ -116,7 +146,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Saved_job_resumes_after_a_restart_and_a_failing_job_is_logged_and_dropped()
+        public void Saved_job_resumes_after_a_restart_past_a_damaged_file_and_a_failing_job_is_logged_once_and_dropped()
         {
             string root = OtherRoot();
             InDomain(root, nameof(Save_jobs_in_site));
@@ -124,20 +154,72 @@ namespace Tests
             string log = File.ReadAllText(root + "log.txt");
             Assert.Contains("cur_tick: 42", log);
             Assert.Contains("fail error:boom", log);
+            Assert.Contains("错误信息:boom<BR>", log);
+            Assert.DoesNotContain("错误信息:0<BR>", log);
             Assert.False(File.Exists(root + "App_Data/BkItem/runtime_dat_fail__1.bin"));
             Assert.True(File.Exists(root + "App_Data/BkItem/runtime_dat_zhunquan_thread__1.bin"));
         }
 
         public static void Save_jobs_in_site()
         {
+            // the timer's tick during the drain that goes on after a failing job starts no second drain
+            BkExecManager.Execer.AddBkExecItem(new ExecItem(new FailingJob { mythreadname = "fail" }, "_1", null, "fail", "", true));
+            BkExecManager.Execer.AddBkExecItem(new ExecItem(new TickingJob { mythreadname = "ticking", tick = true }, "_1", null, "ticking", "", true));
+            BkExecManager.Execer.AddBkExecItem(new ExecItem(new TickingJob { mythreadname = "later" }, "_1", null, "later", "", true));
+            BkExecManager.Execer.DoBkExec(null);
+            Assert.Equal(false, TickingJob.ranInTick);
+            // a job whose parameter cannot be serialized, then the job saved again under its name
+            Assert.Throws<SerializationException>(() => new ExecItem(new FailingJob { mythreadname = "fail" }, "_1", new object[] { new GetRemoteObj() }, "fail", "", true));
             new ExecItem(new resume_able_thread_tick_show { mythreadname = "zhunquan_thread", cur_tick = 41 }, "_1", null, "tick", "", true);
             new ExecItem(new FailingJob { mythreadname = "fail" }, "_1", null, "fail", "", true);
+            // a job file cut short
+            byte[] job = File.ReadAllBytes(BkExecManager.DataPath + "runtime_dat_zhunquan_thread__1.bin");
+            File.WriteAllBytes(BkExecManager.DataPath + "runtime_dat_damaged__1.bin", job.Take(job.Length / 2).ToArray());
         }
 
         public static void Restart_in_site()
         {
             resume_able_thread.add_sys_tick_task();
+            string saved = BkExecManager.DataPath + "runtime_dat_zhunquan_thread__1.bin";
+            Assert.Equal(41, ((resume_able_thread_tick_show)ExecItem.GetObject(saved).ExecItemClass).cur_tick);
             BkExecManager.Execer.DoBkExec(null);
+            new ExecItem(new resume_able_thread_tick_show { mythreadname = "damaged" }, "_1", null, "tick", "", true);
+        }
+
+        [Fact]
+        public void Keyword_gathering_for_a_class_starts_afresh_after_a_failed_step()
+        {
+            string root = OtherRoot();
+            int port = Site.FreePort();
+            File.WriteAllText(root + "web.config", File.ReadAllText(root + "web.config").Replace("127.0.0.1," + Site.Current.TdsPort, "127.0.0.1," + port));
+            // a database of its own, apart from the one whose classes the site's jobs gather keywords for
+            Process db = Process.Start(new ProcessStartInfo("dotnet", string.Format("\"{0}/stubs/TdsServer/bin/Release/net10.0/TdsServer.dll\" --port {1} --db \"{2}App_Data/cms.sqlite\" --init \"{3}App_Data/schema.sql\"",
+                Site.Repo, port, root, Site.Current.Root)) { UseShellExecute = false, RedirectStandardOutput = true });
+            try
+            {
+                Site.WaitPort(port);
+                InDomain(root, nameof(Failed_step_in_site));
+            }
+            finally
+            {
+                db.Kill();
+                db.WaitForExit();
+            }
+        }
+
+        public static void Failed_step_in_site()
+        {
+            string cls = OpenClass(""), maxcount = "update jw_zz_webs_settings set set_value=@q where webid=@p and set_type='words_caiji_maxcount'";
+            ruan_api_caiji_more_keys_by_ticks_class job = new ruan_api_caiji_more_keys_by_ticks_class { mythreadname = "t", per_do_ticks_num = 1 };
+            // the class's first step; the next fails, as the site's keyword count is emptied (and then set again)
+            job.main_thread_by_tick_method();
+            Sql(maxcount, "s_" + cls, "");
+            job.per_do_ticks_num = 1;
+            job.main_thread_by_tick_method();
+            Sql(maxcount, "s_" + cls, "20");
+            job.per_do_ticks_num = 10;
+            job.main_thread_by_tick_method();
+            Assert.Equal(string.Format("{0}a\n{0}b\n{0}aa\n{0}ab\n{0}ba\n{0}bb\n", cls), Sql("select zz_keywords from jw_c_class where classid=@p", cls).Rows[0][0]);
         }
 
         [Fact]

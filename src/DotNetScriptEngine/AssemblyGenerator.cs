@@ -63,8 +63,11 @@ namespace DotNetScriptEngine
                         Directory.CreateDirectory(outputDir);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    complier_msg = "Error: The output directory could not be created\r\n";
+                    OnTrace(complier_msg, ex);
+                    return null;
                 }
                 parameters.OutputAssembly = outputDir + "\\点我运行.exe";
                 file_rw writer = new file_rw();

@@ -79,7 +79,7 @@ namespace Tests
             return port;
         }
 
-        private static void WaitPort(int port)
+        public static void WaitPort(int port)
         {
             for (int i = 0; i < 600; i++)
             {

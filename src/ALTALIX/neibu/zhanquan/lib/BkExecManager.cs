@@ -99,7 +99,17 @@ namespace ALTALIX.neibu.zhanquan.lib
                     {
                         continue;
                     }
-                    ExecItem ei = ExecItem.GetObject(aFile);
+                    // A file that cannot be read now (damaged, or still being written by another
+                    // request) stays on disk and is tried again at the next reload.
+                    ExecItem ei;
+                    try
+                    {
+                        ei = ExecItem.GetObject(aFile);
+                    }
+                    catch
+                    {
+                        continue;
+                    }
                     m_BkExecItemList.Enqueue(ei);
                 }
             }
@@ -119,7 +129,7 @@ namespace ALTALIX.neibu.zhanquan.lib
 
         /// <summary>
         /// Set to 1 while a drain runs, so a timer tick arriving meanwhile returns at once instead
-        /// of starting a second loop.
+        /// of starting a second loop; a failing job does not clear it.
         /// </summary>
         static int doing = 0;
         public void DoBkExec(object Msg)
@@ -157,7 +167,6 @@ namespace ALTALIX.neibu.zhanquan.lib
                 catch (Exception eee)
                 {
                     ExecItem.wtlog(aExecItem.ExecItemClass.mythreadname + " error:" + eee.Message+" "+eee.StackTrace);
-                    doing = 0;
                     aExecItem.FinishBkExec(false, eee.Message);
                 }
                 finally
@@ -166,8 +175,8 @@ namespace ALTALIX.neibu.zhanquan.lib
                     // reload picks it up again. "0" finishes as a failure and logs. Any other
                     // value, "del_me" included, finishes as success and deletes the file; for
                     // "del_me" the second call finds no file. After an exception the catch has
-                    // already finished the item as failed, and the "0" branch runs the failure
-                    // path again.
+                    // already finished the item as failed with its message, so the "0" branch
+                    // skips it.
                     if (ret == "redo_it")
                     {
                         aExecItem.SaveToDisk();
@@ -180,7 +189,7 @@ namespace ALTALIX.neibu.zhanquan.lib
                     {
                         aExecItem.FinishBkExec(true, ret.ToString());
                     }
-                    if (ret == "0")
+                    if (ret == "0" && aExecItem.ItemState != BKExecItemState.出错)
                     {
                         aExecItem.FinishBkExec(false, ret.ToString());
                     }
@@ -271,7 +280,7 @@ namespace ALTALIX.neibu.zhanquan.lib
             this.m_ExecItemParamList = param;
             this.m_ItemState = BKExecItemState.待执行;
             this.m_Op = Op; 
-            if (is_rewrite_it || (!File.Exists(BKStoreFileName)) )
+            if (is_rewrite_it || (!File.Exists(BkExecManager.DataPath + BKStoreFileName)) )
                 SaveToDisk();
         }
 
@@ -281,12 +290,18 @@ namespace ALTALIX.neibu.zhanquan.lib
         public void SaveToDisk()
         {
             // BinaryFormatter writes the whole object graph, including ExecItemClass and every
-            // parameter, so all of them must be serializable or Serialize throws; FileMode.Create
-            // overwrites an earlier file of the same name.
+            // parameter, so all of them must be serializable or Serialize throws (the file is
+            // closed all the same); FileMode.Create overwrites an earlier file of the same name.
             IFormatter formatter = new BinaryFormatter();
             Stream stream = new FileStream(BkExecManager.DataPath + BKStoreFileName, FileMode.Create, FileAccess.Write, FileShare.None);
-            formatter.Serialize(stream, this);
-            stream.Close();
+            try
+            {
+                formatter.Serialize(stream, this);
+            }
+            finally
+            {
+                stream.Close();
+            }
         }
 
         private void SaveToDisk2()
@@ -296,20 +311,33 @@ namespace ALTALIX.neibu.zhanquan.lib
             IFormatter formatter = new BinaryFormatter();
 
             Stream stream = new FileStream(BkExecManager.DataPath + BKStoreFileName, FileMode.Create, FileAccess.Write, FileShare.None);
-            formatter.Serialize(stream, this);
-            stream.Close();
+            try
+            {
+                formatter.Serialize(stream, this);
+            }
+            finally
+            {
+                stream.Close();
+            }
         }
 
         /// <summary>
         /// Opens the file exclusively and casts the result to ExecItem; an unreadable or foreign
-        /// file throws, and InitData does not catch it.
+        /// file throws after the file is closed, and InitData skips it.
         /// </summary>
         public static  ExecItem GetObject(string s)
         {
             IFormatter formatter = new BinaryFormatter();
             Stream stream = new FileStream(s, FileMode.Open, FileAccess.Read, FileShare.None);
-            ExecItem obj = (ExecItem)formatter.Deserialize(stream);
-            stream.Close();
+            ExecItem obj;
+            try
+            {
+                obj = (ExecItem)formatter.Deserialize(stream);
+            }
+            finally
+            {
+                stream.Close();
+            }
             return obj;
         }
 

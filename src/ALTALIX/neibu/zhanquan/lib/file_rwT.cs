@@ -27,13 +27,14 @@ namespace ALTALIX.neibu.zhanquan.lib {
         public bool write_a_file(string path, string cont) {
             try {
 
-                Stream sw;
-                sw = new FileStream(path, System.IO.FileMode.Create);
-                StreamWriter myfile;
-                myfile = new StreamWriter(sw, System.Text.Encoding.GetEncoding("utf-8"));
+                // The file is closed also when writing fails partway.
+                using (Stream sw = new FileStream(path, System.IO.FileMode.Create)) {
+                    StreamWriter myfile;
+                    myfile = new StreamWriter(sw, System.Text.Encoding.GetEncoding("utf-8"));
 
-                myfile.Write(cont);
-                myfile.Close();
+                    myfile.Write(cont);
+                    myfile.Close();
+                }
 
                 return true;
             } catch {

@@ -195,6 +195,8 @@ namespace ALTALIX.neibu.zhanquan.lib
             catch(Exception e)
             {
                 ExecItem.wtlog ("save_artc:"+e.Message +e.StackTrace);
+                //没有存进去的文章不计数
+                throw;
             }
             
         }

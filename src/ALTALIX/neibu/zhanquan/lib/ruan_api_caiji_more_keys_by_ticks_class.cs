@@ -51,6 +51,8 @@ namespace ALTALIX.neibu.zhanquan.lib
                     //出异常后回滚到最开始的步骤
                     cached_cur_row_index = 0;
                     cached_cur_lanmu_is_oked_caiji = 0;
+                    cached_keys_temp = new Queue<caiji_more_keys_info>();
+                    cached_keys_geted = new List<string>();
                 }
                 i++;
             }
@@ -99,7 +101,7 @@ namespace ALTALIX.neibu.zhanquan.lib
             cj_data cd = new cj_data();
 
             //查出所有有栏目
-            DataTable zds = cd.zz_exe_Sql_table("select * from  " + WELVOZAConfig.dataTb_before + "_c_class" + " where isRecyle=0 and ParentID='0' and is_sysclass_or_link_or_danPage='lanmu' and zz_isopen_caiji=1 and zz_get_keys_err_count<=5 and (zz_keywords like '' or zz_keywords like null)");
+            DataTable zds = cd.zz_exe_Sql_table("select * from  " + WELVOZAConfig.dataTb_before + "_c_class" + " where isRecyle=0 and ParentID='0' and is_sysclass_or_link_or_danPage='lanmu' and zz_isopen_caiji=1 and zz_get_keys_err_count<=5 and (zz_keywords like '' or zz_keywords is null)");
 
             System.Threading.Thread.Sleep(100);
             if (zds.Rows.Count == 0)
@@ -159,6 +161,8 @@ namespace ALTALIX.neibu.zhanquan.lib
                        ExecItem.wtlog("[栏目" + zds.Rows[cur_row_index]["class_name"].ToString() + "]采集到相关关键词:" + newKeySet);
                        cd.zz_exe_Sql_noquery("update " + WELVOZAConfig.dataTb_before + "_c_class" + " set zz_keywords='"+newKeySet.Replace("'", "''")+"' where classid='" + zds.Rows[cur_row_index]["classid"].ToString() + "'");
                        System.Threading.Thread.Sleep(100);
+                       //这个栏目有了关键词就不在查询结果里了, 下一个栏目上移到这个位置
+                       cached_cur_row_index--;
                    }
                 }
             }
@@ -177,13 +181,13 @@ namespace ALTALIX.neibu.zhanquan.lib
 
                foreach (string st in xiangguan_keys_list)
                {
-                   if (cached_keys_geted.Count <= cache_words_maxcount)
+                   if (cached_keys_geted.Count < cache_words_maxcount)
                    {
                        cached_keys_geted.Add(st);
                    }
                    caiji_more_keys_info cki = new caiji_more_keys_info();
                    //放到队列中去
-                   if (lanmu_deepth < cache_words_guangdu && (cached_keys_geted.Count<=cache_words_maxcount))
+                   if (lanmu_deepth < cache_words_guangdu && (cached_keys_geted.Count<cache_words_maxcount))
                    {
                        cki.deepth = lanmu_deepth + 1;
                        cki.keys = st;

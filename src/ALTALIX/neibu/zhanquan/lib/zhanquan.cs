@@ -69,6 +69,8 @@ namespace ALTALIX.neibu.zhanquan.lib
             }
 
             ScriptEngineT aSEM_T;
+            // One request at a time looks up, compiles and stores an engine.
+            lock (ai_script_mgr_arr.SyncRoot)
             if (!ai_script_mgr_arr.ContainsKey(mgrkey) || is_reload == 1)
             {
                 is_reload = 0;
