@@ -134,7 +134,7 @@ namespace Tests
         [InlineData("d_biaozi", "dName=*", "0", "请输入文档属性标签名")]
         [InlineData("d_biaozi", "dName=*&mululm=a,b", "0", "文档属性标签名不能含,号")]
         [InlineData("d_biaozi", "dName=头条&mululm=*", "2", "")]
-        [InlineData("d_biaozi", "dName=*&mululm=to", "3", "")]
+        [InlineData("d_biaozi", "dName=*&mululm=top", "3", "")]
         [InlineData("d_zhuanti", "mululm=a&listmbpath=b", "0", "请输入专题名")]
         [InlineData("d_zhuanti", "dName=*&mululm=a", "0", "请选择专题模板")]
         [InlineData("d_zhuanti", "dName=*&listmbpath=b", "0", "请输入专题网页输出路径")]
@@ -178,6 +178,29 @@ namespace Tests
             Web.Request();
             Assert.Equal(a[3], Refusal(() => Call(New(a[0]), a[1], a[2])).Message);
             Assert.Equal("1", DbHelper.ExecuteTable(CommandType.Text, a[4]).Rows[0][0].ToString());
+        }
+
+        // the user and member-group deletes give their connection back, refused or not: the stand-in sees
+        // no more sessions after many calls (a leaked one stays open in the pool, up to its 100)
+        [Fact]
+        public void Deletes_return_their_connections()
+        {
+            Func<int> sessions = () => System.Linq.Enumerable.Count(File.ReadAllLines("/proc/net/tcp"), l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1].EndsWith(":" + Site.Current.TdsPort.ToString("X4")));
+            int before = sessions();
+            Site.Run(typeof(AdminDataTests), nameof(Deletes_return_their_connections_in_site));
+            Assert.True(sessions() <= before + 5, "sessions left open");
+        }
+        public static void Deletes_return_their_connections_in_site()
+        {
+            Web.Request();
+            d_admingroup d = new d_admingroup();
+            for (int i = 0; i < 120; i++)
+            {
+                Assert.Equal(1, d.del_a_zhuanti_u("u_none"));
+                Assert.Equal(1, d.del_a_zhuanti_u_gp("gp_none"));
+                Assert.Equal("admin为根管理员,禁止删除!", Refusal(() => d.del_a_zhuanti_u("u_admin")).Message);
+                Assert.Equal("系统会员组禁止删除!", Refusal(() => d.del_a_zhuanti_u_gp("xm_dxeb2mia0q")).Message);
+            }
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.SessionState;
@@ -111,6 +112,26 @@ namespace Tests
 
             Assert.Equal("ok", m.update_content(mid, tb, Form(author, "王五", cls, "cls_news"), info, 1, 1));
             Assert.Equal("王五", m.get_a_ziduan_value(author, info, ""));
+            // a field whose column is renamed, or takes another control's format, keeps its stored values
+            Assert.Equal("ok", m.update_ziduan(mid, author, "作者", "author2", "0", "0", "0", "1", "1", "1", "0", "1", "ext_field", "ascx_textbox", "", new Page()));
+            Assert.Equal("王五", m.get_a_ziduan_value(author, info, ""));
+            Req("params_len_n=1&zdcn1=txt&fmtn1=ntext&params_len_c=1&cc1=size&scc1=x");
+            Assert.Equal("ok", m.addascx("控件" + u, "admin/model/ascx/textbox.ascx", "", "", "0", "", "n", "c"));
+            string ascx = Cell("select ascx_id from jw_c_admin_ascx_reg where ascx_name='控件" + u + "'");
+            Assert.Equal("ok", m.update_ziduan(mid, author, "作者", "author2", "0", "0", "0", "1", "1", "1", "0", "1", "ext_field", ascx, "", new Page()));
+            Assert.Equal("王五", m.get_a_ziduan_value(author, info, ""));
+            Assert.Equal("ntext", Cell("select fmt_type from jw_c_model_ziduans_typeids where model_ziduan_reged_id='" + author + "'"));
+
+            // a field control missing from the form sends its value as setvar_<field>; the other fields still save
+            Req("setvar_" + cls + "=cls_news");
+            Assert.Equal("ok", m.update_content(mid, tb, Form(author, "赵六"), info, 1, 1));
+            Assert.Equal("赵六", m.get_a_ziduan_value(author, info, ""));
+            // a request between its class check and its control's save leaves another request's saves alone
+            Thread other = new Thread(() => WELVOZA.lib.dalFactoryData.c_Model.is_ziduan_save_in_read_method = 1);
+            other.Start();
+            other.Join();
+            Assert.Equal("ok", m.update_content(mid, tb, Form(author, "钱七", cls, "cls_news"), info, 0, 1));
+            Assert.Equal("钱七", m.get_a_ziduan_value(author, info, ""));
             Assert.Equal(1, m.del_content_recl(info));
             Assert.Equal(info, list(1, 1).Rows[0]["n_cont_id"]);
             Assert.Equal(1, m.reok_content_recl(info));
@@ -120,6 +141,7 @@ namespace Tests
             Assert.Null(Cell("select id from " + tb + " where info_id='" + info + "'"));
 
             Assert.Equal("ok", m.del_finnaly(mid));
+            Assert.Equal("ok", m.acdel_finnaly(ascx));
             Assert.False(rcomm.IsExist_table(tb));
             Assert.Null(Cell("select id from jw_c_model_ziduans_reg where model_id='" + mid + "'"));
             Assert.Null(Cell("select id from jw_c_cont where n_model_typeid='" + mid + "'"));
@@ -223,6 +245,13 @@ namespace Tests
             Assert.Equal("c", m.get_a_ziduan_value(author, info, ""));
             Assert.Contains("没有删除内容的权限", Assert.ThrowsAny<Exception>(() => m.del_content_recl(info)).Message);
 
+            // an editor with empty permission lists gets the permission messages
+            DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_User(id,UserNumid,UserName,isAdmin,ClassList,SpecialList) values(" + Public.getNumeId("_User", "id") + ",'n" + u + "','no" + u + "',1,'','')");
+            Req("", "no" + u);
+            Assert.StartsWith("您对栏目[新闻]没有添加内容的权限", m.add_content(mid, tb, Form(author, "e", cls, "cls_news"), 1, 1));
+            Assert.StartsWith("您对栏目[新闻]没有编辑内容的权限", m.update_content(mid, tb, Form(author, "e", cls, "cls_news"), info, 1, 1));
+            Assert.StartsWith("您对栏目[新闻]没有删除内容的权限", Assert.ThrowsAny<Exception>(() => m.del_content_recl(info)).Message);
+
             Req("", null);
             Assert.Equal("登录超时,请重新登录!", m.add_content(mid, tb, Form(author, "d", cls, "cls_news"), 1, 1));
             Assert.Equal("登录超时,请重新登录!", m.update_content(mid, tb, Form(author, "d", cls, "cls_news"), info, 1, 1));
@@ -317,11 +346,37 @@ namespace Tests
             DataTable mine = Pagination.GetPage("c_eprogps", 1, 100, out rc, out pc, new DbParameter[] { welvozaDbParameter.make("@u", "admin") }, "k", 0);
             Assert.Single(mine.Select("t_id='" + tid + "'"));
 
-            // a second page may not take a published page's path or label
+            // a second page may not take a published page's path or label, and a refused page keeps its own
             string t2 = e.add_eprog("ascx", "x", 1);
+            Func<string, string> outs = t => Cell("select pathout from jw_ep_pagesAscxCodelib where t_id='" + t + "'") + "|" + Cell("select labelout from jw_ep_pagesAscxCodelib where t_id='" + t + "'");
             Assert.Equal("2", e.save_it(t2, "x", "p" + u + ".page", "y" + u));
             Assert.Equal("3", e.save_it(t2, "x", "q" + u, "{JW_ep_" + u + "}"));
+            Assert.Equal("|", outs(t2));
             Assert.Equal("1", e.save_it(t2, "x", "q" + u, "y" + u));
+            // nor may a published page take another's
+            Assert.Equal("2", e.save_it(tid, "页" + u, "q" + u, "{JW_ep_" + u + "}"));
+            Assert.Equal("3", e.save_it(tid, "页" + u, "p" + u, "y" + u));
+            Assert.Equal("p" + u + ".page|{JW_ep_" + u + "}", outs(tid));
+            Assert.Equal("1", e.save_it(tid, "页" + u, "p" + u, "{JW_ep_" + u + "}"));
+
+            // another user's page keeps its row, code lines, sub-blocks and file; its owner deletes them
+            Req("", "o" + u);
+            string t3 = e.add_eprog("ascx", "o" + u, 1);
+            Assert.Equal("1", e.save_it(t3, "o" + u, "o" + u, "{JW_ep_o" + u + "}"));
+            e.add_eprog_sub(t3, "s" + u, "0", "0", "0", "0", "0", "line_struct", "sub");
+            DbHelper.ExecuteNonQuery(CommandType.Text, "insert into jw_ep_code_lines(id,code_line_id,parent_page_id) values(" + Public.getNumeId("_ep_code_lines", "id") + ",'c" + u + "','" + t3 + "')");
+            new file_rw().write_a_file("o" + u + ".page", "x");
+            e.save_cs_filename(t3, "o" + u);
+            Func<string> left = () => Cell("select count(*) from jw_ep_pagesAscxCodelib where t_id='" + t3 + "'") + Cell("select count(*) from jw_ep_code_lines where parent_page_id='" + t3 + "'")
+                + Cell("select count(*) from jw_ep_subs where parent_page_id='" + t3 + "'") + File.Exists(HttpRuntime.AppDomainAppPath + "o" + u + ".page");
+            Req();
+            e.del_a_ascx_tm(t3);
+            e.del_page(t3);
+            Assert.Equal("111True", left());
+            Req("", "o" + u);
+            e.del_page(t3);
+            Assert.Equal("000False", left());
+            Req();
 
             e.del_page(tid);
             Assert.Equal("", e.eprog_ascxLoad(tid));

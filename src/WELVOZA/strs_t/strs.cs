@@ -110,8 +110,8 @@ namespace WELVOZA.strs_t
             strs<T>.strsarr[89] = "<div align=\"left\">位置导航：<a href=\"../main.aspx\" target=\"sys_main\" class=\"list_link\">首页</a><img alt=\"\" src=\"../../images/folder/navidot.gif\" border=\"0\" />[_rp_cont_xm_name_]管理</div>";
             strs<T>.strsarr[90] = "[_rp_cont_xm_name_]管理";
             strs<T>.strsarr[91] = "<div align=\"left\">位置导航：<a href=\"../main.aspx\" target=\"sys_main\" class=\"list_link\">首页</a><img alt=\"\" src=\"../../images/folder/navidot.gif\" border=\"0\" /><a href=\"Gzt_list.aspx\" target=\"sys_main\" class=\"list_link\">专题列表</a><img alt=\"\" src=\"../../images/folder/navidot.gif\" border=\"0\" />编辑专题</div>";
-            strs<T>.strsarr[92] = "编辑分类";
-            strs<T>.strsarr[93] = "<div align=\"left\">位置导航：<a href=\"../main.aspx\" target=\"sys_main\" class=\"list_link\">首页</a><img alt=\"\" src=\"../../images/folder/navidot.gif\" border=\"0\" />添加分类</div>";
+            strs<T>.strsarr[92] = "编辑专题";
+            strs<T>.strsarr[93] = "<div align=\"left\">位置导航：<a href=\"../main.aspx\" target=\"sys_main\" class=\"list_link\">首页</a><img alt=\"\" src=\"../../images/folder/navidot.gif\" border=\"0\" />添加专题</div>";
             strs<T>.strsarr[94] = "添加专题";
             strs<T>.strsarr[95] = "&nbsp;<a href=\"Gzt_edit.aspx\" class=\"topnavichar\">新增专题</a>&nbsp;┋&nbsp;<a href=\"Gzt_list.aspx\" class=\"topnavichar\">专题管理</a>&nbsp;┋&nbsp;";
             strs<T>.strsarr[96] = "<div align=\"left\">位置导航：<a href=\"../main.aspx\" target=\"sys_main\" class=\"list_link\">首页</a><img alt=\"\" src=\"../../images/folder/navidot.gif\" border=\"0\" />专题管理</div>";

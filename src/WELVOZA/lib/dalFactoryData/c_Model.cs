@@ -121,7 +121,7 @@ namespace WELVOZA.lib.dalFactoryData
                 string ssid = cadmin.get_classid_by_infoid(i);
                 string[] ssids = ssid.Split(',');
                 string aa = get_user_lanmus_quanxians(Current.UserName);
-                string[] aaa = aa.Split(',');
+                string[] aaa = aa.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 //修改如果该栏目下内容无内容，直接删除，记录为0
                 if (cadmin.get_classid_by_infoid(i) == "")
                 {
@@ -170,7 +170,7 @@ namespace WELVOZA.lib.dalFactoryData
                 string ssid2 = d_z.get_zhuantiid_by_infoid(i);
                 ssids = ssid2.Split(',');
                 aa = get_user_zhuanti_quanxians(Current.UserName);
-                aaa = aa.Split(',');
+                aaa = aa.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 if (d_z.get_zhuantiid_by_infoid(i) == "")
                 {
                 }
@@ -1501,7 +1501,7 @@ namespace WELVOZA.lib.dalFactoryData
                 string aa = get_user_lanmus_quanxians(Current.UserName);
 
                 string[] ssid = page_setvar_add.Split(',');
-                string[] aaa = aa.Split(',');
+                string[] aaa = aa.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                 //如果没有栏目对此项内容的修改权限
                 int k0 = 1;
@@ -1551,7 +1551,7 @@ namespace WELVOZA.lib.dalFactoryData
                 //--专题权限的验证
                 string zt_list = get_user_zhuanti_quanxians(Current.UserName);
 
-                string[] zt_list2 = get_user_zhuanti_quanxians(Current.UserName).Split(',');
+                string[] zt_list2 = get_user_zhuanti_quanxians(Current.UserName).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] aa1 = page_setvar_ed.Split(',');
                 //如果没有专题对此项内容的修改权限
 
@@ -1932,6 +1932,7 @@ namespace WELVOZA.lib.dalFactoryData
                         }
                         catch
                         {
+                            is_ziduan_save_in_read_method = 0;
 
                             //保持数值(获取字段值来源替换地方)
                             if (!string.IsNullOrEmpty(HttpContext.Current.Request["setvar_" + ziduan_id]))
@@ -1974,7 +1975,7 @@ namespace WELVOZA.lib.dalFactoryData
                 string ssid = cls.get_classid_by_infoid(info_id);
                 string[] ssids = ssid.Split(',');
                 string aa = get_user_lanmus_quanxians(Current.UserName);
-                string[] aaa = aa.Split(',');
+                string[] aaa = aa.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 int k0 = 1;
                 string enn4 = "";
 
@@ -2021,7 +2022,7 @@ namespace WELVOZA.lib.dalFactoryData
                 //--专题权限的验证
                 d_zhuanti d_z = new d_zhuanti();
                 string zt_list = get_user_zhuanti_quanxians(Current.UserName);
-                string[] zt_list2 = get_user_zhuanti_quanxians(Current.UserName).Split(',');
+                string[] zt_list2 = get_user_zhuanti_quanxians(Current.UserName).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string zt_list3 = d_z.get_zhuantiid_by_infoid(info_id);
                 string[] ssidzt = zt_list3.Split(',');
 
@@ -2069,7 +2070,7 @@ namespace WELVOZA.lib.dalFactoryData
 
                 //--编辑后查询是否满足操作权限
                 string[] ssids_t = td1.Split(',');
-                string[] aaa_t = get_user_lanmus_quanxians(Current.UserName).Split(',');
+                string[] aaa_t = get_user_lanmus_quanxians(Current.UserName).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 
 
@@ -2133,7 +2134,7 @@ namespace WELVOZA.lib.dalFactoryData
                 
                 string zt_list4 = get_user_zhuanti_quanxians(Current.UserName);
 
-                string[] zt_list4t = zt_list4.Split(',');
+                string[] zt_list4t = zt_list4.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] aa2 = td2.Split(',');
                 //如果没有专题对此项内容的修改权限
 
@@ -2239,6 +2240,7 @@ namespace WELVOZA.lib.dalFactoryData
                     }
                     catch
                     {
+                        is_ziduan_save_in_read_method = 0;
 
                         //保持数值(获取字段值来源替换地方)
                         if (!string.IsNullOrEmpty(HttpContext.Current.Request["setvar_" + ziduan_id]))
@@ -3184,8 +3186,9 @@ namespace WELVOZA.lib.dalFactoryData
                         {
                             return sys_vars.strsv["errs", "syszd_re"];
                         }
-                        //验证字段在对应的数据表中是否存在
-                        int i1 = 0;
+                        //验证字段在对应的数据表中是否存在(本字段原有的除外)
+                        DataTable dt_zd_self = this.get_model_ziduans_info(ziduan_id);
+                        int i1 = dt_zd_self.Rows.Count > 0 && dt_zd_self.Rows[0]["db_zd_name"].ToString() != db_zd_name.Trim() && rcomm.IsExist_ziduan(model_biao, db_zd_name.Trim()) ? 1 : 0;
                         if (i1 == 1)
                         {
                             return sys_vars.strsv["obj", "ziduan"] + sys_vars.strsv["errs", "name_cunzai"];
@@ -3293,9 +3296,17 @@ namespace WELVOZA.lib.dalFactoryData
 
 
 
-                                    //修改对应模型的主表字段名称
+                                    //修改对应模型的主表字段名称或类型: 值移到新字段(同名时经临时字段), 再删除原有的
+                                    string zdname_t = zdname == zdname2 ? zdname + "__tmp" : zdname;
+                                    this.add_table_ziduan(model_biao, zdname_t, zdxishu);
+                                    DbHelper.ExecuteNonQuery(CommandType.Text, "update " + quote_name(model_biao) + " set " + quote_name(zdname_t) + "=" + quote_name(zdname2));
                                     this.del_a_ziduan(model_biao, zdname2);//删除原有的
-                                    this.add_table_ziduan(model_biao, zdname, zdxishu);
+                                    if (zdname_t != zdname)
+                                    {
+                                        this.add_table_ziduan(model_biao, zdname, zdxishu);
+                                        DbHelper.ExecuteNonQuery(CommandType.Text, "update " + quote_name(model_biao) + " set " + quote_name(zdname) + "=" + quote_name(zdname_t));
+                                        this.del_a_ziduan(model_biao, zdname_t);
+                                    }
 
 
 
@@ -4264,6 +4275,8 @@ namespace WELVOZA.lib.dalFactoryData
            }
        }
 
-        public static int is_ziduan_save_in_read_method = 0;
+        //各请求线程各自的标志
+        [ThreadStatic]
+        public static int is_ziduan_save_in_read_method;
     }
 }

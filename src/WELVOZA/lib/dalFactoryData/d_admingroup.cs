@@ -70,7 +70,7 @@ namespace WELVOZA.lib.dalFactoryData
 			DbConnection a = retdb.dbconn;
 			DbParameter b=welvozaDbParameter.make("@id", id)   ;
 			string SQLStringWithdel="select issys from "+Pre+tbname+" where [zt_id]=@id";
-			IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b });
+			using (IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b }))
 			if (dr.Read()) {
 				 //如果这个专题是系统的则停止
 				if (dr["issys"].ToString() == "1")
@@ -90,6 +90,7 @@ namespace WELVOZA.lib.dalFactoryData
 			DbConnection a = retdb.dbconn;
 			strSql = "update  "+Pre+tbname + " set isRecyle=0 where zt_id=@id";
 				DbHelper.ExecuteNonQuery(CommandType.Text, strSql, new DbParameter[] { welvozaDbParameter.make("@id", id) });
+			rcomm.closeconn(retdb);
 			return 1 ;
         }
 		public int del_a_zhuanti(string id)
@@ -101,6 +102,7 @@ namespace WELVOZA.lib.dalFactoryData
 			DbConnection a = retdb.dbconn;
 			strSql = "delete from  "+Pre+tbname + " where adminGroupid=@id";
 				DbHelper.ExecuteNonQuery(CommandType.Text, strSql, new DbParameter[] { welvozaDbParameter.make("@id", id) });
+			rcomm.closeconn(retdb);
 			return 1 ;
         }
 		public int del_a_zhuanti_u(string id)
@@ -112,7 +114,7 @@ namespace WELVOZA.lib.dalFactoryData
 			DbConnection a = retdb.dbconn;
 			DbParameter b=welvozaDbParameter.make("@id", id)   ;
 			string SQLStringWithdel="select * from "+Pre+"_user where [UserNumid]=@id";
-			IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b });
+			using (IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b }))
 			if (dr.Read()) {
 				if (dr["UserName"].ToString() == "admin")
 					 throw new Exception("admin为根管理员,禁止删除!");
@@ -132,7 +134,7 @@ namespace WELVOZA.lib.dalFactoryData
 			DbConnection a = retdb.dbconn;
 			DbParameter b=welvozaDbParameter.make("@id", id)   ;
 			string SQLStringWithdel="select * from "+Pre+"_Usergroup where [usergpid]=@id";
-			IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b });
+			using (IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b }))
 			if (dr.Read()) {
 				if (dr["issys"].ToString() == "1")
 					 throw new Exception("系统会员组禁止删除!");

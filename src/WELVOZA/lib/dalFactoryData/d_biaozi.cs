@@ -174,11 +174,8 @@ namespace WELVOZA.lib.dalFactoryData
 			  {
 				  return 2;
 			  }
-			  // The LIKE pattern wraps the label in %, so any existing label containing it as a
-			  // substring counts as a duplicate. For example, the new label "ab" returns 3 when
-			  // "xabc" exists.
-			  sql="select * from "+Pre+tbname+" where zt_label like @zt_label";
-              DataTable dt_if1=DbHelper.ExecuteTable(CommandType.Text,sql, new DbParameter[] { welvozaDbParameter.make("@zt_label", "%"+mululm+"%") });
+			  sql="select * from "+Pre+tbname+" where zt_label=@zt_label";
+              DataTable dt_if1=DbHelper.ExecuteTable(CommandType.Text,sql, new DbParameter[] { welvozaDbParameter.make("@zt_label", mululm) });
 			  if(dt_if1.Rows.Count>0)
 			  {
 				  return 3;
@@ -211,8 +208,8 @@ namespace WELVOZA.lib.dalFactoryData
 			  {
 				  return 2;
 			  }
-			  sql="select * from "+Pre+tbname+" where zt_label like @zt_label and zt_id<>@id";
-              DataTable dt_if1=DbHelper.ExecuteTable(CommandType.Text,sql, new DbParameter[] { welvozaDbParameter.make("@zt_label", "%"+mululm+"%"), welvozaDbParameter.make("@id", id ?? "") });
+			  sql="select * from "+Pre+tbname+" where zt_label=@zt_label and zt_id<>@id";
+              DataTable dt_if1=DbHelper.ExecuteTable(CommandType.Text,sql, new DbParameter[] { welvozaDbParameter.make("@zt_label", mululm), welvozaDbParameter.make("@id", id ?? "") });
 			  if(dt_if1.Rows.Count>0)
 			  {
 				  return 3;

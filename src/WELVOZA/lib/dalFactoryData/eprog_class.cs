@@ -53,9 +53,9 @@ namespace WELVOZA.lib.dalFactoryData
                         
                         }
             del_a_ascx_tm(tid);
-            string[] rnd_sql_ = { "delete from  " , Pre , (this.tbname) , " where t_id=@tid" };
+            string[] rnd_sql_ = { "delete from  " , Pre , (this.tbname) , " where t_id=@tid and  (is_temp_for_edit=1 or uid=@uid)" };
                         var rnd_ssq = string.Concat(rnd_sql_);
-                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, str_param("@tid", tid));
+                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, welvozaDbParameter.make("@tid", tid ?? ""), welvozaDbParameter.make("@uid", Current_UserName() ?? ""));
 
         }
 
@@ -474,25 +474,24 @@ namespace WELVOZA.lib.dalFactoryData
                        parameters_sl[0].Value = ph;
                        parameters_sl[1].Value = labelout;
                        parameters_sl[2].Value = id;
-                        string sql = "Update " + Pre + (this.tbname) + " set pathout=@pathout,labelout=@labelout where t_id=@id";
-                        DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, sql, parameters_sl);
-                
-            if (status == "0")
-            {
-                //验证是否重复
-                sql = "Select is_temp_for_edit From " + Pre + (this.tbname) + " where is_temp_for_edit=0 and pathout=@pathout";
-                DataTable d = DbHelper.ExecuteTable(System.Data.CommandType.Text, sql, str_param("@pathout", ph));
+                //验证是否与其他已发布的页重复
+                string sql = "Select is_temp_for_edit From " + Pre + (this.tbname) + " where is_temp_for_edit=0 and pathout=@pathout and t_id<>@id";
+                DataTable d = DbHelper.ExecuteTable(System.Data.CommandType.Text, sql, welvozaDbParameter.make("@pathout", ph), welvozaDbParameter.make("@id", id ?? ""));
                 if (!(d.Rows.Count < 1))
                 {
                     return "2";
                 }
-                sql = "Select is_temp_for_edit From " + Pre + (this.tbname) + " where is_temp_for_edit=0 and labelout=@labelout";
-                DataTable d1 = DbHelper.ExecuteTable(System.Data.CommandType.Text, sql, str_param("@labelout", labelout));
+                sql = "Select is_temp_for_edit From " + Pre + (this.tbname) + " where is_temp_for_edit=0 and labelout=@labelout and t_id<>@id";
+                DataTable d1 = DbHelper.ExecuteTable(System.Data.CommandType.Text, sql, welvozaDbParameter.make("@labelout", labelout), welvozaDbParameter.make("@id", id ?? ""));
                 if (!(d1.Rows.Count < 1))
                 {
                     return "3";
                 }
-
+                        sql = "Update " + Pre + (this.tbname) + " set pathout=@pathout,labelout=@labelout where t_id=@id";
+                        DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, sql, parameters_sl);
+                
+            if (status == "0")
+            {
                 
                 //这一部分已经经过了被 debug modle. 新 创建的 函数页(ascx) , 直接 立 即 发 布 到 ascx 并 可 用.
                 string _is_res = "0";
@@ -692,8 +691,8 @@ namespace WELVOZA.lib.dalFactoryData
                 
                 //删除单个函数库
 
-                string sql_import = "Select t_id,cs_filename From " + Pre + tbname + " where t_id=@t_id";
-                DataTable dticm = DbHelper.ExecuteTable(System.Data.CommandType.Text, sql_import, str_param("@t_id", pageid));
+                string sql_import = "Select t_id,cs_filename From " + Pre + tbname + " where t_id=@t_id and  (is_temp_for_edit=1 or uid=@uid)";
+                DataTable dticm = DbHelper.ExecuteTable(System.Data.CommandType.Text, sql_import, welvozaDbParameter.make("@t_id", pageid ?? ""), welvozaDbParameter.make("@uid", Current_UserName() ?? ""));
 
 
                 
@@ -713,11 +712,12 @@ namespace WELVOZA.lib.dalFactoryData
                 parameters[1].Value = Current_UserName() ?? "";
                 string[] rnd_sql_ = { "delete from  ", Pre, tbname, " where t_id=@t_id and  (is_temp_for_edit=1 or uid=@uid)" };
                                 var rnd_ssq = string.Concat(rnd_sql_);
-                                DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, parameters);
+                                int deleted = DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, parameters);
 
 
-                // 清除  函数 页 底下所有 相关代码行
-                del_a_page_datas(pageid);
+                // 清除  函数 页 底下所有 相关代码行(只在删除了本人的页时)
+                if (deleted > 0)
+                    del_a_page_datas(pageid);
 
             }
 
