@@ -569,16 +569,16 @@ namespace ALTALIX.neibu.zhanquan.lib
                         if (fanpp[k].Trim() != "")
                         {
                             string ss = fanpp[k].Trim().Replace("　", " ");
-                            string[] ssss = ss.Split(' ');
+                            string[] key_and_val = ss.Split(' ');
                             string re_key = "noneee", re_val = "*";
-                            if (ssss.Length >= 2)
+                            if (key_and_val.Length >= 2)
                             {
-                                re_key = ssss[0].Trim();
-                                re_val = ssss[1].Trim();
+                                re_key = key_and_val[0].Trim();
+                                re_val = key_and_val[1].Trim();
                             }
-                            if (ssss.Length == 1)
+                            if (key_and_val.Length == 1)
                             {
-                                re_key = ssss[0].Trim();
+                                re_key = key_and_val[0].Trim();
                                 re_val = "***";
                             }
                             cont = cont.Replace(re_key, re_val);
@@ -614,43 +614,43 @@ namespace ALTALIX.neibu.zhanquan.lib
                         return zhengwen;
                     }
                     temp = allhtml.Substring(s, e - s);
-                    string ggg = "";
+                    string img_links = "";
                     string zz = @"<img\b[^<>]*?\bsrc[\s\t\r\n]*=[\s\t\r\n]*[""']?[\s\t\r\n]*(?<imgUrl>[^\s\t\r\n""'<>]*)[^<>]*?/?[\s\t\r\n]*>";
                     foreach (Match m in Regex.Matches(temp.ToLower(), zz, RegexOptions.IgnoreCase | RegexOptions.Multiline))
                     {
-                        int ixx = 600;
+                        int img_width = 600;
                         try
                         {
                             Regex q = new Regex(@"width[\s\t\r\n]*=[\s\t\r\n]*[""']?[\s\t\r\n]*(?<width>[^\s\t\r\n""'<>]*)[^<>]*?/?[\s\t\r\n]*", RegexOptions.IgnoreCase | RegexOptions.Multiline);//定义正则
                             Match p = q.Match(m.Value);
                             if (p.Success)
                             {
-                                ixx = int.Parse(p.Groups["width"].ToString());
+                                img_width = int.Parse(p.Groups["width"].ToString());
                             }
                             else
                             {
-                                ixx = 600;
+                                img_width = 600;
                             }
                         }
                         catch { }  //过滤掉小于100px的标签.此处的图片大小按照字符计算,暂时没有做百分比式的.
-                        if (ixx < 100) continue; //此处可改成配置项
+                        if (img_width < 100) continue; //此处可改成配置项
                         else
                         {
-                            string tttt = "";
+                            string img_url = "";
                             try
                             {
-                                tttt = DefiniteUrl(m.Groups["imgUrl"].Value, pageurl);
+                                img_url = DefiniteUrl(m.Groups["imgUrl"].Value, pageurl);
                             }
                             catch
                             {
-                                tttt = m.Groups["imgUrl"].Value;
+                                img_url = m.Groups["imgUrl"].Value;
                             }
                             
 
-                            ggg += "<a  target=\"_blank\"  href=\"" + tttt + "\"><img  src=\"" + tttt + "\"></a><br>";
+                            img_links += "<a  target=\"_blank\"  href=\"" + img_url + "\"><img  src=\"" + img_url + "\"></a><br>";
                         }
                     }
-                    return zhengwen + "<br>" + ggg;
+                    return zhengwen + "<br>" + img_links;
                 }
                 else return zhengwen;
         }
@@ -695,52 +695,52 @@ namespace ALTALIX.neibu.zhanquan.lib
                              outcont = cont;
                              return;
                          }
-                         int ggg = 0;
+                         int class_index = 0;
 
-                         ggg = init_rnd.rand.Next(0, dt2.Rows.Count - 1);
-                         if (ggg < 0)
+                         class_index = init_rnd.rand.Next(0, dt2.Rows.Count - 1);
+                         if (class_index < 0)
                          {
-                             ggg = 0;
+                             class_index = 0;
                          }
-                         cont = cont + "<br><strong><a href=\"/index.aspx?siteid=" + dt.Rows[0]["site_id"].ToString() + "\" target=\"_blank\">" + dt2.Rows[ggg]["class_name"].ToString() + "</a></strong>";
+                         cont = cont + "<br><strong><a href=\"/index.aspx?siteid=" + dt.Rows[0]["site_id"].ToString() + "\" target=\"_blank\">" + dt2.Rows[class_index]["class_name"].ToString() + "</a></strong>";
                      }
                      else
                      {
                          string[] keysarry = keys1.Split('\n');
-                         int num = 0;
-                         num = init_rnd.rand.Next(0, keysarry.Length);
+                         int key_index = 0;
+                         key_index = init_rnd.rand.Next(0, keysarry.Length);
 
-                         if (num < 0)
+                         if (key_index < 0)
                          {
-                             num = 0;
+                             key_index = 0;
                          }
-                         if (num > keysarry.Length - 1)
+                         if (key_index > keysarry.Length - 1)
                          {
-                             num = keysarry.Length - 1;
+                             key_index = keysarry.Length - 1;
                          }
 
 
                          //格式为 v1|v2, v1为链接文字, v2为链接地址
                          if (keysarry.Length > 0)
                          {
-                             if (keysarry[num].Trim() != "")
+                             if (keysarry[key_index].Trim() != "")
                              {
 
 
-                                 string ff = keysarry[num].Trim().Replace("　", " ");
-                                 string[] ffff = ff.Split('|');
-                                 string ffffv0 = "key1", ffffv1 = "http://" + zz_get_root_domain_from_login_url(dt.Rows[0]["webadminurl"].ToString());
-                                 if (ffff.Length >= 2)
+                                 string link_line = keysarry[key_index].Trim().Replace("　", " ");
+                                 string[] link_parts = link_line.Split('|');
+                                 string link_text = "key1", link_url = "http://" + zz_get_root_domain_from_login_url(dt.Rows[0]["webadminurl"].ToString());
+                                 if (link_parts.Length >= 2)
                                  {
-                                     ffffv0 = ffff[0].Trim();
-                                     ffffv1 = ffff[1].Trim();
+                                     link_text = link_parts[0].Trim();
+                                     link_url = link_parts[1].Trim();
                                  }
-                                 if (ffff.Length == 1)
+                                 if (link_parts.Length == 1)
                                  {
-                                     ffffv0 = ffff[0].Trim();
-                                     ffffv1 = "http://" + zz_get_root_domain_from_login_url(dt.Rows[0]["webadminurl"].ToString());
+                                     link_text = link_parts[0].Trim();
+                                     link_url = "http://" + zz_get_root_domain_from_login_url(dt.Rows[0]["webadminurl"].ToString());
                                  }
-                                 cont = cont + "<br><strong><a href=\"" + ffffv1 + "\" target=\"_blank\">" + ffffv0 + "</a></strong>";
+                                 cont = cont + "<br><strong><a href=\"" + link_url + "\" target=\"_blank\">" + link_text + "</a></strong>";
 
                              }
                          }
@@ -930,9 +930,9 @@ namespace ALTALIX.neibu.zhanquan.lib
                  {
                      //为文章加上相关文章.
                      DataTable ft = cj.zz_exe_Sql_table("select id,classid from " + WELVOZAConfig.dataTb_before + "_c_class where SiteID='" + (webid ?? "").Replace("'", "''") + "' and  isRecyle=0 and ParentID='0' and is_sysclass_or_link_or_danPage='lanmu' and zz_isopen_caiji=1 "); //纯粹的栏目的.
-                     int ggg = init_rnd.rand.Next(0, ft.Rows.Count - 1);
+                     int class_index = init_rnd.rand.Next(0, ft.Rows.Count - 1);
 
-                     DataTable dt = cj.zz_exe_Sql_table("select * from " + WELVOZAConfig.dataTb_before + "_c_cont where n_classid_list='" + ft.Rows[ggg]["classid"].ToString() + "' order by id desc");
+                     DataTable dt = cj.zz_exe_Sql_table("select * from " + WELVOZAConfig.dataTb_before + "_c_cont where n_classid_list='" + ft.Rows[class_index]["classid"].ToString() + "' order by id desc");
                      file_rw frw = new file_rw();
 
                      if (dt.Rows.Count > 0)
@@ -1153,9 +1153,9 @@ namespace ALTALIX.neibu.zhanquan.lib
 
                    while (k > 0)
                    {
-                       string nnnn = new string(line, 0, k);
+                       string chunk = new string(line, 0, k);
 
-                       stringBuffer = stringBuffer + nnnn;
+                       stringBuffer = stringBuffer + chunk;
 
                        k = streamReader.Read(line, 0, 256);
 
@@ -1221,8 +1221,8 @@ namespace ALTALIX.neibu.zhanquan.lib
 
                    while (k > 0)
                    {
-                       string nnnn = new string(line, 0, k);
-                       stringBuffer = stringBuffer + nnnn;
+                       string chunk = new string(line, 0, k);
+                       stringBuffer = stringBuffer + chunk;
                        k = streamReader.Read(line, 0, 256);
                         
                    }
@@ -1327,8 +1327,8 @@ namespace ALTALIX.neibu.zhanquan.lib
 
                    while (k > 0)
                    {
-                       string nnnn = new string(line, 0, k);
-                       stringBuffer = stringBuffer + nnnn;
+                       string chunk = new string(line, 0, k);
+                       stringBuffer = stringBuffer + chunk;
                        k = streamReader.Read(line, 0, 256);
 
                    }
