@@ -187,11 +187,11 @@ namespace ALTALIX.neibu.zhanquan.lib
                     }
                     if (ret == "del_me")
                     {
-                        aExecItem.FinishBkExec(true, ret.ToString());
+                        aExecItem.FinishBkExec(true, ret);
                     }
                     if (ret == "0" && aExecItem.ItemState != BKExecItemState.出错)
                     {
-                        aExecItem.FinishBkExec(false, ret.ToString());
+                        aExecItem.FinishBkExec(false, ret);
                     }
                 }
             }
@@ -379,8 +379,7 @@ namespace ALTALIX.neibu.zhanquan.lib
             sb.Append("执行时间:").Append(this.m_ExecItemExecTime).Append("<BR>");
             sb.Append("错误信息:").Append(this.ErrMsg).Append("<BR>");
 
-            string mc = sb.ToString();
-            wtlog(this.m_Op + ":" + this.m_ExecItemClass.GetType().Name+"后台处理错" + mc);
+            wtlog(this.m_Op + ":" + this.m_ExecItemClass.GetType().Name+"后台处理错" + sb.ToString());
         }
 
         public static void wtlog(string msg)
