@@ -40,11 +40,11 @@ namespace ALTALIX.neibu.zhanquan.lib
             string scriptlib_dir = "post_scripts_Lib";
 
             string[] aryfile = Directory.GetFiles(HttpRuntime.AppDomainAppPath + scriptlib_dir);
-            WELVOZA.lib.comm.file_rw oT = new WELVOZA.lib.comm.file_rw();
+            WELVOZA.lib.comm.file_rw frw = new WELVOZA.lib.comm.file_rw();
             string mgrkey = "";
             for (int k = 0; k < aryfile.Length; k++)
             {
-                string fcont = oT.read_a_file(aryfile[k]);
+                string fcont = frw.read_a_file(aryfile[k]);
                 // Only the first matching file in the order GetFiles returns is used, because the
                 // loop breaks after it.
                 if (get_txtinfo_by_tagname("websystype", fcont).Trim() == cmstype)
@@ -60,7 +60,7 @@ namespace ALTALIX.neibu.zhanquan.lib
                         string fp = ma.Groups[1].Value;
                         // Expansion is one level deep: the matches were collected before
                         // replacing, so $= references inside an inlined snippet stay as they are.
-                        susercode = susercode.Replace(ma.Value, get_txtinfo_by_tagname("code", oT.read_a_file(HttpRuntime.AppDomainAppPath + scriptlib_dir + "\\" + fp)));
+                        susercode = susercode.Replace(ma.Value, get_txtinfo_by_tagname("code", frw.read_a_file(HttpRuntime.AppDomainAppPath + scriptlib_dir + "\\" + fp)));
                     }
 
                     mgrkey = get_txtinfo_by_tagname("websystype", fcont).Trim();
