@@ -28,11 +28,11 @@ namespace DotNetScriptEngine
     /// </summary>
     internal class DotNetScriptLanguageSectionHandler : IConfigurationSectionHandler
     {
-        internal static Hashtable assemblies;
+        internal static Hashtable languages;
 
         internal DotNetScriptLanguageSectionHandler()
         {
-            assemblies = new Hashtable();
+            languages = new Hashtable();
         }
 
         public object Create(object parent, object configContext, XmlNode section)
@@ -40,8 +40,8 @@ namespace DotNetScriptEngine
             string languageName = section.Attributes["name"].Value;
             string assembly = section.Attributes["assembly"].Value;
             string codeProviderName = section.Attributes["codeProviderName"].Value;
-            assemblies.Add(languageName, new DotNetLanguage(languageName, assembly, codeProviderName));
-            return assemblies;
+            languages.Add(languageName, new DotNetLanguage(languageName, assembly, codeProviderName));
+            return languages;
         }
     }
 
