@@ -447,9 +447,9 @@ namespace ALTALIX.neibu.zhanquan.lib
                     if ((!r.IsMatch(tmpurl.Trim())) && isoked == 1)
                     {
                         //章节页.,是否已经采集过了.
-                        DataTable dt_sql_torwkd = cj.zz_exe_Sql_table("select * from " + WELVOZAConfig.dataTb_before + "_c_cont where get_from_url='" + Input.GetSubString(tmpurl.Trim(), maxurl_len).Replace("'", "") + "'");
+                        DataTable dt_same_url = cj.zz_exe_Sql_table("select * from " + WELVOZAConfig.dataTb_before + "_c_cont where get_from_url='" + Input.GetSubString(tmpurl.Trim(), maxurl_len).Replace("'", "") + "'");
 
-                        if (dt_sql_torwkd.Rows.Count != 0)
+                        if (dt_same_url.Rows.Count != 0)
                         {
                             //已经抓取的话,则跳过这篇文章
                             System.Threading.Thread.Sleep(1);
