@@ -76,7 +76,7 @@ namespace WELVOZA.lib.dalFactoryData
                 System.Web.HttpContext.Current.Response.Write("采集进行中……");
             }
         }
-        d_caijis tmp2obj = new d_caijis();
+        d_caijis caiji_sets = new d_caijis();
         string[] IdsJieGuo = Ids.Split(',');
         int IdsJieGuoStart = 0;
         int k = 0;
@@ -84,7 +84,7 @@ namespace WELVOZA.lib.dalFactoryData
         {
             for (int jj = 0; jj < IdsJieGuo.Length; jj++)
             {
-                if (IdsJieGuo[jj] == tmp2obj.get_caiji_sets_param("now_id"))
+                if (IdsJieGuo[jj] == caiji_sets.get_caiji_sets_param("now_id"))
                 {
                     IdsJieGuoStart = jj;
                     break;
@@ -99,12 +99,12 @@ namespace WELVOZA.lib.dalFactoryData
             GatherNum = 0;
             if (is_continue_mode == 1)
             {
-                tmp2obj.update_caiji_sets_param("now_id",Id);
+                caiji_sets.update_caiji_sets_param("now_id",Id);
             }
-            d_caijis tmp1obj = new d_caijis();
+            d_caijis caiji_xm = new d_caijis();
             if (is_in_httpcontent == 1)
             {
-                System.Web.HttpContext.Current.Response.Write("<br><br>【项目:"+tmp1obj.get_caijixm_name(Id)+"开始采集……】<br>");
+                System.Web.HttpContext.Current.Response.Write("<br><br>【项目:"+caiji_xm.get_caijixm_name(Id)+"开始采集……】<br>");
             }
             System.Data.Common.DbDataReader dr;
             dr = tmpobj.MakeReader("select * from " + WELVOZAConfig.dataTb_before + "_c_spider where caiji_id='"+Id.Replace("'", "''")+"'");
@@ -133,13 +133,13 @@ namespace WELVOZA.lib.dalFactoryData
                 Script_Table = int.Parse(dr["Script_Table"].ToString());
                 if (is_continue_mode == 1)
                 {
-                    if (tmp2obj.get_caiji_sets_param("now_ListUrl") != "")
+                    if (caiji_sets.get_caiji_sets_param("now_ListUrl") != "")
                     {
-                        ListUrl = tmp2obj.get_caiji_sets_param("now_ListUrl");
+                        ListUrl = caiji_sets.get_caiji_sets_param("now_ListUrl");
                     }
                     else
                     {
-                        tmp2obj.update_caiji_sets_param("now_ListUrl", ListUrl);
+                        caiji_sets.update_caiji_sets_param("now_ListUrl", ListUrl);
                     }
                 }
                 switch (dr["WebEncode"].ToString())
@@ -177,22 +177,22 @@ namespace WELVOZA.lib.dalFactoryData
                     PageListNum = GetPageListRs.Length;
                     if (IsDesc == "1")
                     {
-                        System.Collections.ArrayList tempretmrs = new System.Collections.ArrayList();
+                        System.Collections.ArrayList reversedList = new System.Collections.ArrayList();
                         for (int i = 0; i < GetPageListRs.Length; i++)
                         {
-                            tempretmrs.Add(GetPageListRs[i]);
+                            reversedList.Add(GetPageListRs[i]);
                         }
-                        tempretmrs.Reverse();
-                        for (int i = 0; i < tempretmrs.Count; i++)
+                        reversedList.Reverse();
+                        for (int i = 0; i < reversedList.Count; i++)
                         {
-                            GetPageListRs[i] = (string)tempretmrs[i];
+                            GetPageListRs[i] = (string)reversedList[i];
                         }
                     }
                     if (istorun == 1 && ListTest[0] == "")
                     {
                         if (is_in_httpcontent == 1)
                         {
-                            System.Web.HttpContext.Current.Response.Write("<font color='red'>项目:"+tmp1obj.get_caijixm_name(Id)+" 获取列表内容时失败，请修改列表范围匹配规则</font>");
+                            System.Web.HttpContext.Current.Response.Write("<font color='red'>项目:"+caiji_xm.get_caijixm_name(Id)+" 获取列表内容时失败，请修改列表范围匹配规则</font>");
                             System.Web.HttpContext.Current.Response.Flush();
                         }
                         break;
@@ -201,7 +201,7 @@ namespace WELVOZA.lib.dalFactoryData
                     {
                         if (is_in_httpcontent == 1)
                         {
-                            System.Web.HttpContext.Current.Response.Write("<font color='red'>项目:" + tmp1obj.get_caijixm_name(Id) + " 获取列表内容时发现列表范围匹配规则指定的匹配不是唯一的，存在2处以上匹配</font>");
+                            System.Web.HttpContext.Current.Response.Write("<font color='red'>项目:" + caiji_xm.get_caijixm_name(Id) + " 获取列表内容时发现列表范围匹配规则指定的匹配不是唯一的，存在2处以上匹配</font>");
                             System.Web.HttpContext.Current.Response.Flush();
                         }
                     }
@@ -209,7 +209,7 @@ namespace WELVOZA.lib.dalFactoryData
                     {
                         if (is_in_httpcontent == 1)
                         {
-                            System.Web.HttpContext.Current.Response.Write("<font color='red'>项目:" + tmp1obj.get_caijixm_name(Id) + " 获取列表内容页链接时失败，请修改内容页链接匹配规则</font>");
+                            System.Web.HttpContext.Current.Response.Write("<font color='red'>项目:" + caiji_xm.get_caijixm_name(Id) + " 获取列表内容页链接时失败，请修改内容页链接匹配规则</font>");
                             System.Web.HttpContext.Current.Response.Flush();
                         }
                         break;
@@ -232,7 +232,7 @@ namespace WELVOZA.lib.dalFactoryData
                         ListUrl = NextUrl;
                         if (is_continue_mode == 1)
                         {
-                            tmp2obj.update_caiji_sets_param("now_ListUrl",ListUrl);
+                            caiji_sets.update_caiji_sets_param("now_ListUrl",ListUrl);
                         }
                     }
                     else
@@ -240,7 +240,7 @@ namespace WELVOZA.lib.dalFactoryData
                         ListUrl = "";
                         if (is_continue_mode == 1)
                         {
-                            tmp2obj.update_caiji_sets_param("now_ListUrl", ListUrl);
+                            caiji_sets.update_caiji_sets_param("now_ListUrl", ListUrl);
                         }
                     }
                     #endregion 处理下一页
@@ -249,7 +249,7 @@ namespace WELVOZA.lib.dalFactoryData
                 if(is_ts == "0"){
                 if (is_in_httpcontent == 1)
                 {
-                    System.Web.HttpContext.Current.Response.Write("<br>项目:"+tmp1obj.get_caijixm_name(Id)+"采集完成，本次采集任务数：" + GatherNum + "");
+                    System.Web.HttpContext.Current.Response.Write("<br>项目:"+caiji_xm.get_caijixm_name(Id)+"采集完成，本次采集任务数：" + GatherNum + "");
                     System.Web.HttpContext.Current.Response.Flush();
                 }
                 }
@@ -277,12 +277,12 @@ namespace WELVOZA.lib.dalFactoryData
             }
             if (is_continue_mode == 1)
             {
-                tmp2obj.update_caiji_sets_param("now_ListUrl", "");
+                caiji_sets.update_caiji_sets_param("now_ListUrl", "");
             }
         }
         if (is_continue_mode == 1)
         {
-            tmp2obj.update_caiji_sets_param("now_id", "");
+            caiji_sets.update_caiji_sets_param("now_id", "");
         }
         if (is_ts == "0")
         {
@@ -303,20 +303,20 @@ namespace WELVOZA.lib.dalFactoryData
 
     void getpage(int is_in_httpcontent,int is_continue_mode)
     {
-        d_caijis obj1 = new  d_caijis();
+        d_caijis caijis = new  d_caijis();
                 string PageRs = "";
                 string nextPageurl = "";
                 bool isRunPage = true;
                 while (!(PageListNum < 0)) { 
                 if (is_continue_mode == 1)
                 {
-                    if (obj1.get_caiji_sets_param("now_PageListNum") != "-2" && obj1.get_caiji_sets_param("now_PageListNum") != "")
+                    if (caijis.get_caiji_sets_param("now_PageListNum") != "-2" && caijis.get_caiji_sets_param("now_PageListNum") != "")
                     {
-                        PageListNum = int.Parse(obj1.get_caiji_sets_param("now_PageListNum"));
+                        PageListNum = int.Parse(caijis.get_caiji_sets_param("now_PageListNum"));
                     }
                     else
                     {
-                        obj1.update_caiji_sets_param("now_PageListNum", PageListNum.ToString());
+                        caijis.update_caiji_sets_param("now_PageListNum", PageListNum.ToString());
                     }
                 }
                 string msg = "";
@@ -325,7 +325,7 @@ namespace WELVOZA.lib.dalFactoryData
                 PageListNum -= 1;
                 if (is_continue_mode == 1)
                 {
-                    obj1.update_caiji_sets_param("now_PageListNum", PageListNum.ToString());
+                    caijis.update_caiji_sets_param("now_PageListNum", PageListNum.ToString());
                 }
                 if (ConstNum == 0)
                 {
@@ -340,7 +340,7 @@ namespace WELVOZA.lib.dalFactoryData
                 if (!isRunPage)
                 {
                     PageListNum = -1;
-                    obj1.update_caiji_sets_param("now_PageListNum","-2");
+                    caijis.update_caiji_sets_param("now_PageListNum","-2");
                     return;
                 }
                 PageRs = GetPageListRs[PageListNum];
@@ -351,22 +351,22 @@ namespace WELVOZA.lib.dalFactoryData
                 {
                     et = tmpobj.GetHttpPageCode(PageRs, enType);
                     d_caijis dbobj = new d_caijis();
-                    DataTable d2Table = dbobj.get_caiji_ziduans(my_model_id);
+                    DataTable caiji_ziduans = dbobj.get_caiji_ziduans(my_model_id);
                     c_Model modelobj = new c_Model();
                     string exttbname = "";
                     string sfname = "";
                     int doright = 1;
                     exttbname = modelobj.get_model_table(my_model_id);
 
-                    string[][] needsave = new string[d2Table.Rows.Count][];
+                    string[][] needsave = new string[caiji_ziduans.Rows.Count][];
                     string msg1 = ""; string msg2 = "";
                     string nsmallpic = "";
-                    for (int m = 0; m < d2Table.Rows.Count; m++)
+                    for (int m = 0; m < caiji_ziduans.Rows.Count; m++)
                     {
-                        string tmpregexzd = dbobj.get_caiji_ziduans_regex(Id,d2Table.Rows[m]["ziduan_id"].ToString()).Replace(@"\[yiwangrepcont]", "([\\S\\s]*?)");
+                        string tmpregexzd = dbobj.get_caiji_ziduans_regex(Id,caiji_ziduans.Rows[m]["ziduan_id"].ToString()).Replace(@"\[yiwangrepcont]", "([\\S\\s]*?)");
                         string chk_result = tmpobj.CutStr(et, tmpregexzd)[0].Trim();
                         
-                        if (d2Table.Rows[m]["db_zd_name"].ToString() == "n_cont")
+                        if (caiji_ziduans.Rows[m]["db_zd_name"].ToString() == "n_cont")
                         {
                             if (RegPageNextUrl != "")
                             {
@@ -413,7 +413,7 @@ namespace WELVOZA.lib.dalFactoryData
                             d_weiyuanchuang d_weiobj =new d_weiyuanchuang();
                             chk_result = d_weiobj.make_wei_yuanchuang(chk_result);
                         }
-                        if (d2Table.Rows[m]["db_zd_name"].ToString() == "n_title")
+                        if (caiji_ziduans.Rows[m]["db_zd_name"].ToString() == "n_title")
                         {
                             //真正处理过的标题
                             sfname = chk_result; 
@@ -423,7 +423,7 @@ namespace WELVOZA.lib.dalFactoryData
                                 msg = HttpUtility.HtmlEncode(chk_result);
                             }
                         }
-                        if (d2Table.Rows[m]["db_zd_name"].ToString() == "n_cont")
+                        if (caiji_ziduans.Rows[m]["db_zd_name"].ToString() == "n_cont")
                         {
                             if (isweiyuanchuang == "1")
                             {
@@ -435,9 +435,9 @@ namespace WELVOZA.lib.dalFactoryData
                             }
                         }
                         needsave[m] = new string[6];
-                        needsave[m][0] = d2Table.Rows[m]["ziduan_id"].ToString();
-                        needsave[m][1] = d2Table.Rows[m]["db_zd_name"].ToString();
-                        if (d2Table.Rows[m]["sys_ziduan_reged_name"].ToString() == "ext_field")
+                        needsave[m][0] = caiji_ziduans.Rows[m]["ziduan_id"].ToString();
+                        needsave[m][1] = caiji_ziduans.Rows[m]["db_zd_name"].ToString();
+                        if (caiji_ziduans.Rows[m]["sys_ziduan_reged_name"].ToString() == "ext_field")
                         {
                             needsave[m][2] = exttbname;
                             tbLName = exttbname;
@@ -448,14 +448,14 @@ namespace WELVOZA.lib.dalFactoryData
                             tbLName = WELVOZAConfig.dataTb_before + "_c_cont";
                         }
                         needsave[m][3] = chk_result;
-                        needsave[m][4] = d2Table.Rows[m]["is_caiji_cant_null"].ToString();
-                        needsave[m][5] = d2Table.Rows[m]["ziduan_name"].ToString();
+                        needsave[m][4] = caiji_ziduans.Rows[m]["is_caiji_cant_null"].ToString();
+                        needsave[m][5] = caiji_ziduans.Rows[m]["ziduan_name"].ToString();
                         if (chk_result.Trim() == "")
                         {
-                            msg1 = msg1 + "在获取字段[" + d2Table.Rows[m]["ziduan_name"].ToString() + "]时出错(为空)<br>";
+                            msg1 = msg1 + "在获取字段[" + caiji_ziduans.Rows[m]["ziduan_name"].ToString() + "]时出错(为空)<br>";
                         }
 
-                        if (d2Table.Rows[m]["is_caiji_cant_null"].ToString() == "1" && chk_result.Trim() == "")
+                        if (caiji_ziduans.Rows[m]["is_caiji_cant_null"].ToString() == "1" && chk_result.Trim() == "")
                         {
                             doright = 0;
                         }
@@ -472,7 +472,7 @@ namespace WELVOZA.lib.dalFactoryData
                             {
                                 selDr.Close();
                                 //如果存在同名标题
-                                obj1.update_caiji_last_time(Id);
+                                caijis.update_caiji_last_time(Id);
                                 if (is_in_httpcontent == 1)
                                 {
                                     System.Web.HttpContext.Current.Response.Write("<br><font color='green'>内容已经存在：" + HttpUtility.HtmlEncode(sfname) + "</font>");
@@ -482,7 +482,7 @@ namespace WELVOZA.lib.dalFactoryData
                             else {
                                 selDr.Close();
                                 //如果不存在同名
-                                string contid = obj1.caiji_add_cont(exttbname, my_model_id);
+                                string contid = caijis.caiji_add_cont(exttbname, my_model_id);
                                 for (int m = 0; m < needsave.Length; m++)
                                 {
                                     string Results = needsave[m][3];
@@ -508,30 +508,30 @@ namespace WELVOZA.lib.dalFactoryData
                                     }
                                     try
                                     {
-                                        obj1.caiji_update_ziduan_value(needsave[m][2], needsave[m][1], Results, contid);
+                                        caijis.caiji_update_ziduan_value(needsave[m][2], needsave[m][1], Results, contid);
                                     }
                                     catch
                                     {
                                     }
                                 }
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_classid_list", cid, contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_cont_state", shenheop, contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_user", "admin", contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_tougao_state", "1", contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_writetime", System.DateTime.Now.ToString(), contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_is_htmled_update", "0", contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_classid_list", cid, contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_cont_state", shenheop, contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_user", "admin", contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_tougao_state", "1", contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_writetime", System.DateTime.Now.ToString(), contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_is_htmled_update", "0", contid);
 
                                 string gpsql = "Select * From " + WELVOZAConfig.dataTb_before + "_Usergroup where quanxian_hao=0";
-                                System.Data.DataTable d1Table = WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteTable(System.Data.CommandType.Text, gpsql, null);
+                                System.Data.DataTable gpTable = WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteTable(System.Data.CommandType.Text, gpsql, null);
                                 string first_group = "";
-                                if (d1Table.Rows.Count > 0)
+                                if (gpTable.Rows.Count > 0)
                                 {
-                                    first_group = d1Table.Rows[0]["usergpid"].ToString();
+                                    first_group = gpTable.Rows[0]["usergpid"].ToString();
                                 }
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_liulan_usergroup", first_group, contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_liulan_jifen", "0", contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_liulan_kou_jifen", "0", contid);
-                                obj1.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_smallpic", nsmallpic, contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_liulan_usergroup", first_group, contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_liulan_jifen", "0", contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_liulan_kou_jifen", "0", contid);
+                                caijis.caiji_update_ziduan_value(WELVOZAConfig.dataTb_before + "_c_cont", "n_smallpic", nsmallpic, contid);
                                 //加入生成静态
                                 c_Model scobj = new c_Model();
                                 int ismakehtmlafter = int.Parse(scobj.get_setting_value("{JW_syssets_ismakehtmlafter}"));
@@ -553,12 +553,12 @@ namespace WELVOZA.lib.dalFactoryData
                                     }
                                     catch(Exception err) {
 
-                                        obj1.update_caiji_sets_param("msg", err.Message + err.StackTrace);
+                                        caijis.update_caiji_sets_param("msg", err.Message + err.StackTrace);
                                     }
                                 }
                                 //加入生成静态
 
-                                obj1.update_caiji_last_time(Id);
+                                caijis.update_caiji_last_time(Id);
                                 if (is_in_httpcontent == 1)
                                 {
                                     System.Web.HttpContext.Current.Response.Write("" + HttpUtility.HtmlEncode(PageRs) + "");
@@ -593,7 +593,7 @@ namespace WELVOZA.lib.dalFactoryData
                     else {
                         
                         if (is_in_httpcontent == 1) {
-                            System.Web.HttpContext.Current.Response.Write("<font color='red'><br>项目:" + obj1.get_caijixm_name(Id) + " 部分内容[" + HttpUtility.HtmlEncode(PageRs) + "]获取失败:<br>" + msg1 + "</font>");
+                            System.Web.HttpContext.Current.Response.Write("<font color='red'><br>项目:" + caijis.get_caijixm_name(Id) + " 部分内容[" + HttpUtility.HtmlEncode(PageRs) + "]获取失败:<br>" + msg1 + "</font>");
                             System.Web.HttpContext.Current.Response.Flush();
                         }
 
@@ -611,7 +611,7 @@ namespace WELVOZA.lib.dalFactoryData
             }
             if (is_continue_mode == 1)
             {
-                obj1.update_caiji_sets_param("now_PageListNum", "-2");
+                caijis.update_caiji_sets_param("now_PageListNum", "-2");
             }
         }
         #region Web Form Designer generated code
