@@ -99,13 +99,13 @@ namespace WELVOZA.lib.dalFactoryData
 				{
 					if(((string)wordTable.GetByIndex(i)).IndexOf("→")!=-1)
 					{
-						string ser1=((string)wordTable.GetByIndex(i));
-						string t1=ser1.Split('→')[0].Trim();
+						string from_entry=((string)wordTable.GetByIndex(i));
+						string from_word=from_entry.Split('→')[0].Trim();
 						
-						string ser2=((string)wordTable.GetByIndex(i));
-						string t2=ser2.Split('→')[1];
+						string to_entry=((string)wordTable.GetByIndex(i));
+						string to_word=to_entry.Split('→')[1];
 						
-						instr = Regex.Replace(instr ,t1, new MatchEvaluator(CapText));
+						instr = Regex.Replace(instr ,from_word, new MatchEvaluator(CapText));
 					}
 				}
 				catch{}
@@ -120,14 +120,14 @@ namespace WELVOZA.lib.dalFactoryData
 			{
 				if(((string)wordTable.GetByIndex(i)).IndexOf("→")!=-1)
 				{
-					string ser1=((string)wordTable.GetByIndex(i));
-					string t1=ser1.Split('→')[0].Trim();
+					string from_entry=((string)wordTable.GetByIndex(i));
+					string from_word=from_entry.Split('→')[0].Trim();
 					
-					string ser2=((string)wordTable.GetByIndex(i));
-					string t2=ser2.Split('→')[1];
+					string to_entry=((string)wordTable.GetByIndex(i));
+					string to_word=to_entry.Split('→')[1];
 					
-					if (t1==m.Value) {
-						return t2;
+					if (from_word==m.Value) {
+						return to_word;
 					}
 				}
 			}
