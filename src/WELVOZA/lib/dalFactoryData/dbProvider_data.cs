@@ -163,8 +163,8 @@ namespace WELVOZA.lib.dalFactoryData
 
                                 // The UPDATE has no WHERE, so every row of the timer table gets
                                 // the new time.
-                                string sql22 = "Update " + Pre + "_c_spider_timer set last_caiji_time=@last_caiji_time";
-                                WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteNonQuery(CommandType.Text, sql22, WELVOZA.lib.comm.welvozaDbParameter.make("@last_caiji_time", DateTime.Now.ToString()));
+                                string sql_update = "Update " + Pre + "_c_spider_timer set last_caiji_time=@last_caiji_time";
+                                WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteNonQuery(CommandType.Text, sql_update, WELVOZA.lib.comm.welvozaDbParameter.make("@last_caiji_time", DateTime.Now.ToString()));
 
 
                                 make_class_html();
@@ -216,8 +216,8 @@ namespace WELVOZA.lib.dalFactoryData
                                 is_doing = 0;
                             }
 
-                            string sql22 = "Update " + Pre + "_c_spider_timer set last_caiji_time=@last_caiji_time";
-                            WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteNonQuery(CommandType.Text, sql22, WELVOZA.lib.comm.welvozaDbParameter.make("@last_caiji_time", DateTime.Now.ToString()));
+                            string sql_update = "Update " + Pre + "_c_spider_timer set last_caiji_time=@last_caiji_time";
+                            WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteNonQuery(CommandType.Text, sql_update, WELVOZA.lib.comm.welvozaDbParameter.make("@last_caiji_time", DateTime.Now.ToString()));
 
 
                             make_class_html();
