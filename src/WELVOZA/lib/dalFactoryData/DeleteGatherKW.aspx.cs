@@ -392,7 +392,7 @@ namespace WELVOZA.lib.dalFactoryData
 
                             }
                             //处理filter和相对地址转换
-                            chk_result = tmpobj.BKFilter(chk_result.ToString(), RegFilter);
+                            chk_result = tmpobj.BKFilter(chk_result, RegFilter);
                             chk_result = tmpobj.GetUrl(PageRs, chk_result, "<[\\S\\s][^>]*(\\ssrc=|\\svalue=|\\shref=)('|\")?([^>\"'\\s]*\\.(gif|jpg|bmp|jpeg|psd|png|svg|dxf|wmf|tiff|swf))('|\")?[\\S\\s][^>]*>");
                             string tmphtml = chk_result;
 

@@ -108,7 +108,7 @@ namespace WELVOZA.lib.dalFactoryData
         public void timer_thread()
         {
             string sql = "select * from " + Pre + "_c_spider_timer";
-            DataTable dt = WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteTable(CommandType.Text, sql, (DbParameter[])null);
+            DataTable dt = WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteTable(CommandType.Text, sql, null);
             if (dt.Rows.Count > 0)
             {
 
@@ -248,7 +248,7 @@ namespace WELVOZA.lib.dalFactoryData
 
 
             string sql = "select * from " + Pre + "_c_spider_timer";
-            DataTable dt = WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteTable(CommandType.Text, sql, (DbParameter[])null);
+            DataTable dt = WELVOZA.lib.dalFactoryDb.DbHelper.ExecuteTable(CommandType.Text, sql, null);
             if (dt.Rows.Count > 0)
             {
                 string class_str = dt.Rows[0]["lanmus_tohtml"].ToString();

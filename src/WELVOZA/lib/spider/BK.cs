@@ -248,7 +248,7 @@ namespace WELVOZA.lib.spider
             {
                 Uri baseUri = new Uri(ConsultUrl);
                 Uri myUri = new Uri(baseUri, PrimitiveUrl);
-                string strReturn = myUri.AbsoluteUri.ToString().Trim();
+                string strReturn = myUri.AbsoluteUri.Trim();
 
                 return strReturn;
             }
