@@ -26,8 +26,7 @@ namespace WELVOZA.lib.dalFactoryData
         public DataTable get_caiji_ziduans(string modelID)
         {
             string sqls = "Select * From " + Pre + "_c_model_ziduans_reg where model_id=@ID and is_caiji=1 order by cixu asc ";
-            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, sqls, welvozaDbParameter.make("@Id", modelID));
-            return dt;
+            return DbHelper.ExecuteTable(CommandType.Text, sqls, welvozaDbParameter.make("@Id", modelID));
         }
 
         #region 一、采集项目管理
@@ -35,8 +34,7 @@ namespace WELVOZA.lib.dalFactoryData
         public DataTable get_caiji_xiangmus()
         {
             string sqls = "Select * From " + Pre + "_c_spider  order by id desc ";
-            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, sqls, null);
-            return dt;
+            return DbHelper.ExecuteTable(CommandType.Text, sqls, null);
         }
 
         public string get_caiji_sets_param(string param_name)
@@ -102,16 +100,14 @@ namespace WELVOZA.lib.dalFactoryData
         public DataTable get_zhuanti_list()
         {
             string sqls = "Select * From " + Pre +tbname+ " order by id desc";
-            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, sqls, null);
-            return dt;
+            return DbHelper.ExecuteTable(CommandType.Text, sqls, null);
         }
 
         //获取一个项目资料
         public DataTable get_a_zhuanti(string id)
         {
             string sqls = "Select * From " + Pre + tbname+ " where caiji_id=@caiji_id";
-            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, sqls, new DbParameter[] { welvozaDbParameter.make("@caiji_id", id) });
-            return dt;
+            return DbHelper.ExecuteTable(CommandType.Text, sqls, new DbParameter[] { welvozaDbParameter.make("@caiji_id", id) });
         }
         public string get_caijixm_name(string ID)
         {
@@ -159,8 +155,7 @@ namespace WELVOZA.lib.dalFactoryData
         public DataTable get_cj_timer_set()
         {
             string sqls = "Select * From " + Pre + "_c_spider_timer";
-            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, sqls, null);
-            return dt;
+            return DbHelper.ExecuteTable(CommandType.Text, sqls, null);
         }
 
         public string update_a_cj_timer_set(string id,string cids,string lm_cids)

@@ -222,8 +222,7 @@ namespace WELVOZA.lib.spider
         /// <returns></returns>
         public string GetDateDir()
         {
-            string strReturn = DateTime.Now.ToString("yyyyMMdd");
-            return strReturn;
+            return DateTime.Now.ToString("yyyyMMdd");
         }
 
         /// <summary>
@@ -232,8 +231,7 @@ namespace WELVOZA.lib.spider
         /// <returns></returns>
         public string GetDateFile()
         {
-            string strReturn = DateTime.Now.ToString("HHmmssff");
-            return strReturn;
+            return DateTime.Now.ToString("HHmmssff");
         }
 
         /// <summary>
@@ -248,9 +246,7 @@ namespace WELVOZA.lib.spider
             {
                 Uri baseUri = new Uri(ConsultUrl);
                 Uri myUri = new Uri(baseUri, PrimitiveUrl);
-                string strReturn = myUri.AbsoluteUri.Trim();
-
-                return strReturn;
+                return myUri.AbsoluteUri.Trim();
             }
             catch (Exception)
             {
@@ -458,8 +454,7 @@ namespace WELVOZA.lib.spider
                 cmd = new OleDbCommand(sqltxt, (OleDbConnection)conn);
             }
 
-            DbDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
-            return dr;
+            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
         }
 
         public DbDataAdapter MakeAdapter(string sqltxt)
