@@ -30,7 +30,7 @@ namespace WELVOZA.lib.dalFactoryData
             WELVOZA.lib.dalFactoryDb.DbHelper.Provider = this;
         }
 
-        #region IDbProvider  成员
+        #region IDbBase 成员
         /// <summary>
         /// Prefix put in front of table names, e.g. prefix "x" gives "x_c_spider_timer".
         /// </summary>
