@@ -44,7 +44,7 @@ namespace WELVOZA.lib.dalFactoryData
     int Script_Table;
     int GatherNum = 0;
     string Id = "";
-    WELVOZA.lib.spider.BK tmpobj = new BK();
+    WELVOZA.lib.spider.BK bk = new BK();
     string cid = "";
     string shenheop = "";
     string isdownpic = "0";
@@ -107,7 +107,7 @@ namespace WELVOZA.lib.dalFactoryData
                 System.Web.HttpContext.Current.Response.Write("<br><br>【项目:"+caiji_xm.get_caijixm_name(Id)+"开始采集……】<br>");
             }
             System.Data.Common.DbDataReader dr;
-            dr = tmpobj.MakeReader("select * from " + WELVOZAConfig.dataTb_before + "_c_spider where caiji_id='"+Id.Replace("'", "''")+"'");
+            dr = bk.MakeReader("select * from " + WELVOZAConfig.dataTb_before + "_c_spider where caiji_id='"+Id.Replace("'", "''")+"'");
             if (Id != "" && dr.Read())
             {
                 cid = dr["xm_classid_list"].ToString();
@@ -170,10 +170,10 @@ namespace WELVOZA.lib.dalFactoryData
                 {
                     if (GatherNum >= ConstNum && ConstNum > 0) { break; }
                     //获取新闻列表数据
-                    string PageCode = tmpobj.GetHttpPageCode(ListUrl, enType);
-                    string[] ListTest = tmpobj.CutStr(PageCode, RegListArea);
+                    string PageCode = bk.GetHttpPageCode(ListUrl, enType);
+                    string[] ListTest = bk.CutStr(PageCode, RegListArea);
                     //截取列表正式数据范围
-                    GetPageListRs = tmpobj.CutStr(ListTest[0], RegPageUrl);
+                    GetPageListRs = bk.CutStr(ListTest[0], RegPageUrl);
                     PageListNum = GetPageListRs.Length;
                     if (IsDesc == "1")
                     {
@@ -220,12 +220,12 @@ namespace WELVOZA.lib.dalFactoryData
                     if (RegListNextUrl != "")
                     {
                         //截取列表下一页地址
-                        string NextUrl = tmpobj.CutStr(PageCode, RegListNextUrl)[0];
+                        string NextUrl = bk.CutStr(PageCode, RegListNextUrl)[0];
                         //判断地址合理性
                         if (NextUrl != "")
                         {
                             readlisturls.Add(ListUrl);
-                            NextUrl = tmpobj.FormatUrl(ListUrl, NextUrl);
+                            NextUrl = bk.FormatUrl(ListUrl, NextUrl);
                             //已采过的列表页(指向自己或绕回前页)不再采
                             if (readlisturls.Contains(NextUrl)) NextUrl = "";
                         }
@@ -346,10 +346,10 @@ namespace WELVOZA.lib.dalFactoryData
                 PageRs = GetPageListRs[PageListNum];
                 GatherNum += 1;
                 //组合出真正内容页地址
-                PageRs = tmpobj.FormatUrl(ListUrl, PageRs);
+                PageRs = bk.FormatUrl(ListUrl, PageRs);
                 try
                 {
-                    et = tmpobj.GetHttpPageCode(PageRs, enType);
+                    et = bk.GetHttpPageCode(PageRs, enType);
                     d_caijis dbobj = new d_caijis();
                     DataTable caiji_ziduans = dbobj.get_caiji_ziduans(my_model_id);
                     c_Model modelobj = new c_Model();
@@ -364,14 +364,14 @@ namespace WELVOZA.lib.dalFactoryData
                     for (int m = 0; m < caiji_ziduans.Rows.Count; m++)
                     {
                         string tmpregexzd = dbobj.get_caiji_ziduans_regex(Id,caiji_ziduans.Rows[m]["ziduan_id"].ToString()).Replace(@"\[yiwangrepcont]", "([\\S\\s]*?)");
-                        string chk_result = tmpobj.CutStr(et, tmpregexzd)[0].Trim();
+                        string chk_result = bk.CutStr(et, tmpregexzd)[0].Trim();
                         
                         if (caiji_ziduans.Rows[m]["db_zd_name"].ToString() == "n_cont")
                         {
                             if (RegPageNextUrl != "")
                             {
                                 //截取列表下一页地址
-                                nextPageurl = tmpobj.CutStr(et, RegPageNextUrl)[0];
+                                nextPageurl = bk.CutStr(et, RegPageNextUrl)[0];
                                 //判断地址合理性
                                 if (nextPageurl != "")
                                 {
@@ -379,33 +379,33 @@ namespace WELVOZA.lib.dalFactoryData
                                     readurls.Add(PageRs);
                                     do
                                     {
-                                        nextPageurl = tmpobj.FormatUrl(PageRs, nextPageurl);
+                                        nextPageurl = bk.FormatUrl(PageRs, nextPageurl);
                                         //已读过的分页(指向自己或绕回前页)不再读
                                         if (readurls.Contains(nextPageurl)) break;
                                         readurls.Add(nextPageurl);
-                                        string nextet = tmpobj.GetHttpPageCode(nextPageurl, enType);
-                                        chk_result = chk_result + tmpobj.CutStr(nextet, tmpregexzd)[0];
-                                        nextPageurl = tmpobj.CutStr(nextet, RegPageNextUrl)[0];
+                                        string nextet = bk.GetHttpPageCode(nextPageurl, enType);
+                                        chk_result = chk_result + bk.CutStr(nextet, tmpregexzd)[0];
+                                        nextPageurl = bk.CutStr(nextet, RegPageNextUrl)[0];
                                     } while (nextPageurl != "");
 
                                 }
 
                             }
                             //处理filter和相对地址转换
-                            chk_result = tmpobj.BKFilter(chk_result, RegFilter);
-                            chk_result = tmpobj.GetUrl(PageRs, chk_result, "<[\\S\\s][^>]*(\\ssrc=|\\svalue=|\\shref=)('|\")?([^>\"'\\s]*\\.(gif|jpg|bmp|jpeg|psd|png|svg|dxf|wmf|tiff|swf))('|\")?[\\S\\s][^>]*>");
+                            chk_result = bk.BKFilter(chk_result, RegFilter);
+                            chk_result = bk.GetUrl(PageRs, chk_result, "<[\\S\\s][^>]*(\\ssrc=|\\svalue=|\\shref=)('|\")?([^>\"'\\s]*\\.(gif|jpg|bmp|jpeg|psd|png|svg|dxf|wmf|tiff|swf))('|\")?[\\S\\s][^>]*>");
                             string tmphtml = chk_result;
 
-                            if (Script_Iframe == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Iframe", 1);
-                            if (Script_Object == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Object", 2);
-                            if (Script_Script == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Script", 2);
-                            if (Script_Div == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Div", 3);
-                            if (Script_Table == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Table", 2);
-                            if (Script_Span == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Span", 3);
-                            if (Script_Img == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Img", 3);
-                            if (Script_Font == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "Font", 3);
-                            if (Script_A == 1) tmphtml = tmpobj.ScriptHtml(tmphtml, "A", 3);
-                            if (Script_Html == 1) tmphtml = tmpobj.HtmlScript(tmphtml);
+                            if (Script_Iframe == 1) tmphtml = bk.ScriptHtml(tmphtml, "Iframe", 1);
+                            if (Script_Object == 1) tmphtml = bk.ScriptHtml(tmphtml, "Object", 2);
+                            if (Script_Script == 1) tmphtml = bk.ScriptHtml(tmphtml, "Script", 2);
+                            if (Script_Div == 1) tmphtml = bk.ScriptHtml(tmphtml, "Div", 3);
+                            if (Script_Table == 1) tmphtml = bk.ScriptHtml(tmphtml, "Table", 2);
+                            if (Script_Span == 1) tmphtml = bk.ScriptHtml(tmphtml, "Span", 3);
+                            if (Script_Img == 1) tmphtml = bk.ScriptHtml(tmphtml, "Img", 3);
+                            if (Script_Font == 1) tmphtml = bk.ScriptHtml(tmphtml, "Font", 3);
+                            if (Script_A == 1) tmphtml = bk.ScriptHtml(tmphtml, "A", 3);
+                            if (Script_Html == 1) tmphtml = bk.HtmlScript(tmphtml);
                             chk_result = tmphtml;
                         }
                         string ysth = chk_result;
@@ -467,7 +467,7 @@ namespace WELVOZA.lib.dalFactoryData
                         if (is_ts == "0")
                         {
                             string sqlsel = "select n_title from " + WELVOZAConfig.dataTb_before + "_c_cont where n_title='" + sfname.Replace("'", "''") + "' and n_isRecyle=0";
-                            System.Data.Common.DbDataReader selDr = tmpobj.MakeReader(sqlsel);
+                            System.Data.Common.DbDataReader selDr = bk.MakeReader(sqlsel);
                             if (selDr.Read())
                             {
                                 selDr.Close();
@@ -493,7 +493,7 @@ namespace WELVOZA.lib.dalFactoryData
                                             isdownpic = "0";
                                         }
                                         //处理远程下载图片
-                                        ArrayList tmpal = tmpobj.ReplaceSaveRemoteFile(Results, PageRs, isdownpic);
+                                        ArrayList tmpal = bk.ReplaceSaveRemoteFile(Results, PageRs, isdownpic);
                                         Results = (string)tmpal[0];
                                         try
                                         {
