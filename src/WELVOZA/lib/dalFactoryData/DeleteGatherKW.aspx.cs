@@ -321,7 +321,7 @@ namespace WELVOZA.lib.dalFactoryData
                 }
                 string msg = "";
                 string tbLName = "";
-                string et = "";
+                string PageCode = "";
                 PageListNum -= 1;
                 if (is_continue_mode == 1)
                 {
@@ -349,7 +349,7 @@ namespace WELVOZA.lib.dalFactoryData
                 PageRs = bk.FormatUrl(ListUrl, PageRs);
                 try
                 {
-                    et = bk.GetHttpPageCode(PageRs, enType);
+                    PageCode = bk.GetHttpPageCode(PageRs, enType);
                     d_caijis dbobj = new d_caijis();
                     DataTable caiji_ziduans = dbobj.get_caiji_ziduans(my_model_id);
                     c_Model modelobj = new c_Model();
@@ -364,14 +364,14 @@ namespace WELVOZA.lib.dalFactoryData
                     for (int m = 0; m < caiji_ziduans.Rows.Count; m++)
                     {
                         string tmpregexzd = dbobj.get_caiji_ziduans_regex(Id,caiji_ziduans.Rows[m]["ziduan_id"].ToString()).Replace(@"\[yiwangrepcont]", "([\\S\\s]*?)");
-                        string chk_result = bk.CutStr(et, tmpregexzd)[0].Trim();
+                        string chk_result = bk.CutStr(PageCode, tmpregexzd)[0].Trim();
                         
                         if (caiji_ziduans.Rows[m]["db_zd_name"].ToString() == "n_cont")
                         {
                             if (RegPageNextUrl != "")
                             {
                                 //截取列表下一页地址
-                                nextPageurl = bk.CutStr(et, RegPageNextUrl)[0];
+                                nextPageurl = bk.CutStr(PageCode, RegPageNextUrl)[0];
                                 //判断地址合理性
                                 if (nextPageurl != "")
                                 {
@@ -383,9 +383,9 @@ namespace WELVOZA.lib.dalFactoryData
                                         //已读过的分页(指向自己或绕回前页)不再读
                                         if (readurls.Contains(nextPageurl)) break;
                                         readurls.Add(nextPageurl);
-                                        string nextet = bk.GetHttpPageCode(nextPageurl, enType);
-                                        chk_result = chk_result + bk.CutStr(nextet, tmpregexzd)[0];
-                                        nextPageurl = bk.CutStr(nextet, RegPageNextUrl)[0];
+                                        string nextPageCode = bk.GetHttpPageCode(nextPageurl, enType);
+                                        chk_result = chk_result + bk.CutStr(nextPageCode, tmpregexzd)[0];
+                                        nextPageurl = bk.CutStr(nextPageCode, RegPageNextUrl)[0];
                                     } while (nextPageurl != "");
 
                                 }
