@@ -253,7 +253,7 @@ namespace WELVOZA.lib.dalFactoryData
             {
                 string class_str = dt.Rows[0]["lanmus_tohtml"].ToString();
 
-                int page_num_str = 1;//生成栏目，当前页数。
+                int page_num = 1;//生成栏目，当前页数。
 
                 // lanmus_tohtml is a comma list, and each entry gets one loop pass. Each call
                 // receives the whole string plus the index as text: "3,7" gives calls with "0" and
@@ -261,18 +261,18 @@ namespace WELVOZA.lib.dalFactoryData
                 string[] arr_class = class_str.Split(new char[] { ',' });
                 for (int i = 0; i < arr_class.Length; i++)
                 {
-                    page_num_str = 1;
+                    page_num = 1;
                     // make_class_do returns the next page number as text, and the loop repeats
                     // from page 1 until it returns "-1"; int.Parse throws on any non-numeric
                     // result.
                     do
                     {
-                        page_num_str = int.Parse(gh_class_maker.make_class_do(class_str, i.ToString(), page_num_str, 0));
-                        if (page_num_str == -1)
+                        page_num = int.Parse(gh_class_maker.make_class_do(class_str, i.ToString(), page_num, 0));
+                        if (page_num == -1)
                         {
                             break;
                         }
-                    } while (page_num_str != -1);
+                    } while (page_num != -1);
                 }
             }
         }
