@@ -2367,8 +2367,7 @@ namespace WELVOZA.lib.Process_Templet
     #region GetChildClassID
     protected string getChildClassID(string ClassID)
     {
-      string tchildid = "'" + SqlSafe(ClassID) + "'" + GetChildClass(ClassID);
-      return tchildid;
+      return "'" + SqlSafe(ClassID) + "'" + GetChildClass(ClassID);
     }
   
     #endregion
@@ -2421,9 +2420,7 @@ namespace WELVOZA.lib.Process_Templet
       {
           string str6 = "Select * From " + Pre + "_c_cont where n_cont_id='" + SqlSafe(newsid) + "'";
 
-          DataTable temdt6 = DbHelper.ExecuteTable(CommandType.Text, str6);
-
-          return temdt6;
+          return DbHelper.ExecuteTable(CommandType.Text, str6);
       }
     #endregion
     #region unreal reading news param
@@ -2834,8 +2831,7 @@ namespace WELVOZA.lib.Process_Templet
         el.ishtmlmake = 0;
         el.GetContentFromDB();
         el.MakeHtmlCode();
-        string finlcont = el.FinalHtmlCode;
-        return finlcont;
+        return el.FinalHtmlCode;
     }
 #endregion
 

@@ -669,10 +669,7 @@ namespace WELVOZA.lib.dalFactoryData
             label.GetContentFromDB();
             label.MakeHtmlCode();
             c_pagecount = label.pagecount;
-            string repStr = label.FinalHtmlCode;
-          
-
-            return repStr;
+            return label.FinalHtmlCode;
             
         }
 
@@ -690,10 +687,7 @@ namespace WELVOZA.lib.dalFactoryData
             label.GetContentFromDB();
             label.MakeHtmlCode();
             c_pagecount = label.pagecount;
-            string repStr = label.FinalHtmlCode;
-          
-
-            return repStr;
+            return label.FinalHtmlCode;
         }
 
         public string make_index_do(int is_inhttp)
@@ -831,9 +825,7 @@ namespace WELVOZA.lib.dalFactoryData
             label.ishtmlmake = 0;
             label.GetContentFromDB();
             label.MakeHtmlCode();
-            string repStr = label.FinalHtmlCode;
-
-            return repStr;
+            return label.FinalHtmlCode;
 
 
 
