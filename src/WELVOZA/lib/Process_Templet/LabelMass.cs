@@ -2312,7 +2312,6 @@ namespace WELVOZA.lib.Process_Templet
       try
       {
         string strSql = "select *";
-        strSql = strSql ?? "";
         strSql = strSql + " from " + Pre + "_c_class where isRecyle=0  and ClassID='" + SqlSafe(ClassID) + "'";
         IDataReader dataReader = DbHelper.ExecuteReader(CommandType.Text, strSql);
         var item = new PubClassInfo();
@@ -2344,7 +2343,6 @@ namespace WELVOZA.lib.Process_Templet
     {
       IList<PubClassInfo> list = new List<PubClassInfo>();
       string strSql = "select *";
-      strSql = strSql ?? "";
       strSql = strSql + " from " + Pre + "_c_class where isRecyle=0  order by OrderID desc,id desc";
       IDataReader dataReader = DbHelper.ExecuteReader(CommandType.Text, strSql);
       while (dataReader.Read())
