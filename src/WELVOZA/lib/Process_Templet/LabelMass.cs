@@ -2103,7 +2103,7 @@ namespace WELVOZA.lib.Process_Templet
             {
                 c_Model ec = new c_Model();
                 string webdir = ec.get_setting_value("{JW_syssets_webdir}");
-                return (webdir + tempdt2.Rows[0]["site_folder"].ToString()).ToString().Replace("//", "/");
+                return (webdir + tempdt2.Rows[0]["site_folder"].ToString()).Replace("//", "/");
             }
         }
         return "/";
@@ -2121,7 +2121,7 @@ namespace WELVOZA.lib.Process_Templet
             {
                 c_Model ec = new c_Model();
                 string webdir = ec.get_setting_value("{JW_syssets_webdir}");
-                return (webdir + tempdt2.Rows[0]["site_folder"].ToString()).ToString().Replace("//", "/");
+                return (webdir + tempdt2.Rows[0]["site_folder"].ToString()).Replace("//", "/");
             }
         }
         return "/";
