@@ -36,8 +36,8 @@ namespace WELVOZA.lib.Process_Templet
         {
             if (is_syslabel == 1)
             {
-                LabelMass Content = new LabelMass("", _CurrentClassID, _CurrentSpecialID, _CurrentNewsID, _CurrentSiteID, _CurrentCHClassID, _CurrentCHSpecialID, _CurrentCHNewsID);
-                _FinalHtmlCode = Content.rep_tsyslabel(_LabelName);
+                LabelMass LabelMassObj = new LabelMass("", _CurrentClassID, _CurrentSpecialID, _CurrentNewsID, _CurrentSiteID, _CurrentCHClassID, _CurrentCHSpecialID, _CurrentCHNewsID);
+                _FinalHtmlCode = LabelMassObj.rep_tsyslabel(_LabelName);
             }
             else
             {
