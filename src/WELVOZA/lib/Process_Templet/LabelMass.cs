@@ -398,12 +398,12 @@ namespace WELVOZA.lib.Process_Templet
 
     private void AddParameter(LabelParameter lp, ref IList<LabelParameter> list)
     {
-      bool flag = true;
+      bool isNew = true;
       foreach (LabelParameter o in list)
       {
-        if (o.LPName.Equals(lp.LPName)) { flag = false; break; }
+        if (o.LPName.Equals(lp.LPName)) { isNew = false; break; }
       }
-      if (flag) { list.Add(lp); }
+      if (isNew) { list.Add(lp); }
     }
 
     /// <summary>

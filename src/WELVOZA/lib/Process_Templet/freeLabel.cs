@@ -133,10 +133,10 @@ namespace WELVOZA.lib.Process_Templet
                     LabelMassObj.pageindex = this.pageindex;
                     LabelMassObj.ParseContent();
                     LabelMassObj.Mass_Labelname = _LabelName;
-                    string aaa = LabelMassObj.Parse();
+                    string loopHtml = LabelMassObj.Parse();
                     this.pagecount = LabelMassObj.pagecount;
-                    allhtml = allhtml.Replace(subLabelAll, aaa);
-                    allhtml = allhtml.Replace(subLabelAll, aaa);
+                    allhtml = allhtml.Replace(subLabelAll, loopHtml);
+                    allhtml = allhtml.Replace(subLabelAll, loopHtml);
                     labelall = reg.Match(allhtml);
                 }
 

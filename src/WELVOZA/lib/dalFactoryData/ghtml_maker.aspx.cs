@@ -308,10 +308,10 @@ namespace WELVOZA.lib.dalFactoryData
         protected void make_view(object sender, EventArgs e)
         { 
             string cids = "";
-            int num = this.classi2.Items.Count;
-            if (num > 0)
+            int itemCount = this.classi2.Items.Count;
+            if (itemCount > 0)
             {
-                for (int i = (num - 1); i >= 0; i--)
+                for (int i = (itemCount - 1); i >= 0; i--)
                 {
                     if (this.classi2.Items[i].Selected)
                     {
@@ -341,10 +341,10 @@ namespace WELVOZA.lib.dalFactoryData
         protected void make_view_wei(object sender, EventArgs e)
         { 
             string cids = "";
-            int num = this.classi2.Items.Count;
-            if (num > 0)
+            int itemCount = this.classi2.Items.Count;
+            if (itemCount > 0)
             {
-                for (int i = (num - 1); i >= 0; i--)
+                for (int i = (itemCount - 1); i >= 0; i--)
                 {
                     if (this.classi2.Items[i].Selected)
                     {
@@ -374,10 +374,10 @@ namespace WELVOZA.lib.dalFactoryData
         protected void make_class(object sender, EventArgs e)
         { 
             string cids = "";
-            int num = this.classi.Items.Count;
-            if (num > 0)
+            int itemCount = this.classi.Items.Count;
+            if (itemCount > 0)
             {
-                for (int i = (num - 1); i >= 0; i--)
+                for (int i = (itemCount - 1); i >= 0; i--)
                 {
                     if (this.classi.Items[i].Selected)
                     {
@@ -803,15 +803,15 @@ namespace WELVOZA.lib.dalFactoryData
         }
 
 
-        public static string rep_site_qianzhui(string str1)
+        public static string rep_site_qianzhui(string url)
         {
 
             //去除站群目录前缀
             c_Model cm = new c_Model();
             string webDir_1 = cm.get_setting_value("{JW_syssets_webdir}");
             Regex r = new Regex((webDir_1).Replace("\\", "\\\\"), RegexOptions.Compiled);
-            str1 = r.Replace(str1, "", 1);
-            return str1;
+            url = r.Replace(url, "", 1);
+            return url;
         }
 
         public string rep_per_match(Match m)
