@@ -1141,7 +1141,7 @@ namespace WELVOZA.lib.Process_Templet
         }
 
 
-        //花括号转为字符实体, 请求值不再被当作标签处理
+        //花括号转为字符实体, 请求值不会被当作标签处理
         str = str.Replace("{JW_SYS_requestv_no_vbcftr=" + tmary9c + "}", HttpUtility.HtmlEncode(tmp2.Replace("\"", "").Replace("\n", "").Replace("\r", "")).Replace("{", "&#123;").Replace("}", "&#125;"));
       }
       return str;
