@@ -54,11 +54,11 @@ namespace WELVOZA.lib.comm
         private static System.Random rnd = new System.Random();
 
         /// <summary>
-        /// length 位随机数字, flag 为 true 时含字母
+        /// length 位随机数字, withLetters 为 true 时含字母
         /// </summary>
-        public static string CreateRadNum(int length, bool flag)
+        public static string CreateRadNum(int length, bool withLetters)
         {
-            string chars = flag ? "0123456789abcdefghijklmnopqrstuvwxyz" : "0123456789";
+            string chars = withLetters ? "0123456789abcdefghijklmnopqrstuvwxyz" : "0123456789";
             StringBuilder sb = new StringBuilder();
             lock (rnd)
             {
