@@ -19,7 +19,6 @@ namespace WELVOZA.lib.webparts
         {
             get
             {
-                string.IsNullOrEmpty(_applicationNmae);
                 return _applicationNmae;
             }
             set
