@@ -33,16 +33,16 @@ namespace WELVOZA.lib.webparts
             sharedDataBlob = null;
             userDataBlob = null;
 
-            string AllUsersPath = ConstructAllUsersDataPath(path);
-            byte[] b = iweb.get_webparts_data(AllUsersPath);
+            string dataPath = ConstructAllUsersDataPath(path);
+            byte[] b = iweb.get_webparts_data(dataPath);
             if (b != null)
             {
                 sharedDataBlob = b;
             }
             if (!string.IsNullOrEmpty(userName))
             {
-                AllUsersPath = ConstructUserDataPath(userName, path);
-                b = iweb.get_webparts_data(AllUsersPath);
+                dataPath = ConstructUserDataPath(userName, path);
+                b = iweb.get_webparts_data(dataPath);
                 if (b != null)
                 {
                     userDataBlob = b;
