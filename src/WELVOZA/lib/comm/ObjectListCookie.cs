@@ -43,12 +43,10 @@ namespace WELVOZA.lib.comm
         public object GetObjectListFromCookie(string CookieName, Type	ItemObjType)
         {
             HttpCookie cookie;
-            List<object> objList = new List<object>();
             if (HttpContext.Current.Request.Cookies[CookieName] != null)
             {
                 cookie = HttpContext.Current.Request.Cookies[CookieName];
-                object Result = ObjectStrConvert.Base64StrToObject(cookie.Value, ItemObjType);
-                return Result;
+                return ObjectStrConvert.Base64StrToObject(cookie.Value, ItemObjType);
             }
              return null;
         }
