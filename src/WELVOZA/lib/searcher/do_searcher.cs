@@ -1741,7 +1741,7 @@ namespace WELVOZA.lib.searcher
                     }
 
                     DataSet dst;
-                    dst = get_nnnn(sqlallfsa, sqlallfsa2, sqlg);
+                    dst = get_all_by_proc(sqlallfsa, sqlallfsa2, sqlg);
                     int triid = -1;
                     for (int i = 0; i <= dst.Tables[0].Rows.Count - 1; i++)
                     {
@@ -1812,7 +1812,7 @@ namespace WELVOZA.lib.searcher
                     }
 
                     DataSet dst;
-                    dst = get_nnnn(sqlallfsa, sqlallfsa2, sqlg);
+                    dst = get_all_by_proc(sqlallfsa, sqlallfsa2, sqlg);
                     int triid = -1;
                     for (int i = 0; i <= dst.Tables[0].Rows.Count - 1; i++)
                     {
@@ -1841,7 +1841,7 @@ namespace WELVOZA.lib.searcher
 
 
 
-        protected DataSet get_nnnn(string sql1, string sql2, string proc_name)
+        protected DataSet get_all_by_proc(string sql1, string sql2, string proc_name)
         {
 
             retDB fb = welvozaDB.getconn();
