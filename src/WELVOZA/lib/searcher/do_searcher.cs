@@ -1265,20 +1265,20 @@ namespace WELVOZA.lib.searcher
 
             float xx, yy, money;
 
-            string sqlname;
-            string sqlname2;
+            string sql_part1;
+            string sql_part2;
 
 
             if (isajax == "2" || isajax == "3")
             {
-                sqlname = get_sql(0).Substring(0, System.Convert.ToInt32(get_sql(0).Length / 2));
-                sqlname2 = get_sql(0).Substring(0 + System.Convert.ToInt32(get_sql(0).Length / 2), get_sql(0).Length - 1 - (0 + System.Convert.ToInt32(get_sql(0).Length / 2)) + 1);
+                sql_part1 = get_sql(0).Substring(0, System.Convert.ToInt32(get_sql(0).Length / 2));
+                sql_part2 = get_sql(0).Substring(0 + System.Convert.ToInt32(get_sql(0).Length / 2), get_sql(0).Length - 1 - (0 + System.Convert.ToInt32(get_sql(0).Length / 2)) + 1);
             }
             else
             {
 
-                sqlname = get_sql(1).Substring(0, System.Convert.ToInt32(get_sql(1).Length / 2));
-                sqlname2 = get_sql(1).Substring(0 + System.Convert.ToInt32(get_sql(1).Length / 2), get_sql(1).Length - 1 - (0 + System.Convert.ToInt32(get_sql(1).Length / 2)) + 1);
+                sql_part1 = get_sql(1).Substring(0, System.Convert.ToInt32(get_sql(1).Length / 2));
+                sql_part2 = get_sql(1).Substring(0 + System.Convert.ToInt32(get_sql(1).Length / 2), get_sql(1).Length - 1 - (0 + System.Convert.ToInt32(get_sql(1).Length / 2)) + 1);
             }
             DataSet ds_tmp;
 
@@ -1319,12 +1319,12 @@ namespace WELVOZA.lib.searcher
             {
                 SqlParameter en1 = new SqlParameter("@QueryString", SqlDbType.VarChar);
                 en1.Direction = ParameterDirection.Input;
-                en1.Value = sqlname;
+                en1.Value = sql_part1;
                 sqlda.SelectCommand.Parameters.Add(en1);
 
                 SqlParameter en2 = new SqlParameter("@QueryString2", SqlDbType.VarChar);
                 en2.Direction = ParameterDirection.Input;
-                en2.Value = sqlname2;
+                en2.Value = sql_part2;
                 sqlda.SelectCommand.Parameters.Add(en2);
 
                 SqlParameter en7 = new SqlParameter("@tb", SqlDbType.VarChar);
@@ -1375,7 +1375,7 @@ namespace WELVOZA.lib.searcher
             }
             else
             {
-                string sqlgg = sqlname + sqlname2;
+                string sqlgg = sql_part1 + sql_part2;
 
 
                 DbParameter[] dd = new DbParameter[0];
@@ -1415,24 +1415,24 @@ namespace WELVOZA.lib.searcher
 
                 if (isajax == "2" || isajax == "3")
                 {
-                    sqlname = get_sql(5).Substring(0, System.Convert.ToInt32(get_sql(5).Length / 2));
-                    sqlname2 = get_sql(5).Substring(0 + System.Convert.ToInt32(get_sql(5).Length / 2), get_sql(5).Length - 1 - (0 + System.Convert.ToInt32(get_sql(5).Length / 2)) + 1);
+                    sql_part1 = get_sql(5).Substring(0, System.Convert.ToInt32(get_sql(5).Length / 2));
+                    sql_part2 = get_sql(5).Substring(0 + System.Convert.ToInt32(get_sql(5).Length / 2), get_sql(5).Length - 1 - (0 + System.Convert.ToInt32(get_sql(5).Length / 2)) + 1);
                 }
                 else
                 {
 
-                    sqlname = get_sql(3).Substring(0, System.Convert.ToInt32(get_sql(3).Length / 2));
-                    sqlname2 = get_sql(3).Substring(0 + System.Convert.ToInt32(get_sql(3).Length / 2), get_sql(3).Length - 1 - (0 + System.Convert.ToInt32(get_sql(3).Length / 2)) + 1);
+                    sql_part1 = get_sql(3).Substring(0, System.Convert.ToInt32(get_sql(3).Length / 2));
+                    sql_part2 = get_sql(3).Substring(0 + System.Convert.ToInt32(get_sql(3).Length / 2), get_sql(3).Length - 1 - (0 + System.Convert.ToInt32(get_sql(3).Length / 2)) + 1);
                 }
 
                 SqlParameter en1 = new SqlParameter("@QueryString", SqlDbType.VarChar);
                 en1.Direction = ParameterDirection.Input;
-                en1.Value = sqlname;
+                en1.Value = sql_part1;
                 sqlda1.SelectCommand.Parameters.Add(en1);
 
                 SqlParameter en2 = new SqlParameter("@QueryString2", SqlDbType.VarChar);
                 en2.Direction = ParameterDirection.Input;
-                en2.Value = sqlname2;
+                en2.Value = sql_part2;
                 sqlda1.SelectCommand.Parameters.Add(en2);
 
                 SqlParameter en3 = new SqlParameter("@PageIndex", SqlDbType.Int);
@@ -1473,7 +1473,7 @@ namespace WELVOZA.lib.searcher
             }
             else
             {
-                string sqlgg = sqlname + sqlname2;
+                string sqlgg = sql_part1 + sql_part2;
                 DbParameter[] dd = new DbParameter[0];
                 DbDataReader sqldr = null;
                 if (isacc_or_sql == "1")
@@ -1718,30 +1718,30 @@ namespace WELVOZA.lib.searcher
                     {
                         money = 610;
                     }
-                    string sqlallfsa;
-                    string sqlallfsa2;
-                    string sqlg;
+                    string sqlall_part1;
+                    string sqlall_part2;
+                    string proc_name;
                     if (isyou == "0")
                     {
-                        sqlallfsa = get_sql(6).Substring(0, System.Convert.ToInt32(get_sql(6).Length / 2));
-                        sqlallfsa2 = get_sql(6).Substring(0 + System.Convert.ToInt32(get_sql(6).Length / 2), get_sql(6).Length - 1 - (0 + System.Convert.ToInt32(get_sql(6).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(6).Substring(0, System.Convert.ToInt32(get_sql(6).Length / 2));
+                        sqlall_part2 = get_sql(6).Substring(0 + System.Convert.ToInt32(get_sql(6).Length / 2), get_sql(6).Length - 1 - (0 + System.Convert.ToInt32(get_sql(6).Length / 2)) + 1);
 
 
 
-                        sqlg = "SelectPage";
+                        proc_name = "SelectPage";
                     }
                     else
                     {
 
-                        sqlallfsa = get_sql(7).Substring(0, System.Convert.ToInt32(get_sql(7).Length / 2));
-                        sqlallfsa2 = get_sql(7).Substring(0 + System.Convert.ToInt32(get_sql(7).Length / 2), get_sql(7).Length - 1 - (0 + System.Convert.ToInt32(get_sql(7).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(7).Substring(0, System.Convert.ToInt32(get_sql(7).Length / 2));
+                        sqlall_part2 = get_sql(7).Substring(0 + System.Convert.ToInt32(get_sql(7).Length / 2), get_sql(7).Length - 1 - (0 + System.Convert.ToInt32(get_sql(7).Length / 2)) + 1);
 
 
-                        sqlg = "get_ads_pic";
+                        proc_name = "get_ads_pic";
                     }
 
                     DataSet dst;
-                    dst = get_all_by_proc(sqlallfsa, sqlallfsa2, sqlg);
+                    dst = get_all_by_proc(sqlall_part1, sqlall_part2, proc_name);
                     int triid = -1;
                     for (int i = 0; i <= dst.Tables[0].Rows.Count - 1; i++)
                     {
@@ -1789,30 +1789,30 @@ namespace WELVOZA.lib.searcher
                             break;
                         }
                     }
-                    string sqlallfsa;
-                    string sqlallfsa2;
-                    string sqlg;
+                    string sqlall_part1;
+                    string sqlall_part2;
+                    string proc_name;
                     if (isyou == "0")
                     {
-                        sqlallfsa = get_sql(6).Substring(0, System.Convert.ToInt32(get_sql(6).Length / 2));
-                        sqlallfsa2 = get_sql(6).Substring(0 + System.Convert.ToInt32(get_sql(6).Length / 2), get_sql(6).Length - 1 - (0 + System.Convert.ToInt32(get_sql(6).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(6).Substring(0, System.Convert.ToInt32(get_sql(6).Length / 2));
+                        sqlall_part2 = get_sql(6).Substring(0 + System.Convert.ToInt32(get_sql(6).Length / 2), get_sql(6).Length - 1 - (0 + System.Convert.ToInt32(get_sql(6).Length / 2)) + 1);
 
 
 
-                        sqlg = "SelectPage";
+                        proc_name = "SelectPage";
                     }
                     else
                     {
 
-                        sqlallfsa = get_sql(7).Substring(0, System.Convert.ToInt32(get_sql(7).Length / 2));
-                        sqlallfsa2 = get_sql(7).Substring(0 + System.Convert.ToInt32(get_sql(7).Length / 2), get_sql(7).Length - 1 - (0 + System.Convert.ToInt32(get_sql(7).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(7).Substring(0, System.Convert.ToInt32(get_sql(7).Length / 2));
+                        sqlall_part2 = get_sql(7).Substring(0 + System.Convert.ToInt32(get_sql(7).Length / 2), get_sql(7).Length - 1 - (0 + System.Convert.ToInt32(get_sql(7).Length / 2)) + 1);
 
 
-                        sqlg = "get_ads_pic";
+                        proc_name = "get_ads_pic";
                     }
 
                     DataSet dst;
-                    dst = get_all_by_proc(sqlallfsa, sqlallfsa2, sqlg);
+                    dst = get_all_by_proc(sqlall_part1, sqlall_part2, proc_name);
                     int triid = -1;
                     for (int i = 0; i <= dst.Tables[0].Rows.Count - 1; i++)
                     {
