@@ -1271,14 +1271,14 @@ namespace WELVOZA.lib.searcher
 
             if (isajax == "2" || isajax == "3")
             {
-                sql_part1 = get_sql(0).Substring(0, System.Convert.ToInt32(get_sql(0).Length / 2));
-                sql_part2 = get_sql(0).Substring(0 + System.Convert.ToInt32(get_sql(0).Length / 2), get_sql(0).Length - 1 - (0 + System.Convert.ToInt32(get_sql(0).Length / 2)) + 1);
+                sql_part1 = get_sql(0).Substring(0, get_sql(0).Length / 2);
+                sql_part2 = get_sql(0).Substring(0 + get_sql(0).Length / 2, get_sql(0).Length - 1 - (0 + get_sql(0).Length / 2) + 1);
             }
             else
             {
 
-                sql_part1 = get_sql(1).Substring(0, System.Convert.ToInt32(get_sql(1).Length / 2));
-                sql_part2 = get_sql(1).Substring(0 + System.Convert.ToInt32(get_sql(1).Length / 2), get_sql(1).Length - 1 - (0 + System.Convert.ToInt32(get_sql(1).Length / 2)) + 1);
+                sql_part1 = get_sql(1).Substring(0, get_sql(1).Length / 2);
+                sql_part2 = get_sql(1).Substring(0 + get_sql(1).Length / 2, get_sql(1).Length - 1 - (0 + get_sql(1).Length / 2) + 1);
             }
             DataSet ds_tmp;
 
@@ -1305,11 +1305,11 @@ namespace WELVOZA.lib.searcher
 
             if (WELVOZA.lib.model.WELVOZAConfig.isaccess_or_mssql == "1")
             {
-                sqlda.SelectCommand = (DbCommand)new SqlCommand();
+                sqlda.SelectCommand = new SqlCommand();
             }
             else
             {
-                sqlda.SelectCommand = (DbCommand)new OleDbCommand();
+                sqlda.SelectCommand = new OleDbCommand();
             }
             sqlda.SelectCommand.Connection = sqlConnection1;
             sqlda.SelectCommand.CommandText = "SelectPage";
@@ -1415,14 +1415,14 @@ namespace WELVOZA.lib.searcher
 
                 if (isajax == "2" || isajax == "3")
                 {
-                    sql_part1 = get_sql(5).Substring(0, System.Convert.ToInt32(get_sql(5).Length / 2));
-                    sql_part2 = get_sql(5).Substring(0 + System.Convert.ToInt32(get_sql(5).Length / 2), get_sql(5).Length - 1 - (0 + System.Convert.ToInt32(get_sql(5).Length / 2)) + 1);
+                    sql_part1 = get_sql(5).Substring(0, get_sql(5).Length / 2);
+                    sql_part2 = get_sql(5).Substring(0 + get_sql(5).Length / 2, get_sql(5).Length - 1 - (0 + get_sql(5).Length / 2) + 1);
                 }
                 else
                 {
 
-                    sql_part1 = get_sql(3).Substring(0, System.Convert.ToInt32(get_sql(3).Length / 2));
-                    sql_part2 = get_sql(3).Substring(0 + System.Convert.ToInt32(get_sql(3).Length / 2), get_sql(3).Length - 1 - (0 + System.Convert.ToInt32(get_sql(3).Length / 2)) + 1);
+                    sql_part1 = get_sql(3).Substring(0, get_sql(3).Length / 2);
+                    sql_part2 = get_sql(3).Substring(0 + get_sql(3).Length / 2, get_sql(3).Length - 1 - (0 + get_sql(3).Length / 2) + 1);
                 }
 
                 SqlParameter en1 = new SqlParameter("@QueryString", SqlDbType.VarChar);
@@ -1682,11 +1682,11 @@ namespace WELVOZA.lib.searcher
                         }
                         if (int.Parse(dsa.Tables[0].Rows[i]["pxx"].ToString()) < yy)
                         {
-                            yy = (int)(int.Parse(dsa.Tables[0].Rows[i]["pxx"].ToString()));
+                            yy = int.Parse(dsa.Tables[0].Rows[i]["pxx"].ToString());
                         }
                         if (i + 1 <= dsa.Tables[0].Rows.Count - 1)
                         {
-                            xx = (int)(int.Parse(dsa.Tables[0].Rows[i + 1]["pxx"].ToString()));
+                            xx = int.Parse(dsa.Tables[0].Rows[i + 1]["pxx"].ToString());
                         }
                         if (int.Parse(pai) == i + 1 || int.Parse(pai) == 0)
                         {
@@ -1698,7 +1698,7 @@ namespace WELVOZA.lib.searcher
 
                     if (yy == 0)
                     {
-                        money = (float)600;
+                        money = 600;
                     }
                     else if (int.Parse(pai) == 0)
                     {
@@ -1723,8 +1723,8 @@ namespace WELVOZA.lib.searcher
                     string proc_name;
                     if (isyou == "0")
                     {
-                        sqlall_part1 = get_sql(6).Substring(0, System.Convert.ToInt32(get_sql(6).Length / 2));
-                        sqlall_part2 = get_sql(6).Substring(0 + System.Convert.ToInt32(get_sql(6).Length / 2), get_sql(6).Length - 1 - (0 + System.Convert.ToInt32(get_sql(6).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(6).Substring(0, get_sql(6).Length / 2);
+                        sqlall_part2 = get_sql(6).Substring(0 + get_sql(6).Length / 2, get_sql(6).Length - 1 - (0 + get_sql(6).Length / 2) + 1);
 
 
 
@@ -1733,8 +1733,8 @@ namespace WELVOZA.lib.searcher
                     else
                     {
 
-                        sqlall_part1 = get_sql(7).Substring(0, System.Convert.ToInt32(get_sql(7).Length / 2));
-                        sqlall_part2 = get_sql(7).Substring(0 + System.Convert.ToInt32(get_sql(7).Length / 2), get_sql(7).Length - 1 - (0 + System.Convert.ToInt32(get_sql(7).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(7).Substring(0, get_sql(7).Length / 2);
+                        sqlall_part2 = get_sql(7).Substring(0 + get_sql(7).Length / 2, get_sql(7).Length - 1 - (0 + get_sql(7).Length / 2) + 1);
 
 
                         proc_name = "get_ads_pic";
@@ -1794,8 +1794,8 @@ namespace WELVOZA.lib.searcher
                     string proc_name;
                     if (isyou == "0")
                     {
-                        sqlall_part1 = get_sql(6).Substring(0, System.Convert.ToInt32(get_sql(6).Length / 2));
-                        sqlall_part2 = get_sql(6).Substring(0 + System.Convert.ToInt32(get_sql(6).Length / 2), get_sql(6).Length - 1 - (0 + System.Convert.ToInt32(get_sql(6).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(6).Substring(0, get_sql(6).Length / 2);
+                        sqlall_part2 = get_sql(6).Substring(0 + get_sql(6).Length / 2, get_sql(6).Length - 1 - (0 + get_sql(6).Length / 2) + 1);
 
 
 
@@ -1804,8 +1804,8 @@ namespace WELVOZA.lib.searcher
                     else
                     {
 
-                        sqlall_part1 = get_sql(7).Substring(0, System.Convert.ToInt32(get_sql(7).Length / 2));
-                        sqlall_part2 = get_sql(7).Substring(0 + System.Convert.ToInt32(get_sql(7).Length / 2), get_sql(7).Length - 1 - (0 + System.Convert.ToInt32(get_sql(7).Length / 2)) + 1);
+                        sqlall_part1 = get_sql(7).Substring(0, get_sql(7).Length / 2);
+                        sqlall_part2 = get_sql(7).Substring(0 + get_sql(7).Length / 2, get_sql(7).Length - 1 - (0 + get_sql(7).Length / 2) + 1);
 
 
                         proc_name = "get_ads_pic";
