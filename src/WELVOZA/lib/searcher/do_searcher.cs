@@ -391,7 +391,7 @@ namespace WELVOZA.lib.searcher
             for (int i = 0; i <= vari.Length - 1; i++)
             {
                 str = str.ToLower();
-                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i].ToString() + "</font>");
+                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i] + "</font>");
 
             }
 
@@ -450,7 +450,7 @@ namespace WELVOZA.lib.searcher
             for (int i = 0; i <= vari.Length - 1; i++)
             {
                 str = str.ToLower();
-                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i].ToString() + "</font>");
+                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i] + "</font>");
 
             }
 
@@ -479,7 +479,7 @@ namespace WELVOZA.lib.searcher
             for (int i = 0; i <= vari.Length - 1; i++)
             {
                 str = str.ToLower();
-                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i].ToString() + "</font>");
+                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i] + "</font>");
 
             }
 
@@ -500,7 +500,7 @@ namespace WELVOZA.lib.searcher
             for (int i = 0; i <= vari.Length - 1; i++)
             {
                 str = str.ToLower();
-                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i].ToString() + "</font>");
+                str = str.Replace(vari[i].ToLower(), "<font color=#c60a00>" + vari[i] + "</font>");
 
             }
 
@@ -543,16 +543,16 @@ namespace WELVOZA.lib.searcher
                 {
                     if (is_quanwen_suoyin_open == 1)
                     {
-                        sqlx = sqlx + " CONTAINS(" + ziduan + ",'*" + vari[i].ToString() + "*') ";
+                        sqlx = sqlx + " CONTAINS(" + ziduan + ",'*" + vari[i] + "*') ";
                     }
                     else
                     {
-                        sqlx = sqlx + " " + ziduan + " like '%" + vari[i].ToString() + "%' ";
+                        sqlx = sqlx + " " + ziduan + " like '%" + vari[i] + "%' ";
                     }
                 }
                 else
                 {
-                    sqlx = sqlx + " " + ziduan + " like '%" + vari[i].ToString() + "%' ";
+                    sqlx = sqlx + " " + ziduan + " like '%" + vari[i] + "%' ";
                 }
                 if (i == vari.Length - 1)
                 {
@@ -591,7 +591,7 @@ namespace WELVOZA.lib.searcher
                 for (int i = 0; i <= vari.Length - 1; i++)
                 {
 
-                    sqlx = sqlx + " " + biaoa + "." + strk[k] + " like '%" + vari[i].ToString() + "%' ";
+                    sqlx = sqlx + " " + biaoa + "." + strk[k] + " like '%" + vari[i] + "%' ";
                     if (i == vari.Length - 1)
                     {
                         sqlx = sqlx + " ) ";
@@ -647,7 +647,7 @@ namespace WELVOZA.lib.searcher
                             sqlx = sqlx + " and ";
 
                         }
-                        sqlx = sqlx + " \"" + vari[i].ToString() + "\" ";
+                        sqlx = sqlx + " \"" + vari[i] + "\" ";
 
                         if (i == vari.Length - 1)
                         {
@@ -688,7 +688,7 @@ namespace WELVOZA.lib.searcher
 
             for (int i = 0; i <= vari.Length - 1; i++)
             {
-                sqlx = sqlx + " " + ziduan + " like '%" + vari[i].ToString() + "%' ";
+                sqlx = sqlx + " " + ziduan + " like '%" + vari[i] + "%' ";
                 if (i == vari.Length - 1)
                 {
                     sqlx = sqlx + " ) ";
@@ -756,7 +756,7 @@ namespace WELVOZA.lib.searcher
                 }
 
 
-                sqlx = sqlx + " \"" + vari[nx].ToString() + "\" ";
+                sqlx = sqlx + " \"" + vari[nx] + "\" ";
                 nx++;
                 if (i == first1)
                 {
@@ -789,7 +789,7 @@ namespace WELVOZA.lib.searcher
 
                 }
 
-                sqlx = sqlx + " \"" + vari[nx].ToString() + "\" ";
+                sqlx = sqlx + " \"" + vari[nx] + "\" ";
 
                 nx++;
                 if (i == san1)
@@ -833,7 +833,7 @@ namespace WELVOZA.lib.searcher
             for (int i = 0; i <= vari.Length - 1; i++)
             {
 
-                sqlx = sqlx + " " + ziduan + " like '%" + vari[i].ToString() + "%' ";
+                sqlx = sqlx + " " + ziduan + " like '%" + vari[i] + "%' ";
 
                 if (i == vari.Length - 1)
                 {
@@ -866,7 +866,7 @@ namespace WELVOZA.lib.searcher
             for (int i = 0; i <= vari.Length - 1; i++)
             {
 
-                sqlx = sqlx + ",isnull(charindex(" + ziduan + ",'" + vari[i].ToString() + "'),0) desc";
+                sqlx = sqlx + ",isnull(charindex(" + ziduan + ",'" + vari[i] + "'),0) desc";
                 if (i == vari.Length - 1)
                 {
                     sqlx = sqlx + " ";
@@ -900,11 +900,11 @@ namespace WELVOZA.lib.searcher
             {
                 if (i == 0)
                 {
-                    sqlx = sqlx + "(charindex('" + vari[i].ToString() + "'," + ziduan + ")+30";
+                    sqlx = sqlx + "(charindex('" + vari[i] + "'," + ziduan + ")+30";
                 }
                 else
                 {
-                    sqlx = sqlx + "+charindex('" + vari[i].ToString() + "'," + ziduan + ")+30";
+                    sqlx = sqlx + "+charindex('" + vari[i] + "'," + ziduan + ")+30";
                 }
                 if (i == vari.Length - 1)
                 {
@@ -939,11 +939,11 @@ namespace WELVOZA.lib.searcher
 
                 if (i == 0)
                 {
-                    sqlx = sqlx + "(charindex('" + vari[i].ToString() + "'," + ziduan + ")+30";
+                    sqlx = sqlx + "(charindex('" + vari[i] + "'," + ziduan + ")+30";
                 }
                 else
                 {
-                    sqlx = sqlx + "+charindex('" + vari[i].ToString() + "'," + ziduan + ")+30";
+                    sqlx = sqlx + "+charindex('" + vari[i] + "'," + ziduan + ")+30";
                 }
                 if (i == vari.Length - 1)
                 {
@@ -1638,7 +1638,7 @@ namespace WELVOZA.lib.searcher
                     {
                         for (int i = 0; i <= dt_bid.Rows.Count - 1; i++)
                         {
-                            if (dt_bid.Rows[i]["id"].ToString() == company_id.ToString())
+                            if (dt_bid.Rows[i]["id"].ToString() == company_id)
                             {
                                 foud = i;
                                 break;
@@ -1649,7 +1649,7 @@ namespace WELVOZA.lib.searcher
                     {
                         for (int i = 0; i <= dt_bid1.Rows.Count - 1; i++)
                         {
-                            if (dt_bid1.Rows[i]["id"].ToString() == company_id.ToString())
+                            if (dt_bid1.Rows[i]["id"].ToString() == company_id)
                             {
                                 foud = i;
                                 break;
@@ -1745,7 +1745,7 @@ namespace WELVOZA.lib.searcher
                     int triid = -1;
                     for (int i = 0; i <= dst.Tables[0].Rows.Count - 1; i++)
                     {
-                        if (dst.Tables[0].Rows[i]["id"].ToString() == company_id.ToString())
+                        if (dst.Tables[0].Rows[i]["id"].ToString() == company_id)
                         {
                             triid = i;
                             break;
@@ -1816,7 +1816,7 @@ namespace WELVOZA.lib.searcher
                     int triid = -1;
                     for (int i = 0; i <= dst.Tables[0].Rows.Count - 1; i++)
                     {
-                        if (dst.Tables[0].Rows[i]["id"].ToString() == company_id.ToString())
+                        if (dst.Tables[0].Rows[i]["id"].ToString() == company_id)
                         {
                             triid = i;
                             break;
