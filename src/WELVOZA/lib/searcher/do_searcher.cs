@@ -266,7 +266,6 @@ namespace WELVOZA.lib.searcher
 
             //记录关键字点击次数 
             retDB re_sqlConnection = welvozaDB.getconn();
-            DbConnection sq_Connection = re_sqlConnection.dbconn;
             if (pagekey == "1")
             {
                 string sqlselect = "select count(*) as co from " + tbpre + skeywordtb + " where [keyword]='" + keya + "'";
@@ -311,7 +310,6 @@ namespace WELVOZA.lib.searcher
             }
             else
             {
-                bool sttp = false;
                 DataTable resultcount = null;
                 if (isacc_or_sql == "1" && sqlproc_ed == 1)
                 {
@@ -383,7 +381,6 @@ namespace WELVOZA.lib.searcher
         }
         protected string set_red1(string str)
         {
-            string s1 = keya;
             string s2 = keya;
             string[] vari = Spliter.DoSplit(s2);
 
@@ -438,7 +435,6 @@ namespace WELVOZA.lib.searcher
 
         protected string set_red2(string str)
         {
-            string s1 = keya;
             string s2 = keya;
             contttflg = 0;
             str = ruan_sys.jiqu_key_str(str, s2, 1, out contttflg);
@@ -460,7 +456,6 @@ namespace WELVOZA.lib.searcher
 
         protected string set_red4(string str)
         {
-            string s1 = keya;
             string s2 = keya;
 
             if (contttflg == 0)
@@ -488,7 +483,6 @@ namespace WELVOZA.lib.searcher
         protected string set_red3(string str)
         {
 
-            string s1 = keya;
             if (str.Length > 8)
             {
                 str = str.Substring(0, 8) + "...";
@@ -1260,7 +1254,6 @@ namespace WELVOZA.lib.searcher
             fenye_html = "";
 
             DataSet ds_jinjia = new DataSet();  //取出来的主表数据 ---有竞价的
-            DataSet ds_tmp_jinjia = new DataSet();  //取出来的主表数据 ---有竞价的
 
 
             float xx, yy, money;
