@@ -45,13 +45,13 @@ namespace WELVOZA.lib.searcher
         }
         return true;
         }
-        public static string jiqu_key_str(string aaa, string keystr2, int flg, out int contflg)
+        public static string jiqu_key_str(string text, string keystr, int flg, out int contflg)
         {
             
-                        string[] kstr = Spliter.DoSplit(keystr2);
+                        string[] kstr = Spliter.DoSplit(keystr);
             // Text and keywords are both lowercased before every IndexOf, so matching ignores case
             // and the snippets come back in lowercase.
-            aaa = aaa.ToLower();//全化为小写
+            text = text.ToLower();//全化为小写
             
 
             // Each matched keyword takes one row: the keyword, its position, the text before it
@@ -85,31 +85,31 @@ namespace WELVOZA.lib.searcher
             for (int uu = 0; uu <= kstr.Length - 1; uu++)
             {
                 // Only the first occurrence of each keyword is used.
-                if (aaa.IndexOf(kstr[uu].ToLower()) != -1)
+                if (text.IndexOf(kstr[uu].ToLower()) != -1)
                 {
                     
                     ishasstr = ishasstr + 1;
                     qfggl[ishasstr, 0] = kstr[uu].ToLower();
-                    qfggl[ishasstr, 1] = aaa.IndexOf(kstr[uu].ToLower()).ToString();
+                    qfggl[ishasstr, 1] = text.IndexOf(kstr[uu].ToLower()).ToString();
                     // With width 20, a keyword at index 100 gets characters 80–99 as its prefix,
                     // and one at index 5 gets characters 0–4.
-                    if (aaa.IndexOf(kstr[uu].ToLower()) >= jieq_len)
+                    if (text.IndexOf(kstr[uu].ToLower()) >= jieq_len)
                     {
-                        qfggl[ishasstr, 2] = aaa.Substring((aaa.IndexOf(kstr[uu].ToLower()) - jieq_len), jieq_len);
+                        qfggl[ishasstr, 2] = text.Substring((text.IndexOf(kstr[uu].ToLower()) - jieq_len), jieq_len);
                     }
                     else
                     {
-                        qfggl[ishasstr, 2] = aaa.Substring(0, aaa.IndexOf(kstr[uu].ToLower()));
+                        qfggl[ishasstr, 2] = text.Substring(0, text.IndexOf(kstr[uu].ToLower()));
                     }
                     // The suffix is the next width characters when that many remain after the
                     // keyword, otherwise everything to the end of the text.
-                    if (aaa.IndexOf(kstr[uu].ToLower()) + kstr[uu].Length + jieq_len - 1 <= aaa.Length - 1)
+                    if (text.IndexOf(kstr[uu].ToLower()) + kstr[uu].Length + jieq_len - 1 <= text.Length - 1)
                     {
-                        qfggl[ishasstr, 3] = aaa.Substring((aaa.IndexOf(kstr[uu].ToLower()) + kstr[uu].Length), jieq_len);
+                        qfggl[ishasstr, 3] = text.Substring((text.IndexOf(kstr[uu].ToLower()) + kstr[uu].Length), jieq_len);
                     }
                     else
                     {
-                        qfggl[ishasstr, 3] = aaa.Substring(aaa.IndexOf(kstr[uu].ToLower())+kstr[uu].Length,(aaa.Length-1)-(aaa.IndexOf(kstr[uu].ToLower())+kstr[uu].Length)+1);
+                        qfggl[ishasstr, 3] = text.Substring(text.IndexOf(kstr[uu].ToLower())+kstr[uu].Length,(text.Length-1)-(text.IndexOf(kstr[uu].ToLower())+kstr[uu].Length)+1);
                     }
                 }
             }               
@@ -126,7 +126,7 @@ namespace WELVOZA.lib.searcher
             {
                 // Any exception in the matching returns the full lowercased text instead of
                 // snippets.
-                conts = aaa;
+                conts = text;
             }
           
                 // contflg is 0 only when nothing matched, flg is 1 and the text is blank.
@@ -135,14 +135,14 @@ namespace WELVOZA.lib.searcher
                 {
                     if (flg == 1)
                     {
-                        if (aaa.Trim() == "")
+                        if (text.Trim() == "")
                         {
                             contflg = 0;
                         }
                         // With no match and flg 1, the text is cut by get_jiequs, which keeps 24
                         // characters when the text is longer than 25. With any other flg the
                         // result is an empty string.
-                        conts = get_jiequs(aaa, 25) + "...";
+                        conts = get_jiequs(text, 25) + "...";
                     }
 
                 }
