@@ -155,13 +155,13 @@ namespace Tests
         [Fact]
         public void Int_parsing_takes_whole_ints_only()
         {
-            Assert.True(ruan_sys.ConvertInt("12"));
-            Assert.True(ruan_sys.ConvertInt("-3"));
-            Assert.False(ruan_sys.ConvertInt("abc"));
-            Assert.False(ruan_sys.ConvertInt(""));
-            Assert.False(ruan_sys.ConvertInt(null));
-            Assert.False(ruan_sys.ConvertInt("1.5"));
-            Assert.False(ruan_sys.ConvertInt("3000000000"));
+            Assert.True(ruan_sys.IsInt("12"));
+            Assert.True(ruan_sys.IsInt("-3"));
+            Assert.False(ruan_sys.IsInt("abc"));
+            Assert.False(ruan_sys.IsInt(""));
+            Assert.False(ruan_sys.IsInt(null));
+            Assert.False(ruan_sys.IsInt("1.5"));
+            Assert.False(ruan_sys.IsInt("3000000000"));
         }
     }
 }

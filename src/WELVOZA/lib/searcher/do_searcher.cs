@@ -251,7 +251,7 @@ namespace WELVOZA.lib.searcher
 
 
 
-            if (ruan_sys.ConvertInt(pagekey))
+            if (ruan_sys.IsInt(pagekey))
             {
                 pageindex = Convert.ToInt32(pagekey);
             }

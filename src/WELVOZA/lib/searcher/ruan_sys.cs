@@ -2,7 +2,7 @@
  * Static helpers for search and listing pages: one writes an alert script into the current HTTP
  * response, and the others parse page numbers, cut text, build keyword snippets and pager HTML,
  * and copy reader rows into a table. jiqu_key_str splits the query with Spliter.DoSplit, and when
- * no keyword matches it falls back to get_jiequs for a short prefix. Pagerlist uses ConvertInt to
+ * no keyword matches it falls back to get_jiequs for a short prefix. Pagerlist uses IsInt to
  * accept the requested page or default it to 1. No state is shared; every member is static and
  * works only on its arguments and the current request.
  */
@@ -32,7 +32,7 @@ namespace WELVOZA.lib.searcher
             return 1;
         }
         //判断字串是否为数字
-        public static bool ConvertInt(string a){
+        public static bool IsInt(string a){
         try{
         // Parse throws on null, empty, non-digit or out-of-range input such as "3000000000", and
         // each of these lands in the catch and yields false.
@@ -206,7 +206,7 @@ namespace WELVOZA.lib.searcher
             string linkurl2 = "";
             Count = counts;
             // A page value that is not numeric falls back to page 1.
-            if (ruan_sys.ConvertInt(pageNumber))
+            if (ruan_sys.IsInt(pageNumber))
             {
                 pageIndex = Convert.ToInt32(pageNumber);
             }
