@@ -1597,9 +1597,8 @@ namespace WELVOZA.lib.searcher
 
 
 
-                    DataTable dt21 = ruan_sys.Convertdrtodt(sqldr1);
+                    pic = ruan_sys.Convertdrtodt(sqldr1);
 
-                    pic = dt21;
 
                     sqldr1.Close();
 
@@ -1610,9 +1609,8 @@ namespace WELVOZA.lib.searcher
                     DbDataReader sqldr2 = DbHelper.ExecuteReader(sqlConnection1, CommandType.Text, sqltmp, dd3);
 
 
-                DataTable dt2 = ruan_sys.Convertdrtodt(sqldr2);
+                xiangguan = ruan_sys.Convertdrtodt(sqldr2);
 
-                xiangguan = dt2;
                 fenye_html = ruan_sys.Pagerlist(pagecount, pageindex.ToString(), PageSize, 10, sfilename + "?key=" + System.Web.HttpUtility.UrlEncode(keya, Encoding.GetEncoding("utf-8")));
 
                 if (pagecount == 0)
