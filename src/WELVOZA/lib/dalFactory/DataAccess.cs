@@ -26,8 +26,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".c_classTable";
             try
             {
-                Ic_class local = (Ic_class)Assembly.Load(dllnamepath).CreateInstance(str);
-                return local;
+                return (Ic_class)Assembly.Load(dllnamepath).CreateInstance(str);
             }
             catch (Exception exception)
             {
@@ -40,8 +39,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".c_Model";
             try
             {
-                Ic_Model local = (Ic_Model)Assembly.Load(dllnamepath).CreateInstance(str);
-                return local;
+                return (Ic_Model)Assembly.Load(dllnamepath).CreateInstance(str);
             }
             catch (Exception exception)
             {
@@ -54,8 +52,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".ascx_classTable";
             try
             {
-                Iacsx_class local = (Iacsx_class)Assembly.Load(dllnamepath).CreateInstance(str);
-                return local;
+                return (Iacsx_class)Assembly.Load(dllnamepath).CreateInstance(str);
             }
             catch (Exception exception)
             {
@@ -68,8 +65,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".Pagination";
             try
             {
-                IPagination local = (IPagination)Assembly.Load(dllnamepath2).CreateInstance(str);
-                return local;
+                return (IPagination)Assembly.Load(dllnamepath2).CreateInstance(str);
             }
             catch (Exception exception)
             {
@@ -82,8 +78,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".rootPublic";
             try
             {
-                IrootPublic local = (IrootPublic)Assembly.Load(dllnamepath).CreateInstance(str);
-                return local;
+                return (IrootPublic)Assembly.Load(dllnamepath).CreateInstance(str);
             }
             catch (Exception exception)
             {
@@ -96,8 +91,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".UserLogin";
             try
             {
-                IUserLogin local = (IUserLogin)Assembly.Load(dllnamepath).CreateInstance(str);
-                return local;
+                return (IUserLogin)Assembly.Load(dllnamepath).CreateInstance(str);
             }
             catch (Exception exception)
             {

@@ -11,22 +11,19 @@ namespace WELVOZA.lib.dalFactory
         public static string get_a_ziduan_setting(string ziduan_id, string can_var_name)
         {
             WELVOZA.lib.dalFactoryData.c_Model model = new WELVOZA.lib.dalFactoryData.c_Model();
-            string str = model.get_a_ziduan_setting(ziduan_id, can_var_name);
-            return str;
+            return model.get_a_ziduan_setting(ziduan_id, can_var_name);
         }
 
         public static string get_a_ziduan_value(string ziduan_id, string info_id, string ext_ziduan_varname)
         {
             WELVOZA.lib.dalFactoryData.c_Model model = new WELVOZA.lib.dalFactoryData.c_Model();
-            string str = model.get_a_ziduan_value(ziduan_id, info_id, ext_ziduan_varname);
-            return str;
+            return model.get_a_ziduan_value(ziduan_id, info_id, ext_ziduan_varname);
         }
 
         public static string save_a_ziduan_value(string ziduan_id, string info_id, string ext_ziduan_varname, string valuet)
         {
             WELVOZA.lib.dalFactoryData.c_Model model = new WELVOZA.lib.dalFactoryData.c_Model();
-            string str = model.save_a_ziduan_value(ziduan_id, info_id, ext_ziduan_varname, valuet);
-            return str;
+            return model.save_a_ziduan_value(ziduan_id, info_id, ext_ziduan_varname, valuet);
         }
     }
 }
