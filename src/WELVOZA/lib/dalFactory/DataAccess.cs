@@ -9,8 +9,6 @@ namespace WELVOZA.lib.dalFactory
     {
         private static readonly string dllnamepath;
 
-        private static string dllnamepath2;
-
         private static readonly string path;
 
         static DataAccess()
@@ -18,7 +16,6 @@ namespace WELVOZA.lib.dalFactory
             WELVOZAConfig.WELVOZAConfig_init();
             path = WELVOZAConfig.WELVOZA_class_DAL;
             dllnamepath = WELVOZAConfig.WELVOZA_dll_DAL;
-            dllnamepath2 = WELVOZAConfig.WELVOZA_dll_DAL;
         }
 
         public static Ic_class CreateC_class()
@@ -65,7 +62,7 @@ namespace WELVOZA.lib.dalFactory
             string str = path + ".Pagination";
             try
             {
-                return (IPagination)Assembly.Load(dllnamepath2).CreateInstance(str);
+                return (IPagination)Assembly.Load(dllnamepath).CreateInstance(str);
             }
             catch (Exception exception)
             {
