@@ -9,18 +9,18 @@ namespace WELVOZA.lib.dalFactory
     {
         private static readonly string dllnamepath;
 
-        private static readonly string path;
+        private static readonly string classnamespace;
 
         static DataAccess()
         {
             WELVOZAConfig.WELVOZAConfig_init();
-            path = WELVOZAConfig.WELVOZA_class_DAL;
+            classnamespace = WELVOZAConfig.WELVOZA_class_DAL;
             dllnamepath = WELVOZAConfig.WELVOZA_dll_DAL;
         }
 
         public static Ic_class CreateC_class()
         {
-            string str = path + ".c_classTable";
+            string str = classnamespace + ".c_classTable";
             try
             {
                 return (Ic_class)Assembly.Load(dllnamepath).CreateInstance(str);
@@ -33,7 +33,7 @@ namespace WELVOZA.lib.dalFactory
 
         public static Ic_Model CreateC_Model()
         {
-            string str = path + ".c_Model";
+            string str = classnamespace + ".c_Model";
             try
             {
                 return (Ic_Model)Assembly.Load(dllnamepath).CreateInstance(str);
@@ -46,7 +46,7 @@ namespace WELVOZA.lib.dalFactory
 
         public static Iacsx_class CreateDefineTable()
         {
-            string str = path + ".ascx_classTable";
+            string str = classnamespace + ".ascx_classTable";
             try
             {
                 return (Iacsx_class)Assembly.Load(dllnamepath).CreateInstance(str);
@@ -59,7 +59,7 @@ namespace WELVOZA.lib.dalFactory
 
         public static IPagination CreatePagination()
         {
-            string str = path + ".Pagination";
+            string str = classnamespace + ".Pagination";
             try
             {
                 return (IPagination)Assembly.Load(dllnamepath).CreateInstance(str);
@@ -72,7 +72,7 @@ namespace WELVOZA.lib.dalFactory
 
         public static IrootPublic CreaterootPublic()
         {
-            string str = path + ".rootPublic";
+            string str = classnamespace + ".rootPublic";
             try
             {
                 return (IrootPublic)Assembly.Load(dllnamepath).CreateInstance(str);
@@ -85,7 +85,7 @@ namespace WELVOZA.lib.dalFactory
 
         public static IUserLogin CreateUserLogin()
         {
-            string str = path + ".UserLogin";
+            string str = classnamespace + ".UserLogin";
             try
             {
                 return (IUserLogin)Assembly.Load(dllnamepath).CreateInstance(str);
