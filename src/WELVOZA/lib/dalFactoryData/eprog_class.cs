@@ -53,8 +53,7 @@ namespace WELVOZA.lib.dalFactoryData
                         
                         }
             del_a_ascx_tm(tid);
-            string[] rnd_sql_ = { "delete from  " , Pre , (this.tbname) , " where t_id=@tid and  (is_temp_for_edit=1 or uid=@uid)" };
-                        var rnd_ssq = string.Concat(rnd_sql_);
+            string rnd_ssq = "delete from  " + Pre + (this.tbname) + " where t_id=@tid and  (is_temp_for_edit=1 or uid=@uid)";
                          DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, welvozaDbParameter.make("@tid", tid ?? ""), welvozaDbParameter.make("@uid", Current_UserName() ?? ""));
 
         }
@@ -681,8 +680,7 @@ namespace WELVOZA.lib.dalFactoryData
 
                                 }
 
-                                string[] rnd_sql_ = { "delete from  ", Pre, tbname, " where  page_type='ascx' and  (uid=@uid)" };
-                                var rnd_ssq = string.Concat(rnd_sql_);
+                                string rnd_ssq = "delete from  " + Pre + tbname + " where  page_type='ascx' and  (uid=@uid)";
                                 DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, str_param("@uid", Current_UserName()));
                                 
             }
@@ -710,8 +708,7 @@ namespace WELVOZA.lib.dalFactoryData
              };
                 parameters[0].Value = pageid ?? "";
                 parameters[1].Value = Current_UserName() ?? "";
-                string[] rnd_sql_ = { "delete from  ", Pre, tbname, " where t_id=@t_id and  (is_temp_for_edit=1 or uid=@uid)" };
-                                var rnd_ssq = string.Concat(rnd_sql_);
+                string rnd_ssq = "delete from  " + Pre + tbname + " where t_id=@t_id and  (is_temp_for_edit=1 or uid=@uid)";
                                 int deleted = DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, parameters);
 
 
@@ -731,12 +728,10 @@ namespace WELVOZA.lib.dalFactoryData
         //清除一个 暂存页(或者功能页)上面的 所有代码行记录,或者清除一个功能页(而不是暂存页)
         public void del_a_page_datas(string pageid)
         {
-            string[] rnd_sql_ = { "delete from  ", Pre, tbname1, " where parent_page_id=@pageid" };
-                string rnd_ssq = string.Concat(rnd_sql_);
+            string rnd_ssq = "delete from  " + Pre + tbname1 + " where parent_page_id=@pageid";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, str_param("@pageid", pageid));
             
-                        string[] rnd_sql_1 = { "delete from  " , Pre, tbname2 , " where parent_page_id=@pageid" };
-                        string rnd_ssq1 = string.Concat(rnd_sql_1);
+                        string rnd_ssq1 = "delete from  " + Pre + tbname2 + " where parent_page_id=@pageid";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq1, str_param("@pageid", pageid));
             
             
@@ -1200,8 +1195,7 @@ namespace WELVOZA.lib.dalFactoryData
                                 parameters_0[0].Value = pre_id;
                                 parameters_0[1].Value = next_id;
                                 
-                                string[] rnd_sql_0 = { "Update  ", Pre, tbname1 + " set pre_code_line_id=@pre_code_line_id where code_line_id=@code_line_id" };
-                        string rnd_ssq_0 = string.Concat(rnd_sql_0);
+                                string rnd_ssq_0 = "Update  " + Pre + tbname1 + " set pre_code_line_id=@pre_code_line_id where code_line_id=@code_line_id";
                                 
                                 DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq_0, parameters_0);
                             }
@@ -1214,25 +1208,21 @@ namespace WELVOZA.lib.dalFactoryData
                                 parameters_1[0].Value = next_id;
                                 parameters_1[1].Value = pre_id;
                                 
-                                string[] rnd_sql_1 = { "Update  ", Pre, tbname1 + " set next_code_line_id=@next_code_line_id where code_line_id=@code_line_id" };
-                        string rnd_ssq_1 = string.Concat(rnd_sql_1);
+                                string rnd_ssq_1 = "Update  " + Pre + tbname1 + " set next_code_line_id=@next_code_line_id where code_line_id=@code_line_id";
                                 
                                 DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq_1, parameters_1);
                             }
                         }
                         //删除
-                        string[] rnd_sql_ = { "delete from  ", Pre,tbname1 +" where code_line_id=@id" };
-                        string rnd_ssq = string.Concat(rnd_sql_);
+                        string rnd_ssq = "delete from  " + Pre + tbname1 +" where code_line_id=@id";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, str_param("@id", myid));
             
             
-                        string[] rnd_sql_3 = { "delete from  ", Pre,tbname1 +"  where p_line_list like @id" };
-                        string rnd_ssq_3 = string.Concat(rnd_sql_3);
+                        string rnd_ssq_3 = "delete from  " + Pre + tbname1 +"  where p_line_list like @id";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq_3, str_param("@id", "%" + myid + "%"));
             
             
-                        string[] rnd_sql_4 = { "delete from  ", Pre,tbname2+"  where parent_codeline_list like @id" };
-                        string rnd_ssq_4 = string.Concat(rnd_sql_4);
+                        string rnd_ssq_4 = "delete from  " + Pre + tbname2+"  where parent_codeline_list like @id";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq_4, str_param("@id", "%" + myid + "%"));
             
             
@@ -1256,19 +1246,16 @@ namespace WELVOZA.lib.dalFactoryData
 
             
                         //删除块
-                        string[] rnd_sql_ = { "delete from  ", Pre , tbname2, " where sub_id=@sub_id" };
-                        string rnd_ssq = string.Concat(rnd_sql_);
+                        string rnd_ssq = "delete from  " + Pre + tbname2 + " where sub_id=@sub_id";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq, str_param("@sub_id", sub_id));
             
                         //删除子块依附关系 描述 树或网 也就是 先代码块再子块 再代码块再子块  很多很多时候发生的很多很多的一环扣一环 一挂牵连一大串 的 关系
-                        string[] rnd_sql_1 = { "delete from  ", Pre, tbname2 ,"  where parent_ul like @sub_id" };
-                        string rnd_ssq1 = string.Concat(rnd_sql_1);
+                        string rnd_ssq1 = "delete from  " + Pre + tbname2 + "  where parent_ul like @sub_id";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq1, str_param("@sub_id", "%" + sub_id + "%"));
             
             
                         //删除代码行
-                        string[] rnd_sql_3 = { "delete from  ", Pre,tbname1 , "  where p_sub_list like @sub_id" };
-                        string rnd_ssq_3 = string.Concat(rnd_sql_3);
+                        string rnd_ssq_3 = "delete from  " + Pre + tbname1 + "  where p_sub_list like @sub_id";
                         DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, rnd_ssq_3, str_param("@sub_id", "%" + sub_id + "%"));
             
             
