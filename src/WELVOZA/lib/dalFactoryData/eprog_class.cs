@@ -670,8 +670,7 @@ namespace WELVOZA.lib.dalFactoryData
                                 for (int j = 0; j < dticm.Rows.Count; j++) //递归批量执行 SQL
                                 {
                                     var tidd = dticm.Rows[j]["t_id"].ToString();
-                                    var pdf =  dticm.Rows[j]["cs_filename"].ToString();
-                                    var fpath = pdf;
+                                    var fpath = dticm.Rows[j]["cs_filename"].ToString();
 
                                     del_a_page_datas(tidd); //如果暂存页 则删除暂存页 的代码行, 如果是功能页,则删除暂存代码行和功能页 代码行
                                     
@@ -696,8 +695,7 @@ namespace WELVOZA.lib.dalFactoryData
                 
                 if (!(dticm.Rows.Count < 1))
                 {
-                    var pdf = dticm.Rows[0]["cs_filename"].ToString();
-                    var fpath = pdf;
+                    var fpath = dticm.Rows[0]["cs_filename"].ToString();
                     var frw_ss = new WELVOZA.lib.comm.file_rw();
                     frw_ss.delete_a_file(fpath);
                 }
