@@ -560,15 +560,15 @@ namespace WELVOZA.lib.dalFactoryData
         public string update_eprog_codeline_params(string id, string pm)
         {
 
-                        DbParameter[] parameters_last_time = {
+                        DbParameter[] parameters = {
                     welvozaDbParameter.make("@code_func_params", welvoza_dbtype.ntext,pm.Length),
 					welvozaDbParameter.make("@id", welvoza_dbtype.NVarChar, 200)
 
              };
-            parameters_last_time[1].Value = id;
-            parameters_last_time[0].Value = pm;
+            parameters[1].Value = id;
+            parameters[0].Value = pm;
                         String sql = "Update " + Pre + (this.tbname1) + " set code_func_params=@code_func_params where code_line_id=@id";
-                        DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, sql, parameters_last_time);
+                        DbHelper.ExecuteNonQuery(System.Data.CommandType.Text, sql, parameters);
 
             return "1";
 
