@@ -1462,14 +1462,11 @@ namespace WELVOZA.lib.dalFactoryData
                     DataTable dt_t = DbHelper.ExecuteTable(CommandType.Text, Sql, welvozaDbParameter.make("@UserName", uname_chk));
                     if (dt_t.Rows.Count > 0)
                     {
-                        string die_zhu_id_7 = "";
                         Sql = "delete from  " + Pre + "_User where UserNumid='" + cont_id + "'";
-                        die_zhu_id_7 = Sql;
-                        DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_7);
+                        DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
                         Sql = "delete from  " + ext_tb_name + " where userid='" + cont_id + "'";
-                        die_zhu_id_7 = Sql;
-                        DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_7);
+                        DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
                         return "用户名已被注册，请换一个用户名!";
                     }
 
@@ -1485,15 +1482,12 @@ namespace WELVOZA.lib.dalFactoryData
             {
                 if (can_chk_sv == 0)
                 {
-                    string die_zhu_id_6 = "";
                     Sql = "delete from  " + Pre + "_c_cont where n_cont_id='" + cont_id + "'";
-                    die_zhu_id_6 = Sql;
-                    DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_6);
+                    DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
 
                     Sql = "delete from  " + ext_tb_name + " where info_id='" + cont_id + "'";
-                    die_zhu_id_6 = Sql;
-                    DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_6);
+                    DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
                     return "nok";
                 }
@@ -1534,15 +1528,12 @@ namespace WELVOZA.lib.dalFactoryData
                 {
                     c_classTable cs_adname = new c_classTable();
 
-                    string die_zhu_id_6 = "";
                     Sql = "delete from  " + Pre + "_c_cont where n_cont_id='" + cont_id + "'";
-                    die_zhu_id_6 = Sql;
-                    DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_6);
+                    DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
 
                     Sql = "delete from  " + ext_tb_name + " where info_id='" + cont_id + "'";
-                    die_zhu_id_6 = Sql;
-                    DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_6);
+                    DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
                     return "您对栏目[" + cs_adname.get_classname(enn4) + "]没有添加内容的权限,请在所属栏目里去掉此栏目,或者联系系统管理员修改您的权限";
                 }
@@ -1593,15 +1584,12 @@ namespace WELVOZA.lib.dalFactoryData
                         d_zhuanti d_z_qx_sv = new d_zhuanti();
 
 
-                        string die_zhu_id_6 = "";
                         Sql = "delete from  " + Pre + "_c_cont where n_cont_id='" + cont_id + "'";
-                        die_zhu_id_6 = Sql;
-                        DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_6);
+                        DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
 
                         Sql = "delete from  " + ext_tb_name + " where info_id='" + cont_id + "'";
-                        die_zhu_id_6 = Sql;
-                        DbHelper.ExecuteNonQuery(CommandType.Text, die_zhu_id_6);
+                        DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
                         return "您对专题[" + d_z_qx_sv.get_zhuantiname(enn4q) + "]没有添加内容的权限,请在所属专题里去掉此专题,或者联系系统管理员修改您的权限";
                     }
