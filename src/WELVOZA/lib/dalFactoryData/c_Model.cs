@@ -1189,8 +1189,8 @@ namespace WELVOZA.lib.dalFactoryData
                     DataTable dt_ascx_info = this.get_ascx_info(dt.Rows[i]["ziduan_admin_ascx_id"].ToString());
                     if (dt_ascx_info.Rows.Count > 0)
                     {
-                        string ascx_id = dt_ascx_info.Rows[0]["ascx_path"].ToString();
-                        string ascx_path = sys_vars.dir_set + ascx_id;
+                        string ascx_relpath = dt_ascx_info.Rows[0]["ascx_path"].ToString();
+                        string ascx_path = sys_vars.dir_set + ascx_relpath;
                         Control controlc = pg.Page.LoadControl(ascx_path);
                         ((I_admin_ascx_method)controlc).init_data(ziduan_id, "", "", 4);
                         ((I_admin_ascx_method)controlc).save_data(ziduan_id, cont_id);
@@ -1408,8 +1408,8 @@ namespace WELVOZA.lib.dalFactoryData
                     DataTable dt_ascx_info = this.get_ascx_info(dt.Rows[i]["ziduan_admin_ascx_id"].ToString());
                     if (dt_ascx_info.Rows.Count > 0)
                     {
-                        string ascx_id = dt_ascx_info.Rows[0]["ascx_path"].ToString();
-                        string ascx_path = sys_vars.dir_set + ascx_id;
+                        string ascx_relpath = dt_ascx_info.Rows[0]["ascx_path"].ToString();
+                        string ascx_path = sys_vars.dir_set + ascx_relpath;
                         Control controlc = pg.Page.LoadControl(ascx_path);
                        ((I_admin_ascx_method)controlc).init_data(ziduan_id, "", "", 0);
                        string tr2= ((I_admin_ascx_method)controlc).save_data(ziduan_id, cont_id);
@@ -2202,7 +2202,7 @@ namespace WELVOZA.lib.dalFactoryData
                     string zdvalue = "";
                     I_admin_ascx_method obj =
                  (I_admin_ascx_method)pg.FindControl("setc_" + ziduan_id);
-                    string dt2x = "";
+                    string save_ret = "";
                     try
                     {
                         //保存字段信息
@@ -2210,17 +2210,17 @@ namespace WELVOZA.lib.dalFactoryData
                         {
                             is_ziduan_save_in_read_method = 1;
                         }
-                        dt2x = obj.save_data(ziduan_id, info_id);
+                        save_ret = obj.save_data(ziduan_id, info_id);
                         if (dt.Rows[i]["sys_ziduan_reged_name"].ToString() == "n_user")
                         {
                             is_ziduan_save_in_read_method = 0;
                         }
                         if (dt.Rows[i]["sys_ziduan_reged_name"].ToString() == "n_classid_list")
                         {
-                            if (dt2x != "")
+                            if (save_ret != "")
                             {
                                 can_chk_sv = 1;
-                                td1 = dt2x;
+                                td1 = save_ret;
 
                             }
                         }
@@ -3240,11 +3240,11 @@ namespace WELVOZA.lib.dalFactoryData
                             }
 
                             //获取不同类型直接ID是否已存在
-                            DbParameter dt1 = welvozaDbParameter.make("@zdtypeid", zdtypeid.Trim());
-                            DbParameter dt1b = welvozaDbParameter.make("@ziduan_id", ziduan_id);
+                            DbParameter Dp_zdtypeid = welvozaDbParameter.make("@zdtypeid", zdtypeid.Trim());
+                            DbParameter Dp_ziduan_id = welvozaDbParameter.make("@ziduan_id", ziduan_id);
 
                             string sql2 = "select ziduan_name,fmt_type from " + Pre + "_c_model_ziduans_typeids where [ziduan_typeid]=@zdtypeid and model_ziduan_reged_id=@ziduan_id";
-                            DbParameter[] parms1b = { dt1, dt1b };
+                            DbParameter[] parms1b = { Dp_zdtypeid, Dp_ziduan_id };
                             IDataReader read1 = DbHelper.ExecuteReader(conn, CommandType.Text, sql2, parms1b);
                             string zdname2 = "";
                             string zdxishu2 = "";
@@ -3581,7 +3581,7 @@ namespace WELVOZA.lib.dalFactoryData
                 {
                     read.Close();
 
-                    string cont_id = Public.getRndId("_c_admin_ascx_reg", "ascx_id");
+                    string ascx_id = Public.getRndId("_c_admin_ascx_reg", "ascx_id");
                     int i1 = Public.getNumeId("_c_admin_ascx_reg", "id");
 
 
@@ -3597,7 +3597,7 @@ namespace WELVOZA.lib.dalFactoryData
 														 };
 
 
-                    parms2[0].Value = cont_id;
+                    parms2[0].Value = ascx_id;
                     parms2[1].Value = ascx_Name.Trim();
                     parms2[2].Value = dDescription.Trim();
                     parms2[3].Value = path.Trim();
@@ -3653,7 +3653,7 @@ namespace WELVOZA.lib.dalFactoryData
 														 };
 
 
-                            parms4[0].Value = cont_id;
+                            parms4[0].Value = ascx_id;
                             parms4[1].Value = str_bl.Trim();
                             parms4[2].Value = str_sm.Trim();
                             parms4[3].Value = str_ge.Trim();
@@ -3697,7 +3697,7 @@ namespace WELVOZA.lib.dalFactoryData
 														 };
 
 
-                            parms4[0].Value = cont_id;
+                            parms4[0].Value = ascx_id;
                             parms4[1].Value = str_bl.Trim();
                             parms4[2].Value = str_sm.Trim();
                             parms4[3].Value = str_c.Trim();
