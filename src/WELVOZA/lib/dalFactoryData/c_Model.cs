@@ -2074,10 +2074,10 @@ namespace WELVOZA.lib.dalFactoryData
                     int kk_yuan = 0;
 
                     //判断原栏目ID是否存在于需编辑的ids里，存在则不需要添加权限
-                    string[] idsjj9 = cls.get_classid_by_infoid(info_id).Split(',');
-                    for (int j = 0; j < idsjj9.Length; j++)
+                    string[] ids_yuan = cls.get_classid_by_infoid(info_id).Split(',');
+                    for (int j = 0; j < ids_yuan.Length; j++)
                     {
-                        if (ssids_t[I] == idsjj9[j])
+                        if (ssids_t[I] == ids_yuan[j])
                         {
                             kk_yuan = 1;
                         }
@@ -2143,10 +2143,10 @@ namespace WELVOZA.lib.dalFactoryData
                         int kk2 = 0;
 
                         //判断原专题ID是否存在于需编辑的ids里，存在则不需要添加权限
-                        string[] iddzzt_aaa33ss8 = d_z.get_zhuantiid_by_infoid(info_id).Split(',');
-                        for (int j = 0; j < iddzzt_aaa33ss8.Length; j++)
+                        string[] ztids_yuan = d_z.get_zhuantiid_by_infoid(info_id).Split(',');
+                        for (int j = 0; j < ztids_yuan.Length; j++)
                         {
-                            if (aa2[I] == iddzzt_aaa33ss8[j])
+                            if (aa2[I] == ztids_yuan[j])
                             {
                                 kk2 = 1;
                             }
@@ -2307,19 +2307,19 @@ namespace WELVOZA.lib.dalFactoryData
             else
             {
                 //是否采集开关
-                string val5 = "0";
+                string is_caiji = "0";
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request["is_caiji"]))
                 {
-                    val5 = HttpContext.Current.Request["is_caiji"];
+                    is_caiji = HttpContext.Current.Request["is_caiji"];
                     
                 }
 
 
                 //为值是否支持采集必填栏目设置赋值
-                string val6 = "0";
+                string is_caiji_cant_null = "0";
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request["is_caiji_cant_null"]))
                 {
-                    val6 = HttpContext.Current.Request["is_caiji_cant_null"];
+                    is_caiji_cant_null = HttpContext.Current.Request["is_caiji_cant_null"];
 
                 }
 
@@ -2528,8 +2528,8 @@ namespace WELVOZA.lib.dalFactoryData
 
                     parms1[16].Value = db_zd_name.Trim();
 
-                    parms1[17].Value = int.Parse(val5);
-                    parms1[18].Value = int.Parse(val6);
+                    parms1[17].Value = int.Parse(is_caiji);
+                    parms1[18].Value = int.Parse(is_caiji_cant_null);
                     parms1[19].Value = int.Parse(is_biaodan_add);
 
                     string Sql = "Insert Into " + Pre + "_c_model_ziduans_reg" + "(id,ziduan_id,model_id,is_sys,is_vipuser_list,is_vipuser_add,is_vipuser_edit,is_ilist,is_iadd,is_iedit,is_isearch,ziduan_name,ziduan_admin_ascx_id,sys_ziduan_reged_name,is_using,ziduan_beizhu,cixu,db_zd_name,is_caiji,is_caiji_cant_null,is_biaodan_add) values("
@@ -3095,17 +3095,17 @@ namespace WELVOZA.lib.dalFactoryData
             else
             {
                 //是否采集开关
-                string val5 = "0";
+                string is_caiji = "0";
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request["is_caiji"]))
                 {
-                    val5 = HttpContext.Current.Request["is_caiji"];
+                    is_caiji = HttpContext.Current.Request["is_caiji"];
                 }
 
                 //为值是否支持采集必填栏目设置赋值
-                string val6 = "0";
+                string is_caiji_cant_null = "0";
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request["is_caiji_cant_null"]))
                 {
-                    val6 = HttpContext.Current.Request["is_caiji_cant_null"];
+                    is_caiji_cant_null = HttpContext.Current.Request["is_caiji_cant_null"];
 
                 }
                 retDB r = welvozaDB.getconn();
@@ -3391,8 +3391,8 @@ namespace WELVOZA.lib.dalFactoryData
 
                     parms1[12].Value = db_zd_name.Trim();
 
-                    parms1[13].Value = int.Parse(val5);
-                    parms1[14].Value = int.Parse(val6);
+                    parms1[13].Value = int.Parse(is_caiji);
+                    parms1[14].Value = int.Parse(is_caiji_cant_null);
                     parms1[15].Value = int.Parse(is_biaodan_add);
 
                     parms1[16].Value = ziduan_id;
