@@ -18,12 +18,12 @@ namespace WELVOZA.lib.dalFactoryData
 		public DataTable get_zhuanti_list()
 	    {
 			string sql = "Select * From " + Pre + tbname+ " order by id desc";
-               return  DbHelper.ExecuteTable(CommandType.Text, sql,(DbParameter[])null);
+               return  DbHelper.ExecuteTable(CommandType.Text, sql,null);
 	    }
 		public DataTable get_vipuser_group_list()
 	    {
 			string sql = "Select * From " + Pre + "_Usergroup order by id asc";
-               return  DbHelper.ExecuteTable(CommandType.Text, sql,(DbParameter[])null);
+               return  DbHelper.ExecuteTable(CommandType.Text, sql,null);
 	    }
         public DataTable get_a_zhuanti(string id)
         {
