@@ -67,10 +67,10 @@ namespace WELVOZA.lib.dalFactoryData
 			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
-			DbConnection a = retdb.dbconn;
-			DbParameter b=welvozaDbParameter.make("@id", id)   ;
+			DbConnection conn = retdb.dbconn;
+			DbParameter Dp_id=welvozaDbParameter.make("@id", id)   ;
 			string SQLStringWithdel="select issys from "+Pre+tbname+" where [zt_id]=@id";
-			using (IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b }))
+			using (IDataReader dr = DbHelper.ExecuteReader(conn, CommandType.Text, SQLStringWithdel, new DbParameter[] { Dp_id }))
 			if (dr.Read()) {
 				 //如果这个专题是系统的则停止
 				if (dr["issys"].ToString() == "1")
@@ -87,7 +87,7 @@ namespace WELVOZA.lib.dalFactoryData
 			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
-			DbConnection a = retdb.dbconn;
+			DbConnection conn = retdb.dbconn;
 			strSql = "update  "+Pre+tbname + " set isRecyle=0 where zt_id=@id";
 				DbHelper.ExecuteNonQuery(CommandType.Text, strSql, new DbParameter[] { welvozaDbParameter.make("@id", id) });
 			rcomm.closeconn(retdb);
@@ -99,7 +99,7 @@ namespace WELVOZA.lib.dalFactoryData
 			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
-			DbConnection a = retdb.dbconn;
+			DbConnection conn = retdb.dbconn;
 			strSql = "delete from  "+Pre+tbname + " where adminGroupid=@id";
 				DbHelper.ExecuteNonQuery(CommandType.Text, strSql, new DbParameter[] { welvozaDbParameter.make("@id", id) });
 			rcomm.closeconn(retdb);
@@ -111,10 +111,10 @@ namespace WELVOZA.lib.dalFactoryData
 			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
-			DbConnection a = retdb.dbconn;
-			DbParameter b=welvozaDbParameter.make("@id", id)   ;
+			DbConnection conn = retdb.dbconn;
+			DbParameter Dp_id=welvozaDbParameter.make("@id", id)   ;
 			string SQLStringWithdel="select * from "+Pre+"_user where [UserNumid]=@id";
-			using (IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b }))
+			using (IDataReader dr = DbHelper.ExecuteReader(conn, CommandType.Text, SQLStringWithdel, new DbParameter[] { Dp_id }))
 			if (dr.Read()) {
 				if (dr["UserName"].ToString() == "admin")
 					 throw new Exception("admin为根管理员,禁止删除!");
@@ -131,10 +131,10 @@ namespace WELVOZA.lib.dalFactoryData
 			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
-			DbConnection a = retdb.dbconn;
-			DbParameter b=welvozaDbParameter.make("@id", id)   ;
+			DbConnection conn = retdb.dbconn;
+			DbParameter Dp_id=welvozaDbParameter.make("@id", id)   ;
 			string SQLStringWithdel="select * from "+Pre+"_Usergroup where [usergpid]=@id";
-			using (IDataReader dr = DbHelper.ExecuteReader(a, CommandType.Text, SQLStringWithdel, new DbParameter[] { b }))
+			using (IDataReader dr = DbHelper.ExecuteReader(conn, CommandType.Text, SQLStringWithdel, new DbParameter[] { Dp_id }))
 			if (dr.Read()) {
 				if (dr["issys"].ToString() == "1")
 					 throw new Exception("系统会员组禁止删除!");
