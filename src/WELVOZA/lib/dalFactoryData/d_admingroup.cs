@@ -64,7 +64,6 @@ namespace WELVOZA.lib.dalFactoryData
         public int del_a_zhuanti_rr(string id)
         {
             string strSql = "";
-			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
 			DbConnection conn = retdb.dbconn;
@@ -84,7 +83,6 @@ namespace WELVOZA.lib.dalFactoryData
 		public int reok(string id)
         {
 			string strSql = "";
-			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
 			DbConnection conn = retdb.dbconn;
@@ -96,7 +94,6 @@ namespace WELVOZA.lib.dalFactoryData
 		public int del_a_zhuanti(string id)
         {
             string strSql = "";
-			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
 			DbConnection conn = retdb.dbconn;
@@ -108,7 +105,6 @@ namespace WELVOZA.lib.dalFactoryData
 		public int del_a_zhuanti_u(string id)
         {
             string strSql = "";
-			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
 			DbConnection conn = retdb.dbconn;
@@ -128,7 +124,6 @@ namespace WELVOZA.lib.dalFactoryData
 		public int del_a_zhuanti_u_gp(string id)
         {
             string strSql = "";
-			string strErrorID = "id_none";
 			/*开始操作数据库*/
 			retDB retdb = welvozaDB.getconn();
 			DbConnection conn = retdb.dbconn;
