@@ -78,8 +78,8 @@ namespace WELVOZA.lib.dalFactoryData
                 DbParameter p3 = welvozaDbParameter.make("@path_var", path_var);
                 DbParameter[] parm2 = { p1, p2 , p3 };
 
-                string str1 = "insert into   " + Pre + tbname + "(webparts_data,webparts_id,path_var) values(@data,@id,@path_var)";
-                DbHelper.ExecuteNonQuery(CommandType.Text, str1, parm2);
+                string strsql = "insert into   " + Pre + tbname + "(webparts_data,webparts_id,path_var) values(@data,@id,@path_var)";
+                DbHelper.ExecuteNonQuery(CommandType.Text, strsql, parm2);
             }         
             dr.Close();
         }
