@@ -54,7 +54,6 @@ namespace WELVOZA.lib.dalFactoryData
         {
             retDB mydb = welvozaDB.getconn();
             DbConnection conn = mydb.dbconn;
-            Byte[] data_old = null;
 
             DbParameter p = welvozaDbParameter.make("@path_var", path_var);
             string strSql = "select webparts_data from " + Pre + tbname + " where [path_var]=@path_var";
