@@ -212,8 +212,7 @@ namespace WELVOZA.strs_t
             get
             {
                 string strarr = "";
-                string strp = pi;
-                switch (strp)
+                switch (pi)
                 {
                     case "acsx_list":
                         switch (zi)
