@@ -14,11 +14,6 @@ using System.Data.Common;
 using WELVOZA.lib.dalFactoryDb;
 using System;
 using WELVOZA.lib.dalFactory;
-using WELVOZA.lib.dalFactoryDb;
-using WELVOZA.lib.comm;
-using WELVOZA.lib.dalFactoryData;
-using System.Data;
-using System.Web;
 
 
 namespace WELVOZA.lib.dalFactoryData
