@@ -251,7 +251,7 @@ namespace WELVOZA.lib.dalFactoryData
                 string sql1 = "select is_sys,model_dbtable from " + Pre + tbname + " where [model_id]=@model_id";
                 DbParameter[] parms = { Dp1 };
                 IDataReader read = DbHelper.ExecuteReader(conn, CommandType.Text, sql1, parms);
-                string ziduan_str = "";
+                string model_biao = "";
                 while (read.Read())
                 {
                     if (read["is_sys"].ToString() == "1")
@@ -259,7 +259,7 @@ namespace WELVOZA.lib.dalFactoryData
                         return sys_vars.strsv["errs", "sysmodelnodel"];
                     }
 
-                    ziduan_str = read["model_dbtable"].ToString();
+                    model_biao = read["model_dbtable"].ToString();
                     break;
                 }
                 read.Close();
@@ -268,7 +268,7 @@ namespace WELVOZA.lib.dalFactoryData
                 try
                 {
                     //删除模型表
-                    this.drop_table(ziduan_str, model_id);
+                    this.drop_table(model_biao, model_id);
                 }
                 catch
                 {
