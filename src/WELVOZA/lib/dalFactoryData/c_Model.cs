@@ -300,7 +300,6 @@ namespace WELVOZA.lib.dalFactoryData
                 string sql1 = "select is_using from " + Pre + "_c_model_reg where [model_id]=@model_id";
                 DbParameter[] parms = { Dp1 };
                 IDataReader read = DbHelper.ExecuteReader(conn, CommandType.Text, sql1, parms);
-                string ziduan_str = "";
                 while (read.Read())
                 {
                     if (read["is_using"].ToString() == "1")
@@ -331,7 +330,6 @@ namespace WELVOZA.lib.dalFactoryData
                 string sql1 = "select is_using from " + Pre + "_c_model_ziduans_reg where [ziduan_id]=@ziduan_id";
                 DbParameter[] parms = { Dp1 };
                 IDataReader read = DbHelper.ExecuteReader(conn, CommandType.Text, sql1, parms);
-                string ziduan_str = "";
                 while (read.Read())
                 {
                     if (read["is_using"].ToString() == "1")
@@ -363,7 +361,6 @@ namespace WELVOZA.lib.dalFactoryData
             string sql1 = "select is_sys from " + Pre + "_c_model_ziduans_reg where [ziduan_id]=@ziduan_id";
             DbParameter[] parms = { Dp1 };
             IDataReader read = DbHelper.ExecuteReader(conn, CommandType.Text, sql1, parms);
-            string ziduan_str = "";
             if (read.Read())
             {
                 if (read["is_sys"].ToString() == "1")
@@ -428,7 +425,6 @@ namespace WELVOZA.lib.dalFactoryData
             string sql1 = "select is_sys from " + Pre + "_c_admin_ascx_reg where [ascx_id]=@ascx_id";
             DbParameter[] parms = { Dp1 };
             IDataReader read = DbHelper.ExecuteReader(conn, CommandType.Text, sql1, parms);
-            string str = "";
             if (read.Read())
             {
                 if (read["is_sys"].ToString() == "1")
