@@ -2933,8 +2933,8 @@ namespace WELVOZA.lib.dalFactoryData
             }
             else
             {
-                string str1 = "^\\{[a-zA-Z][a-zA-Z0-9_]{1,20}\\}$";
-                Regex R1 = new Regex(str1, RegexOptions.Compiled);
+                string pattern = "^\\{[a-zA-Z][a-zA-Z0-9_]{1,20}\\}$";
+                Regex R1 = new Regex(pattern, RegexOptions.Compiled);
                 if (!R1.IsMatch(custom_xiang_name.Trim()))
                 {
                     return "自定义设置项标签名{}内部的字符串必须只为数字和字母组合";

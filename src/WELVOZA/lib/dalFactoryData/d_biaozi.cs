@@ -181,7 +181,7 @@ namespace WELVOZA.lib.dalFactoryData
 				  return 3;
 			  }
 			  string xid=Public.getRndId(tbname,"zt_id");
-			  int xno2=Public.getNumeId(tbname,"id");
+			  int xno=Public.getNumeId(tbname,"id");
 			  var para = new DbParameter[]
 			  {
 				  welvozaDbParameter.make("@id",welvoza_dbtype.int_t,4),
@@ -189,7 +189,7 @@ namespace WELVOZA.lib.dalFactoryData
 				  welvozaDbParameter.make("@zt_name",welvoza_dbtype.NVarChar,200),
 				  welvozaDbParameter.make("@zt_label",welvoza_dbtype.NVarChar,200)
 			  };
-			  para[0].Value=xno2;
+			  para[0].Value=xno;
 			  para[1].Value=xid;
 			  para[2].Value=xname;
 			  para[3].Value=mululm;
