@@ -101,9 +101,9 @@ namespace WELVOZA.lib.dalFactoryData
             return "";
         }
         ///   <summary>   
-        ///   删除专题   
+        ///   删除标签   
         ///   </summary>   
-        //   <param   name= "id ">专题ID </param> 
+        //   <param   name= "id ">标签ID </param> 
         public int del_a_zhuanti(string id)
         {
             string strSql = string.Empty;
@@ -131,9 +131,9 @@ namespace WELVOZA.lib.dalFactoryData
             return 1;
         }
         ///   <summary>   
-        ///   删除专题   
+        ///   彻底删除标签   
         ///   </summary>   
-        //   <param   name= "id ">专题ID </param> 
+        //   <param   name= "id ">标签ID </param> 
         public int del_a_zhuanti_finnaly(string id)
         {
             string strSql = string.Empty;
