@@ -92,7 +92,7 @@ namespace WELVOZA.lib.dalFactory
 
         int del_deData(int DefID);
 
-        int sel_defineClass(string _NewText, int flag);
+        int sel_defineClass(string _NewText, int exceptId);
 
         void del_ascxClass(string DefID, int flag);
 

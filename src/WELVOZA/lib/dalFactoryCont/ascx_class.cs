@@ -104,9 +104,9 @@ namespace WELVOZA.lib.dalFactoryCont
         {
             return dal.del_deData(DefID);
         }
-        public int sel_defineClass(string _NewText, int flag)
+        public int sel_defineClass(string _NewText, int exceptId)
         {
-            return dal.sel_defineClass(_NewText,flag);
+            return dal.sel_defineClass(_NewText,exceptId);
         }
         /// <summary>
         /// This overload takes an extra flag and discards any result, unlike the single-argument

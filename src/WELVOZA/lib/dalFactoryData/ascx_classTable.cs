@@ -119,11 +119,11 @@ namespace WELVOZA.lib.dalFactoryData
         }
 
         /// <summary>
-        /// 除 Id 为 flag 的分类外, 名为 _NewText 的分类数
+        /// 除 Id 为 exceptId 的分类外, 名为 _NewText 的分类数
         /// </summary>
-        public int sel_defineClass(string _NewText, int flag)
+        public int sel_defineClass(string _NewText, int exceptId)
         {
-            return count("select count(*) from " + Pre + tbname + " where class_name=@c and Id<>@id", p("@c", _NewText), p("@id", flag));
+            return count("select count(*) from " + Pre + tbname + " where class_name=@c and Id<>@id", p("@c", _NewText), p("@id", exceptId));
         }
 
         /// <summary>
