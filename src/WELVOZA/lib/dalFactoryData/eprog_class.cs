@@ -925,8 +925,7 @@ namespace WELVOZA.lib.dalFactoryData
             
             
                         //实际输入值 还是 正常的  str_int   前端的 cdeepth 仍然要+1 , 但  后端入库所有 cdeepth 需要 -1 , 下标起点为 0
-                        int _cc = (Int32.Parse(cdeepth) - 1);
-                        cdeepth = _cc.ToString(); //每一个代码行 数据存储的时候都要cdeepth-1;
+                        cdeepth = (Int32.Parse(cdeepth) - 1).ToString(); //每一个代码行 数据存储的时候都要cdeepth-1;
             
                         DbParameter[] parameters = {
                     welvozaDbParameter.make("@pre_code_line_id", welvoza_dbtype.NVarChar,200),
