@@ -1651,8 +1651,7 @@ namespace WELVOZA.lib.dalFactoryData
         public DataTable get_setting_custom_list()
         {
             string Sql = "Select * From " + Pre + "_c_config where is_custom=1 order by id asc";
-            DataTable dt = DbHelper.ExecuteTable(CommandType.Text, Sql);
-            return dt;
+            return DbHelper.ExecuteTable(CommandType.Text, Sql);
         }
         //更新系统附加设置
         public string update_sys_settings(Control pg, string set_group_id)

@@ -47,10 +47,7 @@ namespace WELVOZA.lib.model
             doc.Load(xmlPath);
 
             XmlNode Node = doc.DocumentElement.SelectSingleNode("settings");
-            XmlNodeList NodeList = Node.ChildNodes;
-
-
-            return NodeList;
+            return Node.ChildNodes;
 
         }
         /// <summary>
