@@ -1143,11 +1143,11 @@ namespace WELVOZA.lib.dalFactoryData
             string cont_id = Public.getRndId("_c_cont", "n_cont_id");
             int i1 = Public.getNumeId("_c_cont", "id");
             string Sql = "insert into [" + Pre + "_c_cont](id,n_cont_id,n_model_typeid,n_cont_id_in_model,n_is_htmled_update,n_isrecyle) values(" + i1.ToString()
-                + ",'" + cont_id.ToString() + "',@model_id,'" + cont_id + "',0,0)";
+                + ",'" + cont_id + "',@model_id,'" + cont_id + "',0,0)";
             DbHelper.ExecuteNonQuery(CommandType.Text, Sql, welvozaDbParameter.make("@model_id", model_id));
 
             //添加到主表
-            Sql = "insert into [" + ext_tb_name + "](id,info_id) values(" + i1.ToString() + ",'" + cont_id.ToString() + "')";
+            Sql = "insert into [" + ext_tb_name + "](id,info_id) values(" + i1.ToString() + ",'" + cont_id + "')";
             DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
             //循环字段列表，保存真实数据
@@ -1241,24 +1241,24 @@ namespace WELVOZA.lib.dalFactoryData
             if (model_id == "sys_user_fields_model")
             {
                 Sql = "insert into [" + Pre + "_User](id,UserNumid,isAdmin,isLock,vipUserGroupNumber) values(" + i1.ToString()
-                  + ",'" + cont_id.ToString() + "',0,0,'xm_z3le5a6ac7')";
+                  + ",'" + cont_id + "',0,0,'xm_z3le5a6ac7')";
                 DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
 
 
 
-                Sql = "insert into [" + ext_tb_name + "](id,userid) values(" + i1.ToString() + ",'" + cont_id.ToString() + "')";
+                Sql = "insert into [" + ext_tb_name + "](id,userid) values(" + i1.ToString() + ",'" + cont_id + "')";
                 DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
             }
             else if (model_id == "sys_user_fields_model_gp")
             {
                 Sql = "insert into [" + Pre + "_Usergroup](id,usergpid,issys) values(" + i1.ToString()
-                  + ",'" + cont_id.ToString() + "',0)";
+                  + ",'" + cont_id + "',0)";
                 DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
 
-                Sql = "insert into [" + ext_tb_name + "](id,usergpid) values(" + i1.ToString() + ",'" + cont_id.ToString() + "')";
+                Sql = "insert into [" + ext_tb_name + "](id,usergpid) values(" + i1.ToString() + ",'" + cont_id + "')";
                 DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
             }
@@ -1268,20 +1268,20 @@ namespace WELVOZA.lib.dalFactoryData
                 if (is_vipadd_or_adminadd == 0 && (Current.UserName != null && Current.UserName != ""))
                 {
                                     Sql = "insert into [" + Pre + "_c_cont](id,n_cont_id,n_cont_state,n_model_typeid,n_cont_id_in_model,n_is_htmled_update,n_isrecyle,n_tougao_state,n_user,n_liulan_usergroup,n_liulan_jifen,n_liulan_kou_jifen) values(" + i1.ToString()
-                        + ",'" + cont_id.ToString() + "',0,@model_id,'" + cont_id + "',0,0,3,@n_user,0,0,0)";
+                        + ",'" + cont_id + "',0,@model_id,'" + cont_id + "',0,0,3,@n_user,0,0,0)";
                     DbHelper.ExecuteNonQuery(CommandType.Text, Sql, welvozaDbParameter.make("@model_id", model_id), welvozaDbParameter.make("@n_user", Current.UserName));
                 }
                 else
                 {
                     Sql = "insert into [" + Pre + "_c_cont](id,n_cont_id,n_cont_state,n_model_typeid,n_cont_id_in_model,n_is_htmled_update,n_isrecyle,n_tougao_state,n_liulan_usergroup,n_liulan_jifen,n_liulan_kou_jifen) values(" + i1.ToString()
-                        + ",'" + cont_id.ToString() + "',0,@model_id,'" + cont_id + "',0,0,1,0,0,0)";
+                        + ",'" + cont_id + "',0,@model_id,'" + cont_id + "',0,0,1,0,0,0)";
                     DbHelper.ExecuteNonQuery(CommandType.Text, Sql, welvozaDbParameter.make("@model_id", model_id));
                 }
 
                
 
                 //添加到主表
-                Sql = "insert into [" + ext_tb_name + "](id,info_id) values(" + i1.ToString() + ",'" + cont_id.ToString() + "')";
+                Sql = "insert into [" + ext_tb_name + "](id,info_id) values(" + i1.ToString() + ",'" + cont_id + "')";
                 DbHelper.ExecuteNonQuery(CommandType.Text, Sql);
 
             }

@@ -220,13 +220,13 @@ namespace WELVOZA.lib.dalFactoryData
 			string isadmin = "0";
 			 if (!string.IsNullOrEmpty(System.Web.HttpContext.Current.Request["isadmin"]))
             {
-				if (System.Web.HttpContext.Current.Request["isadmin"].ToString() == "1")
+				if (System.Web.HttpContext.Current.Request["isadmin"] == "1")
               		isadmin = "1";
             }
 			string lk = "0";
 			 if (!string.IsNullOrEmpty(System.Web.HttpContext.Current.Request["lk"]))
             {
-				if (System.Web.HttpContext.Current.Request["lk"].ToString() == "1")
+				if (System.Web.HttpContext.Current.Request["lk"] == "1")
               		lk = "1";
             }
 			string usergp = "";
