@@ -76,20 +76,20 @@ namespace WELVOZA.lib.dalFactoryData
 		public string get_zhuanti_sitename_by_ztid(string ID)
 		{
 			string w = "Select * From " + Pre + tbname + " where zt_id=@ID";
-			DataTable lsTable11 = DbHelper.ExecuteTable(
+			DataTable lsTable = DbHelper.ExecuteTable(
 				CommandType.Text
 				, w
 				, welvozaDbParameter.make("@Id", ID));
-			if (lsTable11.Rows.Count > 0)
+			if (lsTable.Rows.Count > 0)
 			{
 				w = "Select * From " + Pre + "_c_sites where site_id=@ID";
-				DataTable lsTable22 = DbHelper.ExecuteTable(
+				DataTable siteTable = DbHelper.ExecuteTable(
 					CommandType.Text
 					, w
-					, welvozaDbParameter.make("@Id", lsTable11.Rows[0]["SiteID"].ToString()));
-				if (lsTable22.Rows.Count > 0)
+					, welvozaDbParameter.make("@Id", lsTable.Rows[0]["SiteID"].ToString()));
+				if (siteTable.Rows.Count > 0)
 				{
-					return lsTable22.Rows[0]["site_name"].ToString();
+					return siteTable.Rows[0]["site_name"].ToString();
 				}
 			}
 
@@ -98,20 +98,20 @@ namespace WELVOZA.lib.dalFactoryData
 		public string get_zhuanti_siteid_by_ztid(string ID)
 		{
 			string w = "Select * From " + Pre + tbname + " where zt_id=@ID";
-			DataTable lsTable11 = DbHelper.ExecuteTable(
+			DataTable lsTable = DbHelper.ExecuteTable(
 				CommandType.Text
 				, w
 				, welvozaDbParameter.make("@Id", ID));
-			if (lsTable11.Rows.Count > 0)
+			if (lsTable.Rows.Count > 0)
 			{
 				w = "Select * From " + Pre + "_c_sites where site_id=@ID";
-				DataTable lsTable22 = DbHelper.ExecuteTable(
+				DataTable siteTable = DbHelper.ExecuteTable(
 					CommandType.Text
 					, w
-					, welvozaDbParameter.make("@Id", lsTable11.Rows[0]["SiteID"].ToString()));
-				if (lsTable22.Rows.Count > 0)
+					, welvozaDbParameter.make("@Id", lsTable.Rows[0]["SiteID"].ToString()));
+				if (siteTable.Rows.Count > 0)
 				{
-					return lsTable22.Rows[0]["site_id"].ToString();
+					return siteTable.Rows[0]["site_id"].ToString();
 				}
 			}
 
